@@ -1,0 +1,2691 @@
+using System.Collections.Generic;
+using ProtoBuf;
+using ProtoBuf.Meta;
+using Readers = GameCenter.Client.Commands;
+using Writers = GameCenter.Client.Commands;
+
+
+/// <summary>
+/// Hand-written protobuf-net type model for the sync commands and replies. Each Write emits a
+/// message's fields in ascending field-number order. Each Read accepts them in any order. A field
+/// number, once used, must keep both its number and its wire type, or the two sides will no longer
+/// understand each other.
+/// </summary>
+public sealed class CommandsSerializer : TypeModel
+{
+    /// <summary>
+    /// The index of each type in this array is its key. Serialize and Deserialize switch on that
+    /// key with literal numbers, so inserting, removing or reordering an entry here shifts every
+    /// later key. Both switches must be renumbered to match.
+    /// </summary>
+    private static readonly System.Type[] knownTypes = new System.Type[]
+    {
+        typeof(GameCenter.Client.Commands.SaveCoreUserCommand),
+        typeof(GameCenter.Client.Commands.SaveCampaignsCommand),
+        typeof(GameCenter.Client.Commands.SaveSkillsCommand),
+        typeof(GameCenter.Client.Commands.SaveStoreItemsCommand),
+        typeof(GameCenter.Client.Commands.GetUserCommand),
+        typeof(GameCenter.Client.Commands.GetUserResponse),
+        typeof(GameCenter.Client.Commands.SaveStoreItemsResponse),
+        typeof(GameCenter.Client.Commands.SaveSkillsResponse),
+        typeof(GameCenter.Client.Commands.SaveCoreUserResponse),
+        typeof(GameCenter.Client.Commands.SaveCampaignsResponse),
+        typeof(GameCenter.Client.Commands.GameStatsEntryCommand),
+        typeof(GameCenter.Client.Commands.GameStatsEntryResponse),
+        typeof(GameCenter.Client.Commands.UserStatsProto),
+        typeof(System.Collections.Generic.KeyValuePair<string, bool>),
+        typeof(System.Collections.Generic.KeyValuePair<string, GameCenter.Client.Commands.CampaignProto>),
+        typeof(System.Collections.Generic.KeyValuePair<string, short>),
+        typeof(GameCenter.Client.Commands.UserAchievementsProto),
+        typeof(GameCenter.Client.Commands.SaveGameStats),
+        typeof(GameCenter.Client.Commands.CampaignProto)
+    };
+    /// <summary>
+    /// Writes a SaveCoreUserCommand. Null strings and zero numbers are left out entirely, so the
+    /// reader cannot tell "absent" from "zero" or "null".
+    /// </summary>
+    private static void Write(Writers.SaveCoreUserCommand writer, ProtoWriter dest)
+    {
+        // Only the exact type is accepted. A subclass would carry fields this method does not know
+        // about, so it is rejected rather than silently truncated.
+        if (writer.GetType() != typeof(Writers.SaveCoreUserCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCoreUserCommand), writer.GetType());
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUserId;
+        tmpUserId = writer.UserId;
+        if (tmpUserId != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserId, dest);
+        }
+        string tmpTeamName;
+        tmpTeamName = writer.TeamName;
+        if (tmpTeamName != null)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+            ProtoWriter.WriteString(tmpTeamName, dest);
+        }
+        string tmpTeamDescription;
+        tmpTeamDescription = writer.TeamDescription;
+        if (tmpTeamDescription != null)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+            ProtoWriter.WriteString(tmpTeamDescription, dest);
+        }
+        short tmpIconId;
+        tmpIconId = writer.IconId;
+        // A zero IconId is never sent. The reader then keeps whatever the constructor set, which
+        // matches only if that default is also zero.
+        if (tmpIconId != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
+            // Int16 values go out as varints. Small positive values take one or two bytes, but a
+            // negative value is sign-extended and takes ten bytes.
+            ProtoWriter.WriteInt16(tmpIconId, dest);
+        }
+        short tmpIconColor;
+        tmpIconColor = writer.IconColor;
+        if (tmpIconColor != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpIconColor, dest);
+        }
+        ushort tmpTokens;
+        tmpTokens = writer.Tokens;
+        // Tokens, Xp, Level and FootyCount are ushort here, so this command can carry at most
+        // 65535 for each. The reply writes Tokens and Xp as uint.
+        if (tmpTokens != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
+            ProtoWriter.WriteUInt16(tmpTokens, dest);
+        }
+        ushort tmpXp;
+        tmpXp = writer.Xp;
+        if (tmpXp != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
+            ProtoWriter.WriteUInt16(tmpXp, dest);
+        }
+        ushort tmpLevel;
+        tmpLevel = writer.Level;
+        if (tmpLevel != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
+            // Worked number: a Level of 300 encodes as the two varint bytes 0xAC 0x02, after a
+            // one-byte header of (9 << 3) | 0 = 72.
+            ProtoWriter.WriteUInt16(tmpLevel, dest);
+        }
+        ushort tmpFootyCount;
+        tmpFootyCount = writer.FootyCount;
+        if (tmpFootyCount != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
+            ProtoWriter.WriteUInt16(tmpFootyCount, dest);
+        }
+        string tmpUserName;
+        tmpUserName = writer.UserName;
+        if (tmpUserName != null)
+        {
+            ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserName, dest);
+        }
+        Readers.UserStatsProto tmpUserStats;
+        tmpUserStats = writer.UserStats;
+        if (tmpUserStats != null)
+        {
+            // The nested stats message is length-prefixed. StartSubItem receives the object itself
+            // so protobuf-net can track it while the sub-message is open.
+            ProtoWriter.WriteFieldHeader(12, WireType.String, dest);
+            SubItemToken tmpUserStats_token = ProtoWriter.StartSubItem(tmpUserStats, dest);
+            Write(tmpUserStats, dest);
+            ProtoWriter.EndSubItem(tmpUserStats_token, dest);
+        }
+        Dictionary<string, bool> tmpUserFlags;
+        tmpUserFlags = writer.UserFlags;
+        // A null dictionary writes nothing. An empty dictionary also writes nothing, so the reader
+        // sees both as absent.
+        if (tmpUserFlags != null)
+        {
+            using (Dictionary<string, bool>.Enumerator en = tmpUserFlags.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, bool> tmpUserFlags_item = en.Current;
+                    // Each dictionary entry is a separate field-13 record holding a key/value
+                    // sub-message. This is the standard protobuf map layout.
+                    ProtoWriter.WriteFieldHeader(13, WireType.String, dest);
+                    // The entry is a struct, so there is no object identity to track; that is why
+                    // null is passed as the sub-item owner.
+                    SubItemToken tmpUserFlags_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpUserFlags_item, dest);
+                    ProtoWriter.EndSubItem(tmpUserFlags_token, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads a SaveCoreUserCommand. If the caller passes an existing instance, fields present in
+    /// the stream overwrite it and absent fields keep their current values.
+    /// </summary>
+    private static Readers.SaveCoreUserCommand Read(Readers.SaveCoreUserCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        // ReadFieldHeader returns zero at the end of the message or sub-message. That ends the
+        // loop.
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    // The instance is created lazily on the first field and registered with
+                    // NoteObject before any of its contents are read. This way, reference tracking
+                    // sees it as soon as it exists.
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    // ReadString is not expected to return null. The check only keeps a null from
+                    // replacing an existing value.
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpUserId = instance;
+                    string tmpUserIdvalue = source.ReadString();
+                    if (tmpUserIdvalue != null)
+                    {
+                        tmpUserId.UserId = tmpUserIdvalue;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpTeamName = instance;
+                    string tmpTeamNamevalue = source.ReadString();
+                    if (tmpTeamNamevalue != null)
+                    {
+                        tmpTeamName.TeamName = tmpTeamNamevalue;
+                    }
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpTeamDescription = instance;
+                    string tmpTeamDescriptionvalue = source.ReadString();
+                    if (tmpTeamDescriptionvalue != null)
+                    {
+                        tmpTeamDescription.TeamDescription = tmpTeamDescriptionvalue;
+                    }
+                    continue;
+                case 5:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpIconId = instance;
+                    tmpIconId.IconId = source.ReadInt16();
+                    continue;
+                case 6:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpIconColor = instance;
+                    tmpIconColor.IconColor = source.ReadInt16();
+                    continue;
+                case 7:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpTokens = instance;
+                    tmpTokens.Tokens = source.ReadUInt16();
+                    continue;
+                case 8:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpXp = instance;
+                    tmpXp.Xp = source.ReadUInt16();
+                    continue;
+                case 9:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpLevel = instance;
+                    tmpLevel.Level = source.ReadUInt16();
+                    continue;
+                case 10:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpFootyCount = instance;
+                    tmpFootyCount.FootyCount = source.ReadUInt16();
+                    continue;
+                case 11:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpUserName = instance;
+                    string tmpUserNamevalue = source.ReadString();
+                    if (tmpUserNamevalue != null)
+                    {
+                        tmpUserName.UserName = tmpUserNamevalue;
+                    }
+                    continue;
+                case 12:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpUserStats = instance;
+                    // The existing nested stats object, if any, is passed in so that fields read
+                    // from the stream merge into it instead of replacing it.
+                    Readers.UserStatsProto tmpUserStatsinstance = instance.UserStats;
+                    SubItemToken tmpUserStats_token = ProtoReader.StartSubItem(source);
+                    Readers.UserStatsProto tmpUserStatsisdone = Read(tmpUserStatsinstance, source);
+                    ProtoReader.EndSubItem(tmpUserStats_token, source);
+                    // A non-null result is assigned back. This matters when the property started
+                    // out null and Read had to create the object.
+                    if (tmpUserStatsisdone != null)
+                    {
+                        tmpUserStats.UserStats = tmpUserStatsisdone;
+                    }
+                    continue;
+                case 13:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserCommand tmpUserFlags = instance;
+                    // Map fields merge. Entries are added to the dictionary already on the
+                    // instance, and a new dictionary is created only if there was none.
+                    Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
+                    Dictionary<string, bool> tmpUserFlags_lvalue = tmpUserFlagsinstance;
+                    if (tmpUserFlagsinstance == null)
+                    {
+                        tmpUserFlagsinstance = new Dictionary<string, bool>();
+                    }
+                    // Remember this field number so the loop below can consume every consecutive
+                    // entry of the same map in one pass.
+                    int tmpUserFlags_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, bool> tmpUserFlags_item = tmpUserFlagsinstance;
+                        KeyValuePair<string, bool> tmpUserFlagsorig_item = default(KeyValuePair<string, bool>);
+                        KeyValuePair<string, bool> tmpUserFlagsinstance_item = tmpUserFlagsorig_item;
+                        SubItemToken tmpUserFlags_token = ProtoReader.StartSubItem(source);
+                        // Each entry starts from a default pair, so a missing key field leaves the
+                        // key null.
+                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(tmpUserFlagsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpUserFlags_token, source);
+                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlags_item).Add(tmpUserFlagsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpUserFlags_fieldNumber));
+                    // The property is reassigned only when a new dictionary had to be created.
+                    // When it existed already, the entries went straight into it.
+                    Dictionary<string, bool> tmpUserFlagsisdone = (object)tmpUserFlags_lvalue == (object)tmpUserFlagsinstance ? null : tmpUserFlagsinstance;
+                    if (tmpUserFlagsisdone != null)
+                    {
+                        tmpUserFlags.UserFlags = tmpUserFlagsisdone;
+                    }
+                    continue;
+                // Unknown field numbers are skipped, so a newer sender can add fields without
+                // breaking this reader. The instance is still created, so a message holding only
+                // unknown fields yields a non-null object.
+                default:
+                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        // An empty message, or one of zero length, still returns a fresh instance, never null.
+        if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a SaveCampaignsCommand: email, username, then one field-3 map entry per campaign,
+    /// keyed by string.
+    /// </summary>
+    private static void Write(Writers.SaveCampaignsCommand writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveCampaignsCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCampaignsCommand), writer.GetType());
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUsername;
+        tmpUsername = writer.Username;
+        if (tmpUsername != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUsername, dest);
+        }
+        Dictionary<string, Readers.CampaignProto> tmpCampaigns;
+        tmpCampaigns = writer.Campaigns;
+        if (tmpCampaigns != null)
+        {
+            using (Dictionary<string, Readers.CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, Readers.CampaignProto> tmpCampaigns_item = en.Current;
+                    // Each campaign entry is written as a sub-message, and that entry in turn
+                    // nests the CampaignProto as its own sub-message. The campaign data therefore
+                    // sits two length prefixes deep.
+                    ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+                    SubItemToken tmpCampaigns_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpCampaigns_item, dest);
+                    ProtoWriter.EndSubItem(tmpCampaigns_token, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads a SaveCampaignsCommand. The same merge rules apply as for the core user command: the
+    /// Campaigns dictionary is extended in place if it already exists.
+    /// </summary>
+    private static Readers.SaveCampaignsCommand Read(Readers.SaveCampaignsCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCampaignsCommand tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCampaignsCommand tmpUsername = instance;
+                    string tmpUsernamevalue = source.ReadString();
+                    if (tmpUsernamevalue != null)
+                    {
+                        tmpUsername.Username = tmpUsernamevalue;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCampaignsCommand tmpCampaigns = instance;
+                    Dictionary<string, Readers.CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, Readers.CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
+                    if (tmpCampaignsinstance == null)
+                    {
+                        tmpCampaignsinstance = new Dictionary<string, Readers.CampaignProto>();
+                    }
+                    int tmpCampaigns_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, Readers.CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, Readers.CampaignProto>);
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
+                        SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpCampaigns_token, source);
+                        ((ICollection<KeyValuePair<string, Readers.CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
+                    // The reference comparison tells apart the two cases, "existing dictionary
+                    // filled in place" and "new dictionary created". Only the second needs the
+                    // property to be assigned.
+                    Dictionary<string, Readers.CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
+                    if (tmpCampaignsisdone != null)
+                    {
+                        tmpCampaigns.Campaigns = tmpCampaignsisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a SaveSkillsCommand. Abilities and Skills share the same string-to-short entry format
+    /// but use field numbers 3 and 4, which keeps the two maps apart on the wire.
+    /// </summary>
+    private static void Write(Writers.SaveSkillsCommand writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveSkillsCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveSkillsCommand), writer.GetType());
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUsername;
+        tmpUsername = writer.Username;
+        if (tmpUsername != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUsername, dest);
+        }
+        Dictionary<string, short> tmpAbilities;
+        tmpAbilities = writer.Abilities;
+        if (tmpAbilities != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpAbilities.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpAbilities_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+                    SubItemToken tmpAbilities_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpAbilities_item, dest);
+                    ProtoWriter.EndSubItem(tmpAbilities_token, dest);
+                }
+            }
+        }
+        Dictionary<string, short> tmpSkills;
+        tmpSkills = writer.Skills;
+        if (tmpSkills != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpSkills.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpSkills_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+                    SubItemToken tmpSkills_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpSkills_item, dest);
+                    ProtoWriter.EndSubItem(tmpSkills_token, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads a SaveSkillsCommand. If the stream interleaves Abilities and Skills entries, the loop
+    /// handles each run separately and every run merges into the same dictionary.
+    /// </summary>
+    private static Readers.SaveSkillsCommand Read(Readers.SaveSkillsCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveSkillsCommand tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveSkillsCommand tmpUsername = instance;
+                    string tmpUsernamevalue = source.ReadString();
+                    if (tmpUsernamevalue != null)
+                    {
+                        tmpUsername.Username = tmpUsernamevalue;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveSkillsCommand tmpAbilities = instance;
+                    Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
+                    Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
+                    if (tmpAbilitiesinstance == null)
+                    {
+                        tmpAbilitiesinstance = new Dictionary<string, short>();
+                    }
+                    int tmpAbilities_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpAbilities_item = tmpAbilitiesinstance;
+                        KeyValuePair<string, short> tmpAbilitiesorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpAbilitiesinstance_item = tmpAbilitiesorig_item;
+                        SubItemToken tmpAbilities_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(tmpAbilitiesinstance_item, source);
+                        ProtoReader.EndSubItem(tmpAbilities_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpAbilities_item).Add(tmpAbilitiesisdone_item);
+                    } while (source.TryReadFieldHeader(tmpAbilities_fieldNumber));
+                    Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
+                    if (tmpAbilitiesisdone != null)
+                    {
+                        tmpAbilities.Abilities = tmpAbilitiesisdone;
+                    }
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveSkillsCommand tmpSkills = instance;
+                    Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
+                    Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
+                    if (tmpSkillsinstance == null)
+                    {
+                        tmpSkillsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpSkills_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpSkills_item = tmpSkillsinstance;
+                        KeyValuePair<string, short> tmpSkillsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpSkillsinstance_item = tmpSkillsorig_item;
+                        SubItemToken tmpSkills_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(tmpSkillsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpSkills_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpSkills_item).Add(tmpSkillsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpSkills_fieldNumber));
+                    Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
+                    if (tmpSkillsisdone != null)
+                    {
+                        tmpSkills.Skills = tmpSkillsisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a SaveStoreItemsCommand: inventory items as field 3 and equipped items as field 4,
+    /// both string-to-short maps.
+    /// </summary>
+    private static void Write(Writers.SaveStoreItemsCommand writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveStoreItemsCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveStoreItemsCommand), writer.GetType());
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUsername;
+        tmpUsername = writer.Username;
+        if (tmpUsername != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUsername, dest);
+        }
+        Dictionary<string, short> tmpInventoryItems;
+        tmpInventoryItems = writer.InventoryItems;
+        if (tmpInventoryItems != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpInventoryItems.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpInventoryItems_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+                    SubItemToken tmpInventoryItems_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpInventoryItems_item, dest);
+                    ProtoWriter.EndSubItem(tmpInventoryItems_token, dest);
+                }
+            }
+        }
+        Dictionary<string, short> tmpEquippedItems;
+        tmpEquippedItems = writer.EquippedItems;
+        if (tmpEquippedItems != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpEquippedItems.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpEquippedItems_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+                    SubItemToken tmpEquippedItems_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpEquippedItems_item, dest);
+                    ProtoWriter.EndSubItem(tmpEquippedItems_token, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads a SaveStoreItemsCommand using the same in-place map merge as the other commands.
+    /// </summary>
+    private static Readers.SaveStoreItemsCommand Read(Readers.SaveStoreItemsCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveStoreItemsCommand tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveStoreItemsCommand tmpUsername = instance;
+                    string tmpUsernamevalue = source.ReadString();
+                    if (tmpUsernamevalue != null)
+                    {
+                        tmpUsername.Username = tmpUsernamevalue;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveStoreItemsCommand tmpInventoryItems = instance;
+                    Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
+                    Dictionary<string, short> tmpInventoryItems_lvalue = tmpInventoryItemsinstance;
+                    if (tmpInventoryItemsinstance == null)
+                    {
+                        tmpInventoryItemsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpInventoryItems_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpInventoryItems_item = tmpInventoryItemsinstance;
+                        KeyValuePair<string, short> tmpInventoryItemsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpInventoryItemsinstance_item = tmpInventoryItemsorig_item;
+                        SubItemToken tmpInventoryItems_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(tmpInventoryItemsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpInventoryItems_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItems_item).Add(tmpInventoryItemsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpInventoryItems_fieldNumber));
+                    Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
+                    if (tmpInventoryItemsisdone != null)
+                    {
+                        tmpInventoryItems.InventoryItems = tmpInventoryItemsisdone;
+                    }
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveStoreItemsCommand tmpEquippedItems = instance;
+                    Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
+                    Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
+                    if (tmpEquippedItemsinstance == null)
+                    {
+                        tmpEquippedItemsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpEquippedItems_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpEquippedItems_item = tmpEquippedItemsinstance;
+                        KeyValuePair<string, short> tmpEquippedItemsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpEquippedItemsinstance_item = tmpEquippedItemsorig_item;
+                        SubItemToken tmpEquippedItems_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(tmpEquippedItemsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpEquippedItems_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItems_item).Add(tmpEquippedItemsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpEquippedItems_fieldNumber));
+                    Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
+                    if (tmpEquippedItemsisdone != null)
+                    {
+                        tmpEquippedItems.EquippedItems = tmpEquippedItemsisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a GetUserCommand, which carries only the two identifying strings.
+    /// </summary>
+    private static void Write(Writers.GetUserCommand writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.GetUserCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GetUserCommand), writer.GetType());
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUserId;
+        tmpUserId = writer.UserId;
+        if (tmpUserId != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserId, dest);
+        }
+    }
+    /// <summary>
+    /// Reads a GetUserCommand. An empty stream still produces an instance with both strings left at
+    /// their constructor values.
+    /// </summary>
+    private static Readers.GetUserCommand Read(Readers.GetUserCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserCommand tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserCommand tmpUserId = instance;
+                    string tmpUserIdvalue = source.ReadString();
+                    if (tmpUserIdvalue != null)
+                    {
+                        tmpUserId.UserId = tmpUserIdvalue;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a GetUserResponse. Field numbers here do not line up with SaveCoreUserCommand: for
+    /// example, TeamName is 5 here but 3 there. The two messages cannot be decoded as each other.
+    /// </summary>
+    private static void Write(Writers.GetUserResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.GetUserResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GetUserResponse), writer.GetType());
+        }
+        ulong tmpId;
+        tmpId = writer.Id;
+        // An Id of zero is omitted like the other numbers, so zero cannot be distinguished from
+        // "no id".
+        if (tmpId != (ulong)0)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+            ProtoWriter.WriteUInt64(tmpId, dest);
+        }
+        string tmpEmail;
+        tmpEmail = writer.Email;
+        if (tmpEmail != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            ProtoWriter.WriteString(tmpEmail, dest);
+        }
+        string tmpUserId;
+        tmpUserId = writer.UserId;
+        if (tmpUserId != null)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserId, dest);
+        }
+        System.DateTime tmpCreatedAt;
+        tmpCreatedAt = writer.CreatedAt;
+        // CreatedAt is written unconditionally, even when it is DateTime's default. The field is
+        // therefore always present in the output.
+        ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+        // BclHelpers encodes the DateTime as a nested sub-message, which is why the header uses
+        // the String wire type rather than a fixed-size one.
+        BclHelpers.WriteDateTime(tmpCreatedAt, dest);
+        string tmpTeamName;
+        tmpTeamName = writer.TeamName;
+        if (tmpTeamName != null)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
+            ProtoWriter.WriteString(tmpTeamName, dest);
+        }
+        string tmpTeamDescription;
+        tmpTeamDescription = writer.TeamDescription;
+        if (tmpTeamDescription != null)
+        {
+            ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
+            ProtoWriter.WriteString(tmpTeamDescription, dest);
+        }
+        short tmpIconId;
+        tmpIconId = writer.IconId;
+        if (tmpIconId != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpIconId, dest);
+        }
+        short tmpIconColor;
+        tmpIconColor = writer.IconColor;
+        if (tmpIconColor != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpIconColor, dest);
+        }
+        // Tokens and Xp are uint in the reply but ushort in SaveCoreUserCommand. A value above
+        // 65535 that arrives here does not fit the command's fields.
+        uint tmpTokens;
+        tmpTokens = writer.Tokens;
+        if (tmpTokens != (uint)0)
+        {
+            ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
+            ProtoWriter.WriteUInt32(tmpTokens, dest);
+        }
+        uint tmpXp;
+        tmpXp = writer.Xp;
+        if (tmpXp != (uint)0)
+        {
+            ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
+            ProtoWriter.WriteUInt32(tmpXp, dest);
+        }
+        ushort tmpLevel;
+        tmpLevel = writer.Level;
+        if (tmpLevel != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(11, WireType.Variant, dest);
+            ProtoWriter.WriteUInt16(tmpLevel, dest);
+        }
+        ushort tmpFootyCount;
+        tmpFootyCount = writer.FootyCount;
+        if (tmpFootyCount != (ushort)0)
+        {
+            ProtoWriter.WriteFieldHeader(12, WireType.Variant, dest);
+            ProtoWriter.WriteUInt16(tmpFootyCount, dest);
+        }
+        Dictionary<string, short> tmpInventoryItems;
+        tmpInventoryItems = writer.InventoryItems;
+        if (tmpInventoryItems != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpInventoryItems.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpInventoryItems_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(13, WireType.String, dest);
+                    SubItemToken tmpInventoryItems_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpInventoryItems_item, dest);
+                    ProtoWriter.EndSubItem(tmpInventoryItems_token, dest);
+                }
+            }
+        }
+        Dictionary<string, short> tmpEquippedItems;
+        tmpEquippedItems = writer.EquippedItems;
+        if (tmpEquippedItems != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpEquippedItems.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpEquippedItems_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(14, WireType.String, dest);
+                    SubItemToken tmpEquippedItems_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpEquippedItems_item, dest);
+                    ProtoWriter.EndSubItem(tmpEquippedItems_token, dest);
+                }
+            }
+        }
+        Dictionary<string, short> tmpAbilities;
+        tmpAbilities = writer.Abilities;
+        if (tmpAbilities != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpAbilities.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpAbilities_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(15, WireType.String, dest);
+                    SubItemToken tmpAbilities_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpAbilities_item, dest);
+                    ProtoWriter.EndSubItem(tmpAbilities_token, dest);
+                }
+            }
+        }
+        Dictionary<string, short> tmpSkills;
+        tmpSkills = writer.Skills;
+        if (tmpSkills != null)
+        {
+            using (Dictionary<string, short>.Enumerator en = tmpSkills.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, short> tmpSkills_item = en.Current;
+                    // Fields 16 and above need a two-byte header. For example, field 16 with wire
+                    // type 2 gives (16 << 3) | 2 = 130, which does not fit in one varint byte.
+                    ProtoWriter.WriteFieldHeader(16, WireType.String, dest);
+                    SubItemToken tmpSkills_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpSkills_item, dest);
+                    ProtoWriter.EndSubItem(tmpSkills_token, dest);
+                }
+            }
+        }
+        Dictionary<string, Readers.CampaignProto> tmpCampaigns;
+        tmpCampaigns = writer.Campaigns;
+        if (tmpCampaigns != null)
+        {
+            using (Dictionary<string, Readers.CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, Readers.CampaignProto> tmpCampaigns_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(17, WireType.String, dest);
+                    SubItemToken tmpCampaigns_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpCampaigns_item, dest);
+                    ProtoWriter.EndSubItem(tmpCampaigns_token, dest);
+                }
+            }
+        }
+        string tmpUserName;
+        tmpUserName = writer.UserName;
+        if (tmpUserName != null)
+        {
+            ProtoWriter.WriteFieldHeader(18, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserName, dest);
+        }
+        Readers.UserStatsProto tmpUserStatsProto;
+        tmpUserStatsProto = writer.UserStatsProto;
+        if (tmpUserStatsProto != null)
+        {
+            ProtoWriter.WriteFieldHeader(19, WireType.String, dest);
+            SubItemToken tmpUserStatsProto_token = ProtoWriter.StartSubItem(tmpUserStatsProto, dest);
+            Write(tmpUserStatsProto, dest);
+            ProtoWriter.EndSubItem(tmpUserStatsProto_token, dest);
+        }
+        Dictionary<string, bool> tmpUserFlags;
+        tmpUserFlags = writer.UserFlags;
+        if (tmpUserFlags != null)
+        {
+            using (Dictionary<string, bool>.Enumerator en = tmpUserFlags.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    KeyValuePair<string, bool> tmpUserFlags_item = en.Current;
+                    // UserFlags uses field 20 here and field 13 in SaveCoreUserCommand. Both use
+                    // the same bool entry format.
+                    ProtoWriter.WriteFieldHeader(20, WireType.String, dest);
+                    SubItemToken tmpUserFlags_token = ProtoWriter.StartSubItem(null, dest);
+                    Write(tmpUserFlags_item, dest);
+                    ProtoWriter.EndSubItem(tmpUserFlags_token, dest);
+                }
+            }
+        }
+        Readers.UserAchievementsProto tmpAchievements;
+        tmpAchievements = writer.Achievements;
+        if (tmpAchievements != null)
+        {
+            ProtoWriter.WriteFieldHeader(21, WireType.String, dest);
+            SubItemToken tmpAchievements_token = ProtoWriter.StartSubItem(tmpAchievements, dest);
+            Write(tmpAchievements, dest);
+            ProtoWriter.EndSubItem(tmpAchievements_token, dest);
+        }
+        uint tmpTotalPlayTime;
+        tmpTotalPlayTime = writer.TotalPlayTime;
+        if (tmpTotalPlayTime != (uint)0)
+        {
+            ProtoWriter.WriteFieldHeader(22, WireType.Variant, dest);
+            ProtoWriter.WriteUInt32(tmpTotalPlayTime, dest);
+        }
+        uint tmpPremiumTokens;
+        tmpPremiumTokens = writer.PremiumTokens;
+        if (tmpPremiumTokens != (uint)0)
+        {
+            ProtoWriter.WriteFieldHeader(23, WireType.Variant, dest);
+            ProtoWriter.WriteUInt32(tmpPremiumTokens, dest);
+        }
+    }
+    /// <summary>
+    /// Reads a GetUserResponse. Every map and nested message merges into what the instance already
+    /// holds, so reading into a reused object accumulates entries rather than starting clean.
+    /// </summary>
+    private static Readers.GetUserResponse Read(Readers.GetUserResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpId = instance;
+                    tmpId.Id = source.ReadUInt64();
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpEmail = instance;
+                    string tmpEmailvalue = source.ReadString();
+                    if (tmpEmailvalue != null)
+                    {
+                        tmpEmail.Email = tmpEmailvalue;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpUserId = instance;
+                    string tmpUserIdvalue = source.ReadString();
+                    if (tmpUserIdvalue != null)
+                    {
+                        tmpUserId.UserId = tmpUserIdvalue;
+                    }
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpCreatedAt = instance;
+                    // DateTime is read back through the same BclHelpers sub-message format that
+                    // the writer used.
+                    tmpCreatedAt.CreatedAt = BclHelpers.ReadDateTime(source);
+                    continue;
+                case 5:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpTeamName = instance;
+                    string tmpTeamNamevalue = source.ReadString();
+                    if (tmpTeamNamevalue != null)
+                    {
+                        tmpTeamName.TeamName = tmpTeamNamevalue;
+                    }
+                    continue;
+                case 6:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpTeamDescription = instance;
+                    string tmpTeamDescriptionvalue = source.ReadString();
+                    if (tmpTeamDescriptionvalue != null)
+                    {
+                        tmpTeamDescription.TeamDescription = tmpTeamDescriptionvalue;
+                    }
+                    continue;
+                case 7:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpIconId = instance;
+                    tmpIconId.IconId = source.ReadInt16();
+                    continue;
+                case 8:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpIconColor = instance;
+                    tmpIconColor.IconColor = source.ReadInt16();
+                    continue;
+                case 9:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpTokens = instance;
+                    tmpTokens.Tokens = source.ReadUInt32();
+                    continue;
+                case 10:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpXp = instance;
+                    tmpXp.Xp = source.ReadUInt32();
+                    continue;
+                case 11:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpLevel = instance;
+                    tmpLevel.Level = source.ReadUInt16();
+                    continue;
+                case 12:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpFootyCount = instance;
+                    tmpFootyCount.FootyCount = source.ReadUInt16();
+                    continue;
+                case 13:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpInventoryItems = instance;
+                    // An existing InventoryItems dictionary is extended. If it already contains a
+                    // key that arrives in the stream, Dictionary's Add throws.
+                    Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
+                    Dictionary<string, short> tmpInventoryItems_lvalue = tmpInventoryItemsinstance;
+                    if (tmpInventoryItemsinstance == null)
+                    {
+                        tmpInventoryItemsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpInventoryItems_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpInventoryItems_item = tmpInventoryItemsinstance;
+                        KeyValuePair<string, short> tmpInventoryItemsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpInventoryItemsinstance_item = tmpInventoryItemsorig_item;
+                        SubItemToken tmpInventoryItems_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(tmpInventoryItemsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpInventoryItems_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItems_item).Add(tmpInventoryItemsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpInventoryItems_fieldNumber));
+                    Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
+                    if (tmpInventoryItemsisdone != null)
+                    {
+                        tmpInventoryItems.InventoryItems = tmpInventoryItemsisdone;
+                    }
+                    continue;
+                case 14:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpEquippedItems = instance;
+                    Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
+                    Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
+                    if (tmpEquippedItemsinstance == null)
+                    {
+                        tmpEquippedItemsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpEquippedItems_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpEquippedItems_item = tmpEquippedItemsinstance;
+                        KeyValuePair<string, short> tmpEquippedItemsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpEquippedItemsinstance_item = tmpEquippedItemsorig_item;
+                        SubItemToken tmpEquippedItems_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(tmpEquippedItemsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpEquippedItems_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItems_item).Add(tmpEquippedItemsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpEquippedItems_fieldNumber));
+                    Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
+                    if (tmpEquippedItemsisdone != null)
+                    {
+                        tmpEquippedItems.EquippedItems = tmpEquippedItemsisdone;
+                    }
+                    continue;
+                case 15:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpAbilities = instance;
+                    Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
+                    Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
+                    if (tmpAbilitiesinstance == null)
+                    {
+                        tmpAbilitiesinstance = new Dictionary<string, short>();
+                    }
+                    int tmpAbilities_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpAbilities_item = tmpAbilitiesinstance;
+                        KeyValuePair<string, short> tmpAbilitiesorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpAbilitiesinstance_item = tmpAbilitiesorig_item;
+                        SubItemToken tmpAbilities_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(tmpAbilitiesinstance_item, source);
+                        ProtoReader.EndSubItem(tmpAbilities_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpAbilities_item).Add(tmpAbilitiesisdone_item);
+                    } while (source.TryReadFieldHeader(tmpAbilities_fieldNumber));
+                    Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
+                    if (tmpAbilitiesisdone != null)
+                    {
+                        tmpAbilities.Abilities = tmpAbilitiesisdone;
+                    }
+                    continue;
+                case 16:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpSkills = instance;
+                    Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
+                    Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
+                    if (tmpSkillsinstance == null)
+                    {
+                        tmpSkillsinstance = new Dictionary<string, short>();
+                    }
+                    int tmpSkills_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, short> tmpSkills_item = tmpSkillsinstance;
+                        KeyValuePair<string, short> tmpSkillsorig_item = default(KeyValuePair<string, short>);
+                        KeyValuePair<string, short> tmpSkillsinstance_item = tmpSkillsorig_item;
+                        SubItemToken tmpSkills_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(tmpSkillsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpSkills_token, source);
+                        ((ICollection<KeyValuePair<string, short>>)tmpSkills_item).Add(tmpSkillsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpSkills_fieldNumber));
+                    Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
+                    if (tmpSkillsisdone != null)
+                    {
+                        tmpSkills.Skills = tmpSkillsisdone;
+                    }
+                    continue;
+                case 17:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpCampaigns = instance;
+                    Dictionary<string, Readers.CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, Readers.CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
+                    if (tmpCampaignsinstance == null)
+                    {
+                        tmpCampaignsinstance = new Dictionary<string, Readers.CampaignProto>();
+                    }
+                    int tmpCampaigns_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, Readers.CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, Readers.CampaignProto>);
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
+                        SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpCampaigns_token, source);
+                        ((ICollection<KeyValuePair<string, Readers.CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
+                    Dictionary<string, Readers.CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
+                    if (tmpCampaignsisdone != null)
+                    {
+                        tmpCampaigns.Campaigns = tmpCampaignsisdone;
+                    }
+                    continue;
+                case 18:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpUserName = instance;
+                    string tmpUserNamevalue = source.ReadString();
+                    if (tmpUserNamevalue != null)
+                    {
+                        tmpUserName.UserName = tmpUserNamevalue;
+                    }
+                    continue;
+                case 19:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpUserStatsProto = instance;
+                    // The stats object already on the instance, if any, is merged into rather than
+                    // replaced.
+                    Readers.UserStatsProto tmpUserStatsProtoinstance = instance.UserStatsProto;
+                    SubItemToken tmpUserStatsProto_token = ProtoReader.StartSubItem(source);
+                    Readers.UserStatsProto tmpUserStatsProtoisdone = Read(tmpUserStatsProtoinstance, source);
+                    ProtoReader.EndSubItem(tmpUserStatsProto_token, source);
+                    if (tmpUserStatsProtoisdone != null)
+                    {
+                        tmpUserStatsProto.UserStatsProto = tmpUserStatsProtoisdone;
+                    }
+                    continue;
+                case 20:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpUserFlags = instance;
+                    Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
+                    Dictionary<string, bool> tmpUserFlags_lvalue = tmpUserFlagsinstance;
+                    if (tmpUserFlagsinstance == null)
+                    {
+                        tmpUserFlagsinstance = new Dictionary<string, bool>();
+                    }
+                    int tmpUserFlags_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        Dictionary<string, bool> tmpUserFlags_item = tmpUserFlagsinstance;
+                        KeyValuePair<string, bool> tmpUserFlagsorig_item = default(KeyValuePair<string, bool>);
+                        KeyValuePair<string, bool> tmpUserFlagsinstance_item = tmpUserFlagsorig_item;
+                        SubItemToken tmpUserFlags_token = ProtoReader.StartSubItem(source);
+                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(tmpUserFlagsinstance_item, source);
+                        ProtoReader.EndSubItem(tmpUserFlags_token, source);
+                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlags_item).Add(tmpUserFlagsisdone_item);
+                    } while (source.TryReadFieldHeader(tmpUserFlags_fieldNumber));
+                    Dictionary<string, bool> tmpUserFlagsisdone = (object)tmpUserFlags_lvalue == (object)tmpUserFlagsinstance ? null : tmpUserFlagsinstance;
+                    if (tmpUserFlagsisdone != null)
+                    {
+                        tmpUserFlags.UserFlags = tmpUserFlagsisdone;
+                    }
+                    continue;
+                case 21:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpAchievements = instance;
+                    // The same merge rule applies to the achievements sub-message.
+                    Readers.UserAchievementsProto tmpAchievementsinstance = instance.Achievements;
+                    SubItemToken tmpAchievements_token = ProtoReader.StartSubItem(source);
+                    Readers.UserAchievementsProto tmpAchievementsisdone = Read(tmpAchievementsinstance, source);
+                    ProtoReader.EndSubItem(tmpAchievements_token, source);
+                    if (tmpAchievementsisdone != null)
+                    {
+                        tmpAchievements.Achievements = tmpAchievementsisdone;
+                    }
+                    continue;
+                case 22:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpTotalPlayTime = instance;
+                    tmpTotalPlayTime.TotalPlayTime = source.ReadUInt32();
+                    continue;
+                case 23:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GetUserResponse tmpPremiumTokens = instance;
+                    tmpPremiumTokens.PremiumTokens = source.ReadUInt32();
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// The four Save*Response types each carry only a SyncTime in field 1. That field is always
+    /// written, even at its default.
+    /// </summary>
+    private static void Write(Writers.SaveStoreItemsResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveStoreItemsResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveStoreItemsResponse), writer.GetType());
+        }
+        System.DateTime tmpSyncTime;
+        tmpSyncTime = writer.SyncTime;
+        ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+        BclHelpers.WriteDateTime(tmpSyncTime, dest);
+    }
+    /// <summary>
+    /// Reads a SaveStoreItemsResponse. If field 1 is missing, SyncTime keeps its constructor value.
+    /// </summary>
+    private static Readers.SaveStoreItemsResponse Read(Readers.SaveStoreItemsResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveStoreItemsResponse tmpSyncTime = instance;
+                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    private static void Write(Writers.SaveSkillsResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveSkillsResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveSkillsResponse), writer.GetType());
+        }
+        System.DateTime tmpSyncTime;
+        tmpSyncTime = writer.SyncTime;
+        ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+        BclHelpers.WriteDateTime(tmpSyncTime, dest);
+    }
+    private static Readers.SaveSkillsResponse Read(Readers.SaveSkillsResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveSkillsResponse tmpSyncTime = instance;
+                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    private static void Write(Writers.SaveCoreUserResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveCoreUserResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCoreUserResponse), writer.GetType());
+        }
+        System.DateTime tmpSyncTime;
+        tmpSyncTime = writer.SyncTime;
+        ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+        BclHelpers.WriteDateTime(tmpSyncTime, dest);
+    }
+    private static Readers.SaveCoreUserResponse Read(Readers.SaveCoreUserResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCoreUserResponse tmpSyncTime = instance;
+                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    private static void Write(Writers.SaveCampaignsResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveCampaignsResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCampaignsResponse), writer.GetType());
+        }
+        System.DateTime tmpSyncTime;
+        tmpSyncTime = writer.SyncTime;
+        ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+        BclHelpers.WriteDateTime(tmpSyncTime, dest);
+    }
+    private static Readers.SaveCampaignsResponse Read(Readers.SaveCampaignsResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveCampaignsResponse tmpSyncTime = instance;
+                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes a GameStatsEntryCommand: the user id, the campaign Guid and up to two per-player stat
+    /// blocks.
+    /// </summary>
+    private static void Write(Writers.GameStatsEntryCommand writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.GameStatsEntryCommand))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GameStatsEntryCommand), writer.GetType());
+        }
+        string tmpUserId;
+        tmpUserId = writer.UserId;
+        if (tmpUserId != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpUserId, dest);
+        }
+        System.Guid tmpCampaignId;
+        tmpCampaignId = writer.CampaignId;
+        // An empty Guid is treated as "no campaign" and omitted, in line with how zero is handled
+        // for the numeric fields.
+        if (!tmpCampaignId.Equals(System.Guid.Empty))
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            // The Guid is written through BclHelpers as a sub-message, hence the String wire type
+            // in the header.
+            BclHelpers.WriteGuid(tmpCampaignId, dest);
+        }
+        Readers.SaveGameStats tmpPlayerOneStats;
+        tmpPlayerOneStats = writer.PlayerOneStats;
+        if (tmpPlayerOneStats != null)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
+            // Each player's stats are a separate length-prefixed sub-message. Field 3 is player
+            // one and field 4 is player two, and a null block is simply absent.
+            SubItemToken tmpPlayerOneStats_token = ProtoWriter.StartSubItem(tmpPlayerOneStats, dest);
+            Write(tmpPlayerOneStats, dest);
+            ProtoWriter.EndSubItem(tmpPlayerOneStats_token, dest);
+        }
+        Readers.SaveGameStats tmpPlayerTwoStats;
+        tmpPlayerTwoStats = writer.PlayerTwoStats;
+        if (tmpPlayerTwoStats != null)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
+            SubItemToken tmpPlayerTwoStats_token = ProtoWriter.StartSubItem(tmpPlayerTwoStats, dest);
+            Write(tmpPlayerTwoStats, dest);
+            ProtoWriter.EndSubItem(tmpPlayerTwoStats_token, dest);
+        }
+    }
+    /// <summary>
+    /// Reads a GameStatsEntryCommand. A missing player block leaves that property as it was, which
+    /// is null on a freshly created instance only if the constructor leaves it null.
+    /// </summary>
+    private static Readers.GameStatsEntryCommand Read(Readers.GameStatsEntryCommand instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GameStatsEntryCommand tmpUserId = instance;
+                    string tmpUserIdvalue = source.ReadString();
+                    if (tmpUserIdvalue != null)
+                    {
+                        tmpUserId.UserId = tmpUserIdvalue;
+                    }
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GameStatsEntryCommand tmpCampaignId = instance;
+                    // The Guid is read back through BclHelpers in the same format the writer used.
+                    tmpCampaignId.CampaignId = BclHelpers.ReadGuid(source);
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GameStatsEntryCommand tmpPlayerOneStats = instance;
+                    Readers.SaveGameStats tmpPlayerOneStatsinstance = instance.PlayerOneStats;
+                    SubItemToken tmpPlayerOneStats_token = ProtoReader.StartSubItem(source);
+                    Readers.SaveGameStats tmpPlayerOneStatsisdone = Read(tmpPlayerOneStatsinstance, source);
+                    ProtoReader.EndSubItem(tmpPlayerOneStats_token, source);
+                    if (tmpPlayerOneStatsisdone != null)
+                    {
+                        tmpPlayerOneStats.PlayerOneStats = tmpPlayerOneStatsisdone;
+                    }
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    Readers.GameStatsEntryCommand tmpPlayerTwoStats = instance;
+                    Readers.SaveGameStats tmpPlayerTwoStatsinstance = instance.PlayerTwoStats;
+                    SubItemToken tmpPlayerTwoStats_token = ProtoReader.StartSubItem(source);
+                    Readers.SaveGameStats tmpPlayerTwoStatsisdone = Read(tmpPlayerTwoStatsinstance, source);
+                    ProtoReader.EndSubItem(tmpPlayerTwoStats_token, source);
+                    if (tmpPlayerTwoStatsisdone != null)
+                    {
+                        tmpPlayerTwoStats.PlayerTwoStats = tmpPlayerTwoStatsisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// GameStatsEntryResponse has no fields, so after the type check nothing is written and the
+    /// message is empty on the wire.
+    /// </summary>
+    private static void Write(Writers.GameStatsEntryResponse writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.GameStatsEntryResponse))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GameStatsEntryResponse), writer.GetType());
+        }
+    }
+    /// <summary>
+    /// With no known fields, every incoming field is skipped. The result is always a fresh or
+    /// untouched instance.
+    /// </summary>
+    private static Readers.GameStatsEntryResponse Read(Readers.GameStatsEntryResponse instance, ProtoReader source)
+    {
+        int fieldNumber;
+        // Even with no known fields, the loop must still run to the end so the reader's position
+        // is left after this message.
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                default:
+                    if (instance == null) { instance = new Readers.GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes UserStatsProto. Each float is a fixed 4-byte value, so a present field always costs 5
+    /// bytes including its one-byte header.
+    /// </summary>
+    private static void Write(Writers.UserStatsProto writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.UserStatsProto))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.UserStatsProto), writer.GetType());
+        }
+        float tmpDefence;
+        tmpDefence = writer.Defence;
+        // A comparison with zero also treats -0.0 as zero and omits it. NaN compares unequal to
+        // zero, so NaN is written.
+        if (tmpDefence != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpDefence, dest);
+        }
+        float tmpMovement;
+        tmpMovement = writer.Movement;
+        if (tmpMovement != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpMovement, dest);
+        }
+        float tmpAttack;
+        tmpAttack = writer.Attack;
+        if (tmpAttack != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpAttack, dest);
+        }
+        float tmpPassing;
+        tmpPassing = writer.Passing;
+        if (tmpPassing != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpPassing, dest);
+        }
+        float tmpDefenceCalculated;
+        tmpDefenceCalculated = writer.DefenceCalculated;
+        if (tmpDefenceCalculated != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpDefenceCalculated, dest);
+        }
+        float tmpMovementCalculated;
+        tmpMovementCalculated = writer.MovementCalculated;
+        if (tmpMovementCalculated != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(6, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpMovementCalculated, dest);
+        }
+        float tmpAttackCalculated;
+        tmpAttackCalculated = writer.AttackCalculated;
+        if (tmpAttackCalculated != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(7, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpAttackCalculated, dest);
+        }
+        float tmpPassingCalculated;
+        tmpPassingCalculated = writer.PassingCalculated;
+        if (tmpPassingCalculated != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(8, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpPassingCalculated, dest);
+        }
+        float tmpDefencePercent;
+        tmpDefencePercent = writer.DefencePercent;
+        if (tmpDefencePercent != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(9, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpDefencePercent, dest);
+        }
+        float tmpMovementPercent;
+        tmpMovementPercent = writer.MovementPercent;
+        if (tmpMovementPercent != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(10, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpMovementPercent, dest);
+        }
+        float tmpAttackPercent;
+        tmpAttackPercent = writer.AttackPercent;
+        if (tmpAttackPercent != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(11, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpAttackPercent, dest);
+        }
+        float tmpPassingPercent;
+        tmpPassingPercent = writer.PassingPercent;
+        if (tmpPassingPercent != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(12, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpPassingPercent, dest);
+        }
+        float tmpSubStatTackleAttack;
+        tmpSubStatTackleAttack = writer.SubStatTackleAttack;
+        if (tmpSubStatTackleAttack != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(13, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatTackleAttack, dest);
+        }
+        float tmpSubStatTackleDefend;
+        tmpSubStatTackleDefend = writer.SubStatTackleDefend;
+        if (tmpSubStatTackleDefend != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(14, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatTackleDefend, dest);
+        }
+        float tmpSubStatSaveChance;
+        tmpSubStatSaveChance = writer.SubStatSaveChance;
+        if (tmpSubStatSaveChance != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(15, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatSaveChance, dest);
+        }
+        float tmpSubStatScoreChance;
+        tmpSubStatScoreChance = writer.SubStatScoreChance;
+        if (tmpSubStatScoreChance != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(16, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatScoreChance, dest);
+        }
+        float tmpSubStatMoveSpeed;
+        tmpSubStatMoveSpeed = writer.SubStatMoveSpeed;
+        if (tmpSubStatMoveSpeed != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(17, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatMoveSpeed, dest);
+        }
+        float tmpSubStatPassSuccessChance;
+        tmpSubStatPassSuccessChance = writer.SubStatPassSuccessChance;
+        if (tmpSubStatPassSuccessChance != (float)0)
+        {
+            ProtoWriter.WriteFieldHeader(18, WireType.Fixed32, dest);
+            ProtoWriter.WriteSingle(tmpSubStatPassSuccessChance, dest);
+        }
+    }
+    /// <summary>
+    /// Reads UserStatsProto. Fields arrive as fixed32 singles, and absent ones keep their current
+    /// values.
+    /// </summary>
+    private static Readers.UserStatsProto Read(Readers.UserStatsProto instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpDefence = instance;
+                    tmpDefence.Defence = source.ReadSingle();
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpMovement = instance;
+                    tmpMovement.Movement = source.ReadSingle();
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpAttack = instance;
+                    tmpAttack.Attack = source.ReadSingle();
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpPassing = instance;
+                    tmpPassing.Passing = source.ReadSingle();
+                    continue;
+                case 5:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpDefenceCalculated = instance;
+                    tmpDefenceCalculated.DefenceCalculated = source.ReadSingle();
+                    continue;
+                case 6:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpMovementCalculated = instance;
+                    tmpMovementCalculated.MovementCalculated = source.ReadSingle();
+                    continue;
+                case 7:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpAttackCalculated = instance;
+                    tmpAttackCalculated.AttackCalculated = source.ReadSingle();
+                    continue;
+                case 8:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpPassingCalculated = instance;
+                    tmpPassingCalculated.PassingCalculated = source.ReadSingle();
+                    continue;
+                case 9:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpDefencePercent = instance;
+                    tmpDefencePercent.DefencePercent = source.ReadSingle();
+                    continue;
+                case 10:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpMovementPercent = instance;
+                    tmpMovementPercent.MovementPercent = source.ReadSingle();
+                    continue;
+                case 11:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpAttackPercent = instance;
+                    tmpAttackPercent.AttackPercent = source.ReadSingle();
+                    continue;
+                case 12:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpPassingPercent = instance;
+                    tmpPassingPercent.PassingPercent = source.ReadSingle();
+                    continue;
+                case 13:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatTackleAttack = instance;
+                    tmpSubStatTackleAttack.SubStatTackleAttack = source.ReadSingle();
+                    continue;
+                case 14:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatTackleDefend = instance;
+                    tmpSubStatTackleDefend.SubStatTackleDefend = source.ReadSingle();
+                    continue;
+                case 15:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatSaveChance = instance;
+                    tmpSubStatSaveChance.SubStatSaveChance = source.ReadSingle();
+                    continue;
+                case 16:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatScoreChance = instance;
+                    tmpSubStatScoreChance.SubStatScoreChance = source.ReadSingle();
+                    continue;
+                case 17:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatMoveSpeed = instance;
+                    tmpSubStatMoveSpeed.SubStatMoveSpeed = source.ReadSingle();
+                    continue;
+                case 18:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserStatsProto tmpSubStatPassSuccessChance = instance;
+                    tmpSubStatPassSuccessChance.SubStatPassSuccessChance = source.ReadSingle();
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes one string-to-bool map entry: the key as field 1 and the value as field 2.
+    /// </summary>
+    private static void Write(KeyValuePair<string, bool> item, ProtoWriter dest)
+    {
+        string tmpKey;
+        tmpKey = item.Key;
+        // A null key is left out, so on reading the key comes back null.
+        if (tmpKey != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpKey, dest);
+        }
+        bool tmpValue;
+        tmpValue = item.Value;
+        // The bool is written even when false. Unlike the message fields, the entry always carries
+        // its value.
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+        ProtoWriter.WriteBoolean(tmpValue, dest);
+    }
+    /// <summary>
+    /// Reads one string-to-bool entry. KeyValuePair is immutable, so the parts are collected in
+    /// locals and a new pair is built at the end.
+    /// </summary>
+    private static KeyValuePair<string, bool> Read(KeyValuePair<string, bool> orig_item, ProtoReader source)
+    {
+        string tmpKey;
+        tmpKey = orig_item.Key;
+        bool tmpValue;
+        tmpValue = orig_item.Value;
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    string tmpKeyvalue = source.ReadString();
+                    if (tmpKeyvalue != null)
+                    {
+                        tmpKey = tmpKeyvalue;
+                    }
+                    // This break leaves only the switch. The while loop goes on to the next field
+                    // until the sub-message ends.
+                    break;
+                case 2:
+                    tmpValue = source.ReadBoolean();
+                    break;
+                default:
+                    source.SkipField();
+                    break;
+            }
+        }
+        // If field 1 never arrived, the key stays null. Adding such an entry to a Dictionary
+        // throws ArgumentNullException.
+        orig_item = new KeyValuePair<string, bool>(tmpKey, tmpValue);
+        return orig_item;
+    }
+    /// <summary>
+    /// Writes one string-to-CampaignProto entry. The value is nested as its own sub-message, and a
+    /// null value is omitted.
+    /// </summary>
+    private static void Write(KeyValuePair<string, Readers.CampaignProto> item, ProtoWriter dest)
+    {
+        string tmpKey;
+        tmpKey = item.Key;
+        if (tmpKey != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpKey, dest);
+        }
+        Readers.CampaignProto tmpValue;
+        tmpValue = item.Value;
+        if (tmpValue != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+            SubItemToken tmpValue_token = ProtoWriter.StartSubItem(tmpValue, dest);
+            Write(tmpValue, dest);
+            ProtoWriter.EndSubItem(tmpValue_token, dest);
+        }
+    }
+    /// <summary>
+    /// Reads one campaign entry. A missing value field leaves the value null in the resulting pair.
+    /// </summary>
+    private static KeyValuePair<string, Readers.CampaignProto> Read(KeyValuePair<string, Readers.CampaignProto> orig_item, ProtoReader source)
+    {
+        string tmpKey;
+        tmpKey = orig_item.Key;
+        Readers.CampaignProto tmpValue;
+        tmpValue = orig_item.Value;
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    string tmpKeyvalue = source.ReadString();
+                    if (tmpKeyvalue != null)
+                    {
+                        tmpKey = tmpKeyvalue;
+                    }
+                    break;
+                case 2:
+                    Readers.CampaignProto tmpValueinstance = tmpValue;
+                    SubItemToken tmpValue_token = ProtoReader.StartSubItem(source);
+                    // The value read starts from the pair's current value, which is null for a
+                    // fresh entry, so Read creates a new CampaignProto.
+                    Readers.CampaignProto tmpValueisdone = Read(tmpValueinstance, source);
+                    ProtoReader.EndSubItem(tmpValue_token, source);
+                    if (tmpValueisdone != null)
+                    {
+                        tmpValue = tmpValueisdone;
+                    }
+                    break;
+                default:
+                    source.SkipField();
+                    break;
+            }
+        }
+        orig_item = new KeyValuePair<string, Readers.CampaignProto>(tmpKey, tmpValue);
+        return orig_item;
+    }
+    /// <summary>
+    /// Writes one string-to-short entry. The value is always written, and a negative short takes
+    /// ten varint bytes.
+    /// </summary>
+    private static void Write(KeyValuePair<string, short> item, ProtoWriter dest)
+    {
+        string tmpKey;
+        tmpKey = item.Key;
+        if (tmpKey != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            ProtoWriter.WriteString(tmpKey, dest);
+        }
+        short tmpValue;
+        tmpValue = item.Value;
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+        ProtoWriter.WriteInt16(tmpValue, dest);
+    }
+    /// <summary>
+    /// Reads one string-to-short entry. A missing value field gives zero.
+    /// </summary>
+    private static KeyValuePair<string, short> Read(KeyValuePair<string, short> orig_item, ProtoReader source)
+    {
+        string tmpKey;
+        tmpKey = orig_item.Key;
+        short tmpValue;
+        tmpValue = orig_item.Value;
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    string tmpKeyvalue = source.ReadString();
+                    if (tmpKeyvalue != null)
+                    {
+                        tmpKey = tmpKeyvalue;
+                    }
+                    break;
+                case 2:
+                    tmpValue = source.ReadInt16();
+                    break;
+                default:
+                    source.SkipField();
+                    break;
+            }
+        }
+        orig_item = new KeyValuePair<string, short>(tmpKey, tmpValue);
+        return orig_item;
+    }
+    /// <summary>
+    /// Writes UserAchievementsProto as eight int32 varints. Zero counts are omitted, and a negative
+    /// count would take ten bytes.
+    /// </summary>
+    private static void Write(Writers.UserAchievementsProto writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.UserAchievementsProto))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.UserAchievementsProto), writer.GetType());
+        }
+        int tmpNumberOfGoals;
+        tmpNumberOfGoals = writer.NumberOfGoals;
+        if (tmpNumberOfGoals != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfGoals, dest);
+        }
+        int tmpNumberOfTackles;
+        tmpNumberOfTackles = writer.NumberOfTackles;
+        if (tmpNumberOfTackles != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfTackles, dest);
+        }
+        int tmpNumberOfPasses;
+        tmpNumberOfPasses = writer.NumberOfPasses;
+        if (tmpNumberOfPasses != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfPasses, dest);
+        }
+        int tmpNumberOfGamesWon;
+        tmpNumberOfGamesWon = writer.NumberOfGamesWon;
+        if (tmpNumberOfGamesWon != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfGamesWon, dest);
+        }
+        int tmpNumberOfBoostersUsed;
+        tmpNumberOfBoostersUsed = writer.NumberOfBoostersUsed;
+        if (tmpNumberOfBoostersUsed != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfBoostersUsed, dest);
+        }
+        int tmpNumberOfMovesUsed;
+        tmpNumberOfMovesUsed = writer.NumberOfMovesUsed;
+        if (tmpNumberOfMovesUsed != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpNumberOfMovesUsed, dest);
+        }
+        int tmpAmountOfMoneySpent;
+        tmpAmountOfMoneySpent = writer.AmountOfMoneySpent;
+        if (tmpAmountOfMoneySpent != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpAmountOfMoneySpent, dest);
+        }
+        int tmpTotalGamesPlayed;
+        tmpTotalGamesPlayed = writer.TotalGamesPlayed;
+        if (tmpTotalGamesPlayed != (int)0)
+        {
+            ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(tmpTotalGamesPlayed, dest);
+        }
+    }
+    /// <summary>
+    /// Reads UserAchievementsProto. Absent counters keep their current values.
+    /// </summary>
+    private static Readers.UserAchievementsProto Read(Readers.UserAchievementsProto instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfGoals = instance;
+                    tmpNumberOfGoals.NumberOfGoals = source.ReadInt32();
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfTackles = instance;
+                    tmpNumberOfTackles.NumberOfTackles = source.ReadInt32();
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfPasses = instance;
+                    tmpNumberOfPasses.NumberOfPasses = source.ReadInt32();
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfGamesWon = instance;
+                    tmpNumberOfGamesWon.NumberOfGamesWon = source.ReadInt32();
+                    continue;
+                case 5:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfBoostersUsed = instance;
+                    tmpNumberOfBoostersUsed.NumberOfBoostersUsed = source.ReadInt32();
+                    continue;
+                case 6:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpNumberOfMovesUsed = instance;
+                    tmpNumberOfMovesUsed.NumberOfMovesUsed = source.ReadInt32();
+                    continue;
+                case 7:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpAmountOfMoneySpent = instance;
+                    tmpAmountOfMoneySpent.AmountOfMoneySpent = source.ReadInt32();
+                    continue;
+                case 8:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.UserAchievementsProto tmpTotalGamesPlayed = instance;
+                    tmpTotalGamesPlayed.TotalGamesPlayed = source.ReadInt32();
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes the stats for one player in one match.
+    /// </summary>
+    private static void Write(Writers.SaveGameStats writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.SaveGameStats))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveGameStats), writer.GetType());
+        }
+        bool tmpIsAi;
+        tmpIsAi = writer.IsAi;
+        // IsAi is written only when true. A false value is indistinguishable from "not sent".
+        if (tmpIsAi)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+            ProtoWriter.WriteBoolean(tmpIsAi, dest);
+        }
+        List<short> tmpGoals;
+        tmpGoals = writer.Goals;
+        // Goals are written unpacked, one field-2 varint per element, in list order. Duplicate
+        // values are kept.
+        if (tmpGoals != null)
+        {
+            using (List<short>.Enumerator en = tmpGoals.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    short tmpGoals_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+                    ProtoWriter.WriteInt16(tmpGoals_item, dest);
+                }
+            }
+        }
+        short tmpShots;
+        tmpShots = writer.Shots;
+        if (tmpShots != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpShots, dest);
+        }
+        short tmpPasses;
+        tmpPasses = writer.Passes;
+        if (tmpPasses != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpPasses, dest);
+        }
+        short tmpTacklesSuccess;
+        tmpTacklesSuccess = writer.TacklesSuccess;
+        if (tmpTacklesSuccess != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpTacklesSuccess, dest);
+        }
+        short tmpTacklesFail;
+        tmpTacklesFail = writer.TacklesFail;
+        if (tmpTacklesFail != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpTacklesFail, dest);
+        }
+        short tmpTacklesLostBall;
+        tmpTacklesLostBall = writer.TacklesLostBall;
+        if (tmpTacklesLostBall != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpTacklesLostBall, dest);
+        }
+        double tmpBallOwnedTime;
+        tmpBallOwnedTime = writer.BallOwnedTime;
+        // Durations are fixed 8-byte doubles. A zero duration is omitted.
+        if (tmpBallOwnedTime != (double)0)
+        {
+            ProtoWriter.WriteFieldHeader(8, WireType.Fixed64, dest);
+            ProtoWriter.WriteDouble(tmpBallOwnedTime, dest);
+        }
+        double tmpDefenceTime;
+        tmpDefenceTime = writer.DefenceTime;
+        if (tmpDefenceTime != (double)0)
+        {
+            ProtoWriter.WriteFieldHeader(9, WireType.Fixed64, dest);
+            ProtoWriter.WriteDouble(tmpDefenceTime, dest);
+        }
+        double tmpAttackTime;
+        tmpAttackTime = writer.AttackTime;
+        if (tmpAttackTime != (double)0)
+        {
+            ProtoWriter.WriteFieldHeader(10, WireType.Fixed64, dest);
+            ProtoWriter.WriteDouble(tmpAttackTime, dest);
+        }
+        List<string> tmpSpecialMovesUsed;
+        tmpSpecialMovesUsed = writer.SpecialMovesUsed;
+        // Each string in the list becomes its own field-11 record. Their order on the wire follows
+        // the list.
+        if (tmpSpecialMovesUsed != null)
+        {
+            using (List<string>.Enumerator en = tmpSpecialMovesUsed.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    string tmpSpecialMovesUsed_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
+                    ProtoWriter.WriteString(tmpSpecialMovesUsed_item, dest);
+                }
+            }
+        }
+        List<string> tmpBoostersUsed;
+        tmpBoostersUsed = writer.BoostersUsed;
+        if (tmpBoostersUsed != null)
+        {
+            using (List<string>.Enumerator en = tmpBoostersUsed.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    string tmpBoostersUsed_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(12, WireType.String, dest);
+                    ProtoWriter.WriteString(tmpBoostersUsed_item, dest);
+                }
+            }
+        }
+        List<string> tmpSpecialShotsUsed;
+        tmpSpecialShotsUsed = writer.SpecialShotsUsed;
+        if (tmpSpecialShotsUsed != null)
+        {
+            using (List<string>.Enumerator en = tmpSpecialShotsUsed.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    string tmpSpecialShotsUsed_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(13, WireType.String, dest);
+                    ProtoWriter.WriteString(tmpSpecialShotsUsed_item, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads one player's stats. List fields append to any list already present.
+    /// </summary>
+    private static Readers.SaveGameStats Read(Readers.SaveGameStats instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpIsAi = instance;
+                    tmpIsAi.IsAi = source.ReadBoolean();
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpGoals = instance;
+                    List<short> tmpGoalsinstance = tmpGoals.Goals;
+                    List<short> tmpGoals_lvalue = tmpGoalsinstance;
+                    if (tmpGoalsinstance == null)
+                    {
+                        tmpGoalsinstance = new List<short>();
+                    }
+                    // Goals are accepted both packed and unpacked. A String wire type means one
+                    // length-prefixed block of varints, while anything else is a run of single
+                    // varint fields. The writer above only ever produces the unpacked form.
+                    if (source.WireType == WireType.String)
+                    {
+                        SubItemToken tmpGoals_token = ProtoReader.StartSubItem(source);
+                        // HasSubValue keeps reading varints until the packed block's length is
+                        // used up.
+                        while (ProtoReader.HasSubValue(WireType.Variant, source))
+                        {
+                            tmpGoalsinstance.Add(source.ReadInt16());
+                        }
+                        ProtoReader.EndSubItem(tmpGoals_token, source);
+                    }
+                    else
+                    {
+                        int tmpGoals_fieldNumber = source.FieldNumber;
+                        do
+                        {
+                            // In the unpacked form, consecutive field-2 records are consumed here.
+                            // A later non-adjacent run is handled by another pass through this
+                            // case.
+                            tmpGoalsinstance.Add(source.ReadInt16());
+                        } while (source.TryReadFieldHeader(tmpGoals_fieldNumber));
+                    }
+                    List<short> tmpGoalsisdone = (object)tmpGoals_lvalue == (object)tmpGoalsinstance ? null : tmpGoalsinstance;
+                    if (tmpGoalsisdone != null)
+                    {
+                        tmpGoals.Goals = tmpGoalsisdone;
+                    }
+                    continue;
+                case 3:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpShots = instance;
+                    tmpShots.Shots = source.ReadInt16();
+                    continue;
+                case 4:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpPasses = instance;
+                    tmpPasses.Passes = source.ReadInt16();
+                    continue;
+                case 5:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpTacklesSuccess = instance;
+                    tmpTacklesSuccess.TacklesSuccess = source.ReadInt16();
+                    continue;
+                case 6:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpTacklesFail = instance;
+                    tmpTacklesFail.TacklesFail = source.ReadInt16();
+                    continue;
+                case 7:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpTacklesLostBall = instance;
+                    tmpTacklesLostBall.TacklesLostBall = source.ReadInt16();
+                    continue;
+                case 8:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpBallOwnedTime = instance;
+                    tmpBallOwnedTime.BallOwnedTime = source.ReadDouble();
+                    continue;
+                case 9:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpDefenceTime = instance;
+                    tmpDefenceTime.DefenceTime = source.ReadDouble();
+                    continue;
+                case 10:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpAttackTime = instance;
+                    tmpAttackTime.AttackTime = source.ReadDouble();
+                    continue;
+                case 11:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpSpecialMovesUsed = instance;
+                    List<string> tmpSpecialMovesUsedinstance = tmpSpecialMovesUsed.SpecialMovesUsed;
+                    List<string> tmpSpecialMovesUsed_lvalue = tmpSpecialMovesUsedinstance;
+                    if (tmpSpecialMovesUsedinstance == null)
+                    {
+                        tmpSpecialMovesUsedinstance = new List<string>();
+                    }
+                    int tmpSpecialMovesUsed_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        // Strings are appended in arrival order, so repeated entries are
+                        // preserved, not de-duplicated.
+                        tmpSpecialMovesUsedinstance.Add(source.ReadString());
+                    } while (source.TryReadFieldHeader(tmpSpecialMovesUsed_fieldNumber));
+                    List<string> tmpSpecialMovesUsedisdone = (object)tmpSpecialMovesUsed_lvalue == (object)tmpSpecialMovesUsedinstance ? null : tmpSpecialMovesUsedinstance;
+                    if (tmpSpecialMovesUsedisdone != null)
+                    {
+                        tmpSpecialMovesUsed.SpecialMovesUsed = tmpSpecialMovesUsedisdone;
+                    }
+                    continue;
+                case 12:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpBoostersUsed = instance;
+                    List<string> tmpBoostersUsedinstance = tmpBoostersUsed.BoostersUsed;
+                    List<string> tmpBoostersUsed_lvalue = tmpBoostersUsedinstance;
+                    if (tmpBoostersUsedinstance == null)
+                    {
+                        tmpBoostersUsedinstance = new List<string>();
+                    }
+                    int tmpBoostersUsed_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        tmpBoostersUsedinstance.Add(source.ReadString());
+                    } while (source.TryReadFieldHeader(tmpBoostersUsed_fieldNumber));
+                    List<string> tmpBoostersUsedisdone = (object)tmpBoostersUsed_lvalue == (object)tmpBoostersUsedinstance ? null : tmpBoostersUsedinstance;
+                    if (tmpBoostersUsedisdone != null)
+                    {
+                        tmpBoostersUsed.BoostersUsed = tmpBoostersUsedisdone;
+                    }
+                    continue;
+                case 13:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    Readers.SaveGameStats tmpSpecialShotsUsed = instance;
+                    List<string> tmpSpecialShotsUsedinstance = tmpSpecialShotsUsed.SpecialShotsUsed;
+                    List<string> tmpSpecialShotsUsed_lvalue = tmpSpecialShotsUsedinstance;
+                    if (tmpSpecialShotsUsedinstance == null)
+                    {
+                        tmpSpecialShotsUsedinstance = new List<string>();
+                    }
+                    int tmpSpecialShotsUsed_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        tmpSpecialShotsUsedinstance.Add(source.ReadString());
+                    } while (source.TryReadFieldHeader(tmpSpecialShotsUsed_fieldNumber));
+                    List<string> tmpSpecialShotsUsedisdone = (object)tmpSpecialShotsUsed_lvalue == (object)tmpSpecialShotsUsedinstance ? null : tmpSpecialShotsUsedinstance;
+                    if (tmpSpecialShotsUsedisdone != null)
+                    {
+                        tmpSpecialShotsUsed.SpecialShotsUsed = tmpSpecialShotsUsedisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// Writes CampaignProto: a play count and the list of sub-objective names.
+    /// </summary>
+    private static void Write(Writers.CampaignProto writer, ProtoWriter dest)
+    {
+        if (writer.GetType() != typeof(Writers.CampaignProto))
+        {
+            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.CampaignProto), writer.GetType());
+        }
+        short tmpPlayCount;
+        tmpPlayCount = writer.PlayCount;
+        if (tmpPlayCount != (short)0)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+            ProtoWriter.WriteInt16(tmpPlayCount, dest);
+        }
+        List<string> tmpSubObjectives;
+        tmpSubObjectives = writer.SubObjectives;
+        if (tmpSubObjectives != null)
+        {
+            using (List<string>.Enumerator en = tmpSubObjectives.GetEnumerator())
+            {
+                while (en.MoveNext())
+                {
+                    string tmpSubObjectives_item = en.Current;
+                    ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
+                    ProtoWriter.WriteString(tmpSubObjectives_item, dest);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Reads CampaignProto. Sub-objectives append to an existing list rather than replacing it.
+    /// </summary>
+    private static Readers.CampaignProto Read(Readers.CampaignProto instance, ProtoReader source)
+    {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
+        {
+            switch (fieldNumber)
+            {
+                case 1:
+                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.CampaignProto tmpPlayCount = instance;
+                    tmpPlayCount.PlayCount = source.ReadInt16();
+                    continue;
+                case 2:
+                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    Readers.CampaignProto tmpSubObjectives = instance;
+                    List<string> tmpSubObjectivesinstance = tmpSubObjectives.SubObjectives;
+                    List<string> tmpSubObjectives_lvalue = tmpSubObjectivesinstance;
+                    if (tmpSubObjectivesinstance == null)
+                    {
+                        tmpSubObjectivesinstance = new List<string>();
+                    }
+                    int tmpSubObjectives_fieldNumber = source.FieldNumber;
+                    do
+                    {
+                        tmpSubObjectivesinstance.Add(source.ReadString());
+                    } while (source.TryReadFieldHeader(tmpSubObjectives_fieldNumber));
+                    List<string> tmpSubObjectivesisdone = (object)tmpSubObjectives_lvalue == (object)tmpSubObjectivesinstance ? null : tmpSubObjectivesinstance;
+                    if (tmpSubObjectivesisdone != null)
+                    {
+                        tmpSubObjectives.SubObjectives = tmpSubObjectivesisdone;
+                    }
+                    continue;
+                default:
+                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    source.SkipField();
+                    continue;
+            }
+        }
+        if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+        return instance;
+    }
+    /// <summary>
+    /// A type that is not in knownTypes gets -1, which protobuf-net treats as "not handled by this
+    /// model".
+    /// </summary>
+    protected override int GetKeyImpl(System.Type type)
+    {
+        return ((System.Collections.IList)knownTypes).IndexOf(type);
+    }
+    /// <summary>
+    /// The key is the index in knownTypes. The cast assumes the value's type matches that index,
+    /// and an unlisted key writes nothing.
+    /// </summary>
+    protected override void Serialize(int key, object value, ProtoWriter dest)
+    {
+        switch (key)
+        {
+            case 0:
+                Write((Writers.SaveCoreUserCommand)value, dest);
+                break;
+            case 1:
+                Write((Writers.SaveCampaignsCommand)value, dest);
+                break;
+            case 2:
+                Write((Writers.SaveSkillsCommand)value, dest);
+                break;
+            case 3:
+                Write((Writers.SaveStoreItemsCommand)value, dest);
+                break;
+            case 4:
+                Write((Writers.GetUserCommand)value, dest);
+                break;
+            case 5:
+                Write((Writers.GetUserResponse)value, dest);
+                break;
+            case 6:
+                Write((Writers.SaveStoreItemsResponse)value, dest);
+                break;
+            case 7:
+                Write((Writers.SaveSkillsResponse)value, dest);
+                break;
+            case 8:
+                Write((Writers.SaveCoreUserResponse)value, dest);
+                break;
+            case 9:
+                Write((Writers.SaveCampaignsResponse)value, dest);
+                break;
+            case 10:
+                Write((Writers.GameStatsEntryCommand)value, dest);
+                break;
+            case 11:
+                Write((Writers.GameStatsEntryResponse)value, dest);
+                break;
+            case 12:
+                Write((Writers.UserStatsProto)value, dest);
+                break;
+            case 13:
+                // The map-entry structs arrive boxed and are unboxed here before writing.
+                Write((KeyValuePair<string, bool>)value, dest);
+                break;
+            case 14:
+                Write((KeyValuePair<string, Writers.CampaignProto>)value, dest);
+                break;
+            case 15:
+                Write((KeyValuePair<string, short>)value, dest);
+                break;
+            case 16:
+                Write((Writers.UserAchievementsProto)value, dest);
+                break;
+            case 17:
+                Write((Writers.SaveGameStats)value, dest);
+                break;
+            case 18:
+                Write((Writers.CampaignProto)value, dest);
+                break;
+        }
+    }
+    /// <summary>
+    /// Unknown keys return null. For the message types a null value makes Read create a fresh
+    /// instance.
+    /// </summary>
+    protected override object Deserialize(int key, object value, ProtoReader source)
+    {
+        switch (key)
+        {
+            case 0:
+                return Read((Readers.SaveCoreUserCommand)value, source);
+            case 1:
+                return Read((Readers.SaveCampaignsCommand)value, source);
+            case 2:
+                return Read((Readers.SaveSkillsCommand)value, source);
+            case 3:
+                return Read((Readers.SaveStoreItemsCommand)value, source);
+            case 4:
+                return Read((Readers.GetUserCommand)value, source);
+            case 5:
+                return Read((Readers.GetUserResponse)value, source);
+            case 6:
+                return Read((Readers.SaveStoreItemsResponse)value, source);
+            case 7:
+                return Read((Readers.SaveSkillsResponse)value, source);
+            case 8:
+                return Read((Readers.SaveCoreUserResponse)value, source);
+            case 9:
+                return Read((Readers.SaveCampaignsResponse)value, source);
+            case 10:
+                return Read((Readers.GameStatsEntryCommand)value, source);
+            case 11:
+                return Read((Readers.GameStatsEntryResponse)value, source);
+            case 12:
+                return Read((Readers.UserStatsProto)value, source);
+            case 13:
+                // The map-entry structs cannot be cast from a null object, so these helpers
+                // substitute a default pair instead.
+                return _13(value, source);
+            case 14:
+                return _14(value, source);
+            case 15:
+                return _15(value, source);
+            case 16:
+                return Read((Readers.UserAchievementsProto)value, source);
+            case 17:
+                return Read((Readers.SaveGameStats)value, source);
+            case 18:
+                return Read((Readers.CampaignProto)value, source);
+            default:
+                return null;
+        }
+    }
+    /// <summary>
+    /// A boxed pair is merged from its current key and value, while null starts from an empty pair
+    /// with a null key and a default value.
+    /// </summary>
+    internal static object _13(object value, ProtoReader source)
+    {
+        if (value != null)
+        {
+            return Read((KeyValuePair<string, bool>)value, source);
+        }
+        return Read(default(KeyValuePair<string, bool>), source);
+    }
+    internal static object _14(object value, ProtoReader source)
+    {
+        if (value != null)
+        {
+            return Read((KeyValuePair<string, Readers.CampaignProto>)value, source);
+        }
+        return Read(default(KeyValuePair<string, Readers.CampaignProto>), source);
+    }
+    internal static object _15(object value, ProtoReader source)
+    {
+        if (value != null)
+        {
+            return Read((KeyValuePair<string, short>)value, source);
+        }
+        return Read(default(KeyValuePair<string, short>), source);
+    }
+}

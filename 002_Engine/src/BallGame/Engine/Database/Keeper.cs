@@ -1,0 +1,6 @@
+namespace BallGame.Engine.Database
+{
+    public class Keeper : Unit
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BallGame.Engine.Database
+{
+    public class Targetable : Definition
+    {
+
+    }
+}

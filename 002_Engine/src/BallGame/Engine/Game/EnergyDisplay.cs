@@ -1,0 +1,49 @@
+/*
+ * Keeps an NGUI slider bar turned to face the main camera every frame, in edit mode as well as in
+ * play, and looks up the SoccerActor on the same object.
+ */
+namespace BallGame.Engine.Game {
+    using BallGame.Engine.Behaviors;
+    using UnityEngine;
+    using global::Engine.Base.Logging;
+    using global::Engine.Game.Soccer.Actors;
+
+    [ExecuteInEditMode]
+    public class EnergyDisplay : MonoBehaviour
+    {
+        public UISlider Bar;
+        public Texture barStaminaTexture;
+        private global::Engine.Game.Soccer.Actors.SoccerActor _unit;
+        private Quaternion lookRotation;
+        
+        private Transform observerTransform;
+
+        public Transform headTransform;
+
+        public void Awake()
+        {
+            _unit = GetComponent<global::Engine.Game.Soccer.Actors.SoccerActor>();
+            observerTransform = Camera.main.transform;
+        }
+
+        public void Update()
+        {
+            // The lookup is retried each frame until a SoccerActor is found on the same object.
+            if (!_unit)
+            {
+                _unit = GetComponent<global::Engine.Game.Soccer.Actors.SoccerActor>();
+            }
+
+            // The bar's rotation is the camera's rotation followed by a -90° turn about X,
+            // recomputed every frame from Camera.main.
+            Quaternion q1 = Quaternion.Euler(-90, 0, 0);
+            Quaternion q2 = Camera.main.transform.rotation * q1;
+
+            Bar.transform.rotation = q2;
+        }
+
+        private void OnGUI()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+#region
+
+using BallGame.Engine.Behaviors;
+
+#endregion
+
+namespace Engine.Behaviors
+{
+    public class GameArea : Behaviour
+    {
+    }
+}

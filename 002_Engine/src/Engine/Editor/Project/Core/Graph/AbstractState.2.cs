@@ -1,0 +1,81 @@
+/*
+ * Base for every state and transition in the behaviour graph, stored as a ScriptableObject. Each
+ * one holds Node outputs that point at further states, plus an editor position and size, and a
+ * link to the Behaviour that runs it. Subclasses override the Execute overloads, and Upgrade
+ * passes down to every node.
+ */
+using System;
+using System.Collections.Generic;
+using BallGame.Engine.Behaviors;
+using BallGame.Engine.Game;
+using Engine.Behaviors.StateMachine;
+using UnityEngine;
+
+namespace Engine.Editor.Project.Core.Graph
+{
+    [Serializable]
+    public abstract class AbstractState : ScriptableObject
+    {
+        [SerializeField]
+        [HideInInspector]
+        public string Title;
+        [SerializeField]
+        [HideInInspector]
+        public string Description;
+        [SerializeField]
+        [HideInInspector]
+        public List<Node> Nodes;
+        public Vector2 Position;
+        public Vector2 Size;
+        [SerializeField]
+        [HideInInspector]
+        public bool Initialized;
+        [SerializeField]
+        [HideInInspector]
+        public GUID Id;
+        public BallGame.Engine.Behaviors.Behaviour Behavour;
+
+        protected AbstractState()
+        {
+            // New states start at 195 by 195.
+            Size = new Vector2(195, 195);
+            Nodes = new List<Node>();
+        }
+
+        public BaseGraph Graph { get; set; }
+
+        public virtual void OnGUI()
+        {
+        }
+        public virtual void DrawGizmos()
+        {
+        }
+
+        /// <summary>
+        /// Both overloads do nothing here, so a state that overrides neither has no effect when
+        /// run.
+        /// </summary>
+        public virtual void Execute(Actor actor) { }
+        public virtual void Execute(Match matchManager) {}
+
+        [SerializeField]
+        [NonSerialized]
+        public bool InitializeInEditor;
+
+        public virtual void Initialize()
+        {
+            Initialized = true;
+            // Marks the state initialized and derives Id from its current value through
+            // GUID.Create.
+            Id = GUID.Create(Id);
+        }
+
+        public virtual void Upgrade()
+        {
+            foreach (var node in Nodes)
+            {
+                node.Upgrade();
+            }   
+        }
+    }
+}

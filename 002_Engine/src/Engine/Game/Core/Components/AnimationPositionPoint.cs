@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Engine.Game.Core.Components
+{
+    public class AnimationPositionPoint : MonoBehaviour
+    {
+        public string Name;
+    }
+}

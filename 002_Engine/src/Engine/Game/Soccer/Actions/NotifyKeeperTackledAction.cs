@@ -1,0 +1,27 @@
+using BallGame.Engine.Behaviors;
+using BallGame.Engine.Database;
+using BallGame.Engine.Database.Teams;
+using Engine.Database.Variables;
+using Engine.Game.Soccer.Actors;
+using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine;
+using Engine.Util.Action;
+using UnityEngine;
+
+namespace Engine.Game.Soccer.Actions
+{
+    [CustomAction("Send Keepr Tackled Msg", "Notifications")]
+    public class NotifyKeeperTackledAction : ActionBase
+    {
+        public override ReturnType Execute(Actor actor, Actor target, IVariableSupport variables)
+        {
+            TutorialGameManager newTut = GameObject.FindObjectOfType<TutorialGameManager>();
+            if (newTut != null)
+            {
+                newTut.PlayerTackledByKeeper((SoccerActor) actor);
+            }
+
+            return ReturnType.Continue;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Engine.Game.Soccer.Field
+{
+	[Serializable]
+    public class TeamSize
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using Engine.Behaviors.Graph.States;
+using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Actors;
+using Engine.Game.Soccer.Engine.Enum;
+
+namespace Engine.Game.Soccer.States {
+
+  [System.Serializable]
+  [CustomState("Max Speed Off", StateType.MatchState, 75)]
+  public class ToggleMaxSpeedOffState : BaseState {
+    [UnityEngine.SerializeField] private Node _onComplete;
+
+    public override void Enter(BallGame.Engine.Game.Match match) {
+      UpdateTeam( match.TeamOne );
+      UpdateTeam( match.TeamTwo );
+
+      MoveToDefaultStateInNode( _onComplete );
+    }
+
+    private void UpdateTeam(BallGame.Engine.Behaviors.Team team) {
+      for (int i = 0; i < team.Units.Count; i++) {
+        SoccerActor sa = team.Units[i];
+        sa.MaxSpeedToggle = false;
+      }
+
+      if(team.GoalKeeper != null) {
+        team.GoalKeeper.MaxSpeedToggle = false;
+      }
+    }
+  }
+}

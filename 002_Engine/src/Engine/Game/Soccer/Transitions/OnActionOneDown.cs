@@ -1,0 +1,29 @@
+/*
+ * Player transition labelled "Action 1 Down" whose Execute only calls the base Execute, so
+ * everything it does on each call comes from BaseTransition; it adds no fields and no state of its
+ * own.
+ */
+namespace Engine.Game.Soccer.Transitions {
+    using global::Engine.Database.Graph;
+    using BallGame.Engine.Game.Enum;
+    using global::Engine.Game.Soccer.Actors;
+    using BallGame.Engine.Behaviors;
+    using BallGame.Engine.Engine;
+    using global::Engine.Base.Logging;
+    using global::Engine.Editor.Project.Core.Attribute;
+    using global::Engine.Game.Soccer.Engine.Enum;
+    using UnityEngine;
+    
+    
+    [System.SerializableAttribute()]
+    [CustomState("Action 1 Down", StateType.PlayerTransition, 75)]
+    public class OnActionOneDown : BaseTransition {
+        
+        public OnActionOneDown() {
+        }
+        
+        public override void Execute(Actor actor) {
+            base.Execute(actor);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using BallGame.Engine.Behaviors;
+using BallGame.Engine.Database;
+using Engine.Database;
+using Engine.Database.Formulas;
+using UnityEngine;
+
+namespace Engine.Managers
+{
+    public class FormulaFactory : MonoBehaviour
+    {
+        #region class variables
+
+        public Dictionary<string, Formula> Cache = new Dictionary<string, Formula>();
+        private BallGame.Engine.Database.Database _db;
+        #endregion
+
+        #region methods
+
+        public void Initialize(BallGame.Engine.Database.Database db)
+        {
+            _db = db;
+        }
+
+
+        public float Calculate(string id, float startValue, Actor actor, Actor target)
+        {
+           var formula = GetFormula(id);
+            return formula.Calculate(startValue,actor,target);
+        }
+
+        Formula GetFormula(string id)
+        {
+            Formula formula = null;
+            Cache.TryGetValue(id, out formula);
+
+            if (formula == null)
+            {
+                var fsmPrefab = _db.GetFormulaPrefab(id);
+                if (fsmPrefab == null)
+                {
+                    Debug.LogError("Missing Formula with id " + id);
+                    return null;
+                }
+                var fsm = (GameObject)Instantiate(fsmPrefab);
+                fsm.transform.parent = transform;
+                formula = fsm.GetComponent<Formula>();
+                Cache.Add(id, formula);
+            }
+          
+
+            return formula;
+        }
+
+
+        #endregion
+    }
+}

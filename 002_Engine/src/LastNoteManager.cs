@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LastNoteManager : MonoBehaviour 
+{
+	public void OnOK()
+	{
+		FindObjectOfType<GameManager>().EndLastNote();
+	}
+}

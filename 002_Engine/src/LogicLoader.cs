@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LogicLoader : MonoBehaviour {
+
+	void Start () {
+		Application.LoadLevelAdditiveAsync("Game Logic");
+	}
+
+}

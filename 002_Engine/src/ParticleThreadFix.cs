@@ -1,0 +1,39 @@
+/*
+ * Restarts child particle systems after a delay. Init gathers them, clears them, disables emission
+ * and play-on-awake, then schedules Start 0.034 seconds later to re-enable and play them. Start
+ * reads the array Init fills, so Init must run first.
+ */
+using UnityEngine;
+
+public class ParticleThreadFix : MonoBehaviour
+{
+    private ParticleSystem[] _ps;
+
+    private void Awake()
+    {
+    }
+
+    public void Init()
+    {
+        _ps = GetComponentsInChildren<ParticleSystem>();
+
+        foreach (var particleSystem in _ps)
+        {
+            particleSystem.Clear(true);
+            particleSystem.enableEmission = false;
+            particleSystem.playOnAwake = false;
+        }
+
+        Invoke("Start", 0.034f);
+    }
+
+    private void Start()
+    {
+        foreach (var particleSystem in _ps)
+        {
+            particleSystem.enableEmission = true;
+            particleSystem.Clear();
+            particleSystem.Play();
+        }
+    }
+}
