@@ -1,0 +1,90 @@
+// Stand-in for the Android native plugin's Google Play games services: GooglePlayConnection (sign-in),
+// GooglePlayManager (player, achievements, leaderboards) and their result types. No one can sign in
+// here: connecting leaves the state disconnected, loading the player fails, and the achievement and
+// leaderboard calls have no signed-in player to act for, so they do nothing.
+using UnityEngine;
+
+public enum GPConnectionState
+{
+    STATE_UNCONFIGURED,
+    STATE_DISCONNECTED,
+    STATE_CONNECTING,
+    STATE_CONNECTED
+}
+
+public class GooglePlayConnection : Singletone<GooglePlayConnection>
+{
+    private static GPConnectionState _state = GPConnectionState.STATE_UNCONFIGURED;
+
+    public static GPConnectionState state
+    {
+        get { return _state; }
+    }
+
+    public void start()
+    {
+        _state = GPConnectionState.STATE_DISCONNECTED;
+    }
+
+    /// <summary>
+    /// Sign-in answers "not signed in".
+    /// </summary>
+    public void connect()
+    {
+        _state = GPConnectionState.STATE_DISCONNECTED;
+    }
+
+    public void disconnect()
+    {
+        _state = GPConnectionState.STATE_DISCONNECTED;
+    }
+}
+
+public class GooglePlayManager : Singletone<GooglePlayManager>
+{
+    public const string PLAYER_LOADED = "player_loaded";
+
+    /// <summary>
+    /// Answers PLAYER_LOADED on the next frame with a failed GooglePlayResult.
+    /// </summary>
+    public void loadPlayer()
+    {
+        dispatchNextFrame(PLAYER_LOADED, new GooglePlayResult(false, "Not signed in"));
+    }
+
+    public void showAchivmentsUI()
+    {
+    }
+
+    public void showLeaderBoardsUI()
+    {
+    }
+
+    public void submitScore(string leaderboardName, int score)
+    {
+    }
+
+    public void submitScoreById(string leaderboardId, int score)
+    {
+    }
+
+    public void reportAchievementById(string achievementId)
+    {
+    }
+
+    public void incrementAchievementById(string achievementId, int steps)
+    {
+    }
+}
+
+public class GooglePlayResult
+{
+    public readonly bool isSuccess;
+    public readonly string message;
+
+    public GooglePlayResult(bool isSuccess, string message)
+    {
+        this.isSuccess = isSuccess;
+        this.message = message;
+    }
+}
