@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Engine.Game.Soccer.Engine.Database.Campaign;
+using Engine.Game.Soccer.Engine.Database;
 using System.Collections;
 using BallGame.Engine.Database;
 using Assets.UI.Scripts;

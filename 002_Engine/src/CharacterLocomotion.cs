@@ -6,10 +6,8 @@
      */
     using System;
     using BallGame.Engine.Behaviors;
-    using BallGame.Engine.Engine;
     using Engine.Game.Soccer.Engine.Enum;
     using Engine.Game.Soccer.Actors;
-    using Engine.Game.Soccer.Engine.Factories;
     using UnityEngine;
 
 	public class CharacterLocomotion : AnimatorBase {

@@ -7,9 +7,7 @@
      */
     using System;
     using BallGame.Engine.Behaviors;
-    using BallGame.Engine.Engine;
     using Engine.Game.Soccer.Actors;
-    using Engine.Game.Soccer.Engine.Factories;
     using UnityEngine;
     using Engine.Game.Soccer.Engine.Enum;
 

@@ -4,13 +4,7 @@ using Engine.Database.Items;
 using BallGame.Engine.Database;
 
 
-using Engine.Game.Soccer.Engine.Database.NPCs;
-using Engine.Game.Soccer.Engine.Database.Objectives;
-using Engine.Game.Soccer.Engine.Messages.BuffMessage;
-using Engine.Game.Soccer.Engine.Database.General;
 
-using Engine.Game.Soccer.Engine.Database.Campaign;
-using Engine.EngineCore.Utility;
 using GameCenter.Client.Commands;
 
 public class CoinsButton : MonoBehaviour 

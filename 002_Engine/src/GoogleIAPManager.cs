@@ -40,7 +40,7 @@ public class GoogleIAPManager : IAPBase {
         }
 
         _storedItems = items;
-        foreach (var item in _itemManager.GetItemCatagory(ItemManager.Section.Coins).Items) {
+        foreach (Consumable item in _itemManager.GetItemCatagory(ItemManager.Section.Coins).Items) {
             Singletone<AndroidInAppPurchaseManager>.instance.addProduct(item.GoogleStoreId);
         }
         Singletone<AndroidInAppPurchaseManager>.instance.addProduct(ProductCode.Doubler);
@@ -88,7 +88,7 @@ public class GoogleIAPManager : IAPBase {
 
             if (_storedItems != null) {
                 UpdateCoinItems();
-                foreach (var item in _storedItems.Items) {
+                foreach (Consumable item in _storedItems.Items) {
                     if(Singletone<AndroidInAppPurchaseManager>.instance.inventory.IsProductPurchased(item.GoogleStoreId)) {
                         GPaymnetManagerExample.consume(item.GoogleStoreId);
                     }
@@ -131,7 +131,7 @@ public class GoogleIAPManager : IAPBase {
 
         if (_connecting) return;
 
-        foreach (var item in _storedItems.Items) {
+        foreach (Consumable item in _storedItems.Items) {
             GoogleProductTemplate product = Singletone<AndroidInAppPurchaseManager>.instance.inventory.GetProductDetails(item.GoogleStoreId);
             item.RealMoneyValue = product.price;
         }

@@ -2,8 +2,6 @@ using UnityEngine;
 using Engine.Database;
 using BallGame.Engine.Database;
 using Engine.Database.Items;
-using Engine.Database.Abilities;
-using Engine.Database.SpecialMoves;
 using GameCenter.Client;
 using GameCenter.Client.Commands;
 

@@ -101,7 +101,7 @@ public class MenuManager : MonoBehaviour {
 
 		for (int i = 0; i < SpecialMovesSlots; i++) {
 			ItemSlot newitem = new ItemSlot();
-			newitem.SlotType = BallGame.Engine.Game.Enum.ItemType.SpecialMoves;
+			newitem.SlotType = BallGame.Engine.Game.Enum.ItemType.SpecialMove;
 			
 			EquipedSpecialMoves.Add(newitem);
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Engine.Database;
-using Engine.Database.Abilities;
 using Engine.Database.Items;
 using BallGame.Engine.Database;
 

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameCenter.Client.Commands;
 using BallGame.Engine.Database;
-using BallGame.Engine.Database.Items;
-using BallGame.Engine.Game.Soccer.Engine.Database.Campaign;
+using Engine.Database.Items;
+using static Engine.Game.Soccer.Engine.Database.Campaign;
 
 public class RewardsManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Code.Engine.Game.Soccer.UnityBehaviors;
 
 public class TeamShirt : MonoBehaviour {
 

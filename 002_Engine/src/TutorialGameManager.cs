@@ -1,11 +1,9 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Game.Enum;
 using BallGame.Engine.Locomotion;
-using BallGame.Engine.Unity;
 using Engine.Game.Soccer.Actors;
 using System.Collections;
 using UnityEngine;
-using BallGame.Engine.Game.Events;
 using Engine.Game;
 
 public class TutorialGameManager : GameManager

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Linq;
 
 using GameCenter.Client.Commands;
-using Engine.Game.Soccer.Engine.Database.Campaign;
 
 public class TutorialWelcomeManager : MonoBehaviour {
 

@@ -6,8 +6,7 @@ using System.Collections.Generic;
 using System;
 using System.Collections;
 using BallGame.Engine.Database;
-using BallGame.Engine.Game.Soccer.Engine.Database;
-using BallGame.Engine.Game.Soccer.Engine.Database.Campaign;
+using Engine.Game.Soccer.Engine.Database;
 
 public class UserManager : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.Collections;
 using BallGame.Engine.Database;
 
 using GameCenter.Client.Commands;
-using Engine.Game.Soccer.Engine.Database.Campaign;
+using static Engine.Game.Soccer.Engine.Database.Campaign;
 
 using System.Collections.Generic;
 

@@ -10,10 +10,6 @@ namespace Assets.Locomotion
 {
     using BallGame.Engine.Behaviors;
     using UnityEngine;
-    using BallGame.Engine.Engine;
-    using Engine.Game.Soccer.Actors;
-    using Engine.Game.Soccer.Engine.Factories;
-    using Engine.Game.Soccer.Engine.Enum;
 
     public class ControlManager : MonoBehaviour
     {

@@ -23,7 +23,7 @@ namespace Engine.Managers
         }
 
 
-        public float Calculate(string id, float startValue, Actor actor, Actor target)
+        public float Calculate(string id, float startValue, Actor actor, Actor target = null)
         {
            var formula = GetFormula(id);
             return formula.Calculate(startValue,actor,target);

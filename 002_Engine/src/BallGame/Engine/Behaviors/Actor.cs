@@ -218,7 +218,7 @@ namespace BallGame.Engine.Behaviors
             SetTarget(position, speed);
         }
 
-        public virtual void SetTarget(Vector3? position, SpeedExtension.Speed speed, bool debug = false)
+        public virtual void SetTarget(Vector3? position, SpeedExtension.Speed speed = SpeedExtension.Speed.Run, bool debug = false)
         {
             if (speed == SpeedExtension.Speed.Run)
             {

@@ -235,7 +235,7 @@ namespace BallGame.Engine.Behaviors
             _lastPlayer = soccerActor;
         }
 
-        public void SetPlayer(SoccerActor player, bool inHands)
+        public void SetPlayer(SoccerActor player, bool inHands = false)
         {
             if (_lastPlayer != null)
             {

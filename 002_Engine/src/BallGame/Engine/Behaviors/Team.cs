@@ -13,7 +13,6 @@ using Engine.Game.Soccer.Engine.Database;
 using Engine.Game.Soccer.Field;
 using Engine.Game.Soccer.Targets;
 using UnityEngine;
-using Ball = BallGame.Engine.Game.Ball;
 using Match = BallGame.Engine.Game.Match;
 using ThreatTriggerZone = BallGame.Engine.Game.ThreatTriggerZone;
 using TeamData = Engine.Game.Soccer.Engine.Database.TeamData;
@@ -449,7 +448,7 @@ namespace BallGame.Engine.Behaviors
 			return Units.All(a => a.AtTarget());
 		}
 
-		public void SetControlledUnit(SoccerActor actor, bool aiOnly)
+		public void SetControlledUnit(SoccerActor actor, bool aiOnly = false)
 		{
 			if (CanSwitchPlayer == false)
 				return;

@@ -6,7 +6,7 @@
 using System.Collections.Generic;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
-using BallGame.Engine.Database.Graph;
+using Targetable = BallGame.Engine.Behaviors.Targetable;
 using BallGame.Engine.Game.Enum;
 using Engine.Game.Soccer.Actors;
 using UnityEngine;

@@ -2,8 +2,6 @@ using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
-using BallGame.Unity.Input;
-using KGFUtils;
 using UnityEngine;
 
 namespace BallGame.Engine.Controllers

@@ -11,7 +11,8 @@ using Engine.Game.Soccer.Engine.Database;
 using Engine.Util.Serialization;
 using GameCenter.Client.Commands;
 using UnityEngine;
-using ThirdParty.Others;
+using Engine.Database;
+using AnimationEvent = Engine.Database.Events.AnimationEvent;
 
 namespace BallGame.Engine.Database
 {

@@ -1,4 +1,3 @@
-using Engine.Game.Soccer.UI;
 using UnityEngine;
 
 namespace BallGame.Engine.Database

@@ -5,7 +5,6 @@
 namespace BallGame.Engine.Game {
     using BallGame.Engine.Behaviors;
     using UnityEngine;
-    using global::Engine.Base.Logging;
     using global::Engine.Game.Soccer.Actors;
 
     [ExecuteInEditMode]

@@ -1,7 +1,6 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game.Enum;
-using BallGame.Engine.Manager;
 using Engine.Game.Soccer.Actors;
 using UnityEngine;
 

@@ -3,7 +3,6 @@
  * They then call MoveToDefaultState to switch the Behaviour to the first state linked from
  * ToState, or MoveToState to switch to a given state.
  */
-using Engine.Behaviors.StateMachine;
 using Engine.Editor.Project.Core.Graph;
 using Engine.Game.Soccer;
 using Engine.Game.Soccer.Actors;

@@ -7,7 +7,7 @@ namespace BallGame.Engine.Behaviors.Data
 {
     public class ShootData
     {
-        public ShootData(Vector3 target, SoccerActor entity, bool localSpace)
+        public ShootData(Vector3 target, SoccerActor entity, bool localSpace = false)
         {
             Shooter = entity;
             ShootTarget = target;

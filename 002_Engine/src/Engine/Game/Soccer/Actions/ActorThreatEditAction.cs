@@ -3,7 +3,6 @@ using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actors;
 using Engine.Util.Action;
-using BallGame.Engine.Info;
 using UnityEngine;
 
 namespace Engine.Game.Soccer.Actions

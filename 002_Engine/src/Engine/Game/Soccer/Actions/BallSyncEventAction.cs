@@ -4,14 +4,11 @@ using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Actors;
 using Engine.Util.Action;
-using Engine.Util.Interface;
 using UnityEngine;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
-using BallGame.Engine.GameLogic;
-using BallGame.Engine.MecanimAnimator;
 using BallGame.Engine.Util;
 using AnimationEvent = Engine.Database.Events.AnimationEvent;
 

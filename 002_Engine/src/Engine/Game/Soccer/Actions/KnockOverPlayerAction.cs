@@ -1,6 +1,5 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
-using Engine.Database.Uscs;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actions.Helpers;

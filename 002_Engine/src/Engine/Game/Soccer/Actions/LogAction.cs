@@ -5,13 +5,9 @@ using UnityEngine;
 using BallGame.Engine.Behaviors;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
-using Engine.Editor.Project.Input.Actions;
-using Engine.Game.Events;
 using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Actors;
 using Engine.Util.Action;
-using Engine.Util.Event;
-using Event = Engine.Game.Events.Event;
 
 namespace Engine.Game.Soccer.Actions {
     [System.Serializable]

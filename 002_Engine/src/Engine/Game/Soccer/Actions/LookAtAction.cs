@@ -4,8 +4,6 @@ using BallGame.Engine.Database;
 using Engine.Database.Events;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
-using Engine.Game.Events;
-using Engine.Game.Models.Events;
 using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Actors;
 using Engine.Util.Action;

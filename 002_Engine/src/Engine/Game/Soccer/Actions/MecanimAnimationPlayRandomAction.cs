@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
-using BallGame.Engine.Debug;
 using BallGame.Engine.Game.Enum;
 using BallGame.Engine.Util;
 using Engine.Database.Events;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
-using Engine.Game.Events.Actions;
-using Engine.Game.Facade;
 using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Actors;
 using Engine.Util.Action;
-using Engine.Util.Debug;
+using AnimationEvent = Engine.Database.Events.AnimationEvent;
 using UnityEngine;
 
 namespace Engine.Game.Soccer.Actions {

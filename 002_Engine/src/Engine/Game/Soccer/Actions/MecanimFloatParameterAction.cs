@@ -1,5 +1,6 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
+using Engine.Database.Events;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Util.Action;

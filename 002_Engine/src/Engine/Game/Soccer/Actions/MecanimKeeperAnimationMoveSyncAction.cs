@@ -1,5 +1,4 @@
 using BallGame.Engine.Behaviors;
-using BallGame.Engine.Extension;
 using Engine.Database.Events;
 using Engine.Database.Variables;
 using Engine.Game.Soccer.Actors;

@@ -3,7 +3,6 @@ using BallGame.Engine.Database;
 using Engine.Database;
 using Engine.Database.Events;
 using Engine.Database.Variables;
-using Engine.Game.Soccer.Database.Events.MecanimEvents;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Util;
 using Engine.Util.Action;

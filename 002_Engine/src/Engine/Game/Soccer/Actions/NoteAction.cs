@@ -2,7 +2,6 @@ using System;
 using BallGame.Engine.Behaviors;
 using Engine.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
-using Engine.Game.Soccer.Database.Variables;
 using Engine.Util.Action;
 namespace Engine.Game.Soccer.Actions
 {

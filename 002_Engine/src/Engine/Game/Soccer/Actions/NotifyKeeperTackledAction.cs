@@ -1,6 +1,5 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
-using BallGame.Engine.Database.Teams;
 using Engine.Database.Variables;
 using Engine.Game.Soccer.Actors;
 using Engine.Editor.Project.Core.Attribute;

@@ -1,6 +1,5 @@
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
-using BallGame.Engine.Extension;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
 using Engine.Database.Variables;

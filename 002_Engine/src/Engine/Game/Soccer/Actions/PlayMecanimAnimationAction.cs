@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BallGame.Engine.Behaviors;
 using Engine.Database.Events;
 using Engine.Database.Variables;
-using Engine.Game.Soccer.Database.Events.MecanimEvents;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Util.Action;
 using UnityEngine;

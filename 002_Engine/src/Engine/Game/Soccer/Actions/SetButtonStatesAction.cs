@@ -1,7 +1,6 @@
 using System;
 using BallGame.Engine.Behaviors;
 using Engine.Database.Variables;
-using Engine.Game.Soccer.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Engine.Enum;
 using Engine.Util.Action;

@@ -2,8 +2,6 @@ using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using Engine.Database.Variables;
 using Engine.Game.Soccer.Actions.Helpers;
-using Engine.Game.Soccer.Database.Events.MecanimEvents;
-using Engine.Game.Soccer.Database.Variables;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Engine.Enum;
 using Engine.Util.Action;

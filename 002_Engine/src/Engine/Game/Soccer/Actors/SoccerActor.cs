@@ -3,10 +3,8 @@ using BallGame.Engine;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Controllers;
 using BallGame.Engine.Game.Enum;
-using BallGame.Engine.Input;
 using Engine.Behaviors;
 using Engine.Database;
-using Engine.Factory;
 using UnityEngine;
 using Engine.Database.Helpers;
 using Engine.Game.Soccer.Components.Triggers;
@@ -395,7 +393,7 @@ namespace Engine.Game.Soccer.Actors
 
             if (Engine.Ball.IsInHands())
             {
-                SetTarget(null, Speed.None);
+                SetTarget(null, SpeedExtension.Speed.None);
             }
         }
 
@@ -722,7 +720,7 @@ namespace Engine.Game.Soccer.Actors
         /// <param name="position">position to set the unit to move twards</param>
         /// <param name="speed">speed to move at</param>
         /// <param name="debug"></param>
-        public override void SetTarget(Vector3? position, Speed speed, bool debug = false)
+        public override void SetTarget(Vector3? position, SpeedExtension.Speed speed = SpeedExtension.Speed.Run, bool debug = false)
         {
             if (ControlState != UnitControlState.PlayerControl)
             {
@@ -774,7 +772,7 @@ namespace Engine.Game.Soccer.Actors
 
         public virtual void ReceiveBall(SoccerActor sender, Vector3 pos)
         {
-            this.SetTarget(pos, Speed.Run);
+            this.SetTarget(pos, SpeedExtension.Speed.Run);
         }
 
 
@@ -805,12 +803,12 @@ namespace Engine.Game.Soccer.Actors
         {
             if (!edge)
             {
-                this.SetTarget(zone.GetRandomPosition(this), Speed.Run);
+                this.SetTarget(zone.GetRandomPosition(this), SpeedExtension.Speed.Run);
             }
 
             else
             {
-                this.SetTarget(zone.GetRandomPosition(this, true), Speed.Run);
+                this.SetTarget(zone.GetRandomPosition(this, true), SpeedExtension.Speed.Run);
             }
         }
         
@@ -852,7 +850,7 @@ namespace Engine.Game.Soccer.Actors
             Engine.MatchController.Match.MatchResult.PlayerOneStats.SpecialMovesUsed.Add(abillityId);
         }
 
-        private void SpecialMoveComplete(Ability obj)
+        private void SpecialMoveComplete(BallGame.Engine.Database.Ability obj)
         {
             
         }

@@ -4,7 +4,6 @@ using BallGame.Engine.Behaviors;
 using Engine.Behaviors.Graph.States;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actors;
-using Engine.Game.Soccer.Controllers;
 using Engine.Game.Soccer.Engine.Enum;
 using UnityEngine;
 

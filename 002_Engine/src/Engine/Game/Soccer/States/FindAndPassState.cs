@@ -1,4 +1,3 @@
-using BállGame.Tutorial;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;

@@ -1,5 +1,4 @@
 using System;
-using BállGame.Tutorial;
 using BallGame.Engine.Behaviors;
 using Engine.Behaviors.Graph.States;
 using Engine.Editor.Project.Core.Attribute;

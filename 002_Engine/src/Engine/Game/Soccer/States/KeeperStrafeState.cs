@@ -1,18 +1,13 @@
 using System;
 using UnityEngine;
 using BallGame.Engine.Behaviors;
-using BallGame.Engine.Game.Extension;
-using Engine.Database.Attribute;
 using Engine.Editor.Project.Core.Attribute;
 using BallGame.Engine.Game.Enum;
 using BallGame.Engine.Util;
 using Engine.Behaviors.Graph.States;
 using Engine.Database.Events;
-using Engine.Database.UI;
 using Engine.Game.Soccer.Actors;
-using Engine.Game.Soccer.Database;
 using Engine.Game.Soccer.Engine.Enum;
-using Path = Engine.Database.Attribute.Path;
 using AnimationEvent = Engine.Database.Events.AnimationEvent;
 
 namespace Engine.Game.Soccer.States

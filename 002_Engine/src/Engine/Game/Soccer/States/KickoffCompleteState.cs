@@ -4,8 +4,6 @@ using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game.Enum;
 using Engine.Behaviors.Graph.States;
-using Engine.Database.Abilities.Events;
-using Engine.Database.UI;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Actors;

@@ -1,6 +1,5 @@
 using System;
 using BallGame.Engine.Behaviors;
-using BallGame.Engine.Behaviors.Zones;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
 using BallGame.Engine.Util;

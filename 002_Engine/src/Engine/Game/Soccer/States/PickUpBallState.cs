@@ -1,6 +1,7 @@
 using Engine.Behaviors.Graph.States;
 using UnityEngine;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 
 namespace Engine.Game.Soccer.States {
 

@@ -1,6 +1,7 @@
 using Engine.Behaviors.Graph.States;
 using Engine.Database;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 using Engine.Editor.Project.Core.Graph;
 
 namespace Engine.Game.Soccer.States {

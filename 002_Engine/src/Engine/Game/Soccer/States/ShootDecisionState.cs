@@ -2,6 +2,7 @@ using Engine.Behaviors.Graph.States;
 using Database = Engine.Database;
 using UnityEngine;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 using Engine.Game.Soccer.Actors;
 
 namespace Engine.Game.Soccer.States {

@@ -2,6 +2,7 @@ using Engine.Behaviors.Graph.States;
 using Database = Engine.Database;
 using UnityEngine;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 
 namespace Engine.Game.Soccer.States {
 
@@ -51,7 +52,7 @@ namespace Engine.Game.Soccer.States {
       }
     }
 
-    private void OnSequenceComplete(Database.Ability obj) {
+    private void OnSequenceComplete(BallGame.Engine.Database.Ability obj) {
       _shotComplete = true;
     }
   }

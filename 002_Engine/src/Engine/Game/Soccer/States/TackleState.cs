@@ -1,6 +1,7 @@
 using Engine.Behaviors.Graph.States;
 using UnityEngine;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 using Engine.Database;
 
 namespace Engine.Game.Soccer.States {
@@ -66,7 +67,7 @@ namespace Engine.Game.Soccer.States {
       }
     }
 
-    private void OnSequenceComplete(Ability obj) {
+    private void OnSequenceComplete(BallGame.Engine.Database.Ability obj) {
       _tackleComplete = true;
     }
   }

@@ -1,5 +1,6 @@
 using Engine.Behaviors.Graph.States;
 using Engine.Editor.Project.Core.Attribute;
+using Engine.Game.Soccer.Engine.Enum;
 using Engine.Game.Soccer.Actors;
 
 namespace Engine.Game.Soccer.States {

@@ -5,7 +5,6 @@ using Engine.Database.Graph;
 using Engine.Database.Helpers;
 using Engine.Editor.Project.Core.Attribute;
 using Engine.Game.Soccer.Actors;
-using Engine.Game.Soccer.Engine.Data;
 using Engine.Game.Soccer.Engine.Enum;
 using Engine.Game.Soccer.States.Helpers;
 using UnityEngine;

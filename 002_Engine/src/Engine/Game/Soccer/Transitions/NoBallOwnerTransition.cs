@@ -7,8 +7,6 @@ namespace Engine.Game.Soccer.Transitions {
     using BallGame.Engine.Game.Enum;
     using global::Engine.Game.Soccer.Actors;
     using BallGame.Engine.Behaviors;
-    using BallGame.Engine.Engine;
-    using global::Engine.Base.Logging;
     using global::Engine.Editor.Project.Core.Attribute;
     using global::Engine.Game.Soccer.Engine.Enum;
     using UnityEngine;

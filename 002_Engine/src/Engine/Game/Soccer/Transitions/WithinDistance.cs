@@ -9,7 +9,6 @@ namespace Engine.Game.Soccer.Transitions {
     using global::Engine.Editor.Project.Core.Attribute;
     using global::Engine.Game.Soccer.Engine.Enum;
     using global::Engine.Game.Soccer.States.Helpers;
-    using global::Engine.Game.Soccer.States.Options;
     using UnityEngine;
     
     

@@ -8,20 +8,12 @@ using System;
 using System.Collections.Generic;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Game;
-using Engine.Behaviors.StateMachine;
 using UnityEngine;
 
 namespace Engine.Editor.Project.Core.Graph
 {
-    [Serializable]
-    public abstract class AbstractState : ScriptableObject
+    public partial class AbstractState
     {
-        [SerializeField]
-        [HideInInspector]
-        public string Title;
-        [SerializeField]
-        [HideInInspector]
-        public string Description;
         [SerializeField]
         [HideInInspector]
         public List<Node> Nodes;
@@ -30,10 +22,6 @@ namespace Engine.Editor.Project.Core.Graph
         [SerializeField]
         [HideInInspector]
         public bool Initialized;
-        [SerializeField]
-        [HideInInspector]
-        public GUID Id;
-        public BallGame.Engine.Behaviors.Behaviour Behavour;
 
         protected AbstractState()
         {
@@ -47,16 +35,6 @@ namespace Engine.Editor.Project.Core.Graph
         public virtual void OnGUI()
         {
         }
-        public virtual void DrawGizmos()
-        {
-        }
-
-        /// <summary>
-        /// Both overloads do nothing here, so a state that overrides neither has no effect when
-        /// run.
-        /// </summary>
-        public virtual void Execute(Actor actor) { }
-        public virtual void Execute(Match matchManager) {}
 
         [SerializeField]
         [NonSerialized]
@@ -77,5 +55,10 @@ namespace Engine.Editor.Project.Core.Graph
                 node.Upgrade();
             }   
         }
+    }
+
+    // The graph a state is drawn in by the editor; nothing reads it at run time.
+    public class BaseGraph
+    {
     }
 }

@@ -1,18 +1,14 @@
 using System.Collections.Generic;
 using Engine.Database;
 using UnityEngine;
-using Engine.Editor.Project.Core.Json;
 using Engine.Game.Soccer.Engine;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Game;
-using Engine.Editor.Project.Core.Utils;
-using Action = Engine.Database.Action;
-using BallGame.Engine.Extensions;
 
 namespace Engine.Editor.Project.Core.Graph
 {
     [System.Serializable]
-    public class AbstractState : MonoBehaviour
+    public partial class AbstractState : MonoBehaviour
     {
         public enum ReturnType
         {
@@ -74,10 +70,6 @@ namespace Engine.Editor.Project.Core.Graph
         {           
         }
 
-        public virtual void Initialize()
-        {            
-        }
-
         public void Log(string message, bool error)
         {
             if (!error && Engine.Database.AIBehaviour.StateDebug)
@@ -91,10 +83,6 @@ namespace Engine.Editor.Project.Core.Graph
 
         public int WantedHeight = 75;
         public string Description = "Description";
-
-        public virtual void Upgrade()
-        {
-        }
 
         public virtual void DrawGizmos()
         {

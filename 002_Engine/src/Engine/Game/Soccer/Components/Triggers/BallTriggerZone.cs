@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Assets.Engine.Game.Soccer.Components.Movement;
 using BallGame.Engine.Behaviors;
-using BallGame.Unity.Behaviours;
 using Engine.Game.Soccer.Actors;
 using Engine.Game.Soccer.Engine;
 using UnityEngine;

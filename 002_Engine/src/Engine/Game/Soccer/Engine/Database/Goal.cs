@@ -1,4 +1,3 @@
-using Game.Soccer.Entity;
 
 namespace Engine.Game.Soccer.Engine.Database
 {

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Engine.Game.Soccer.Components.Movement.CharacterController;
 using Engine.Game.Soccer.Engine.Enum;
 using UnityEngine;
 using Engine.Editor.Project.Core.Graph;
-using SimpleJSON;
-using UnitySteer2D;
 using BallGame.Engine.Game.Enum;
-using BallGame.Unity.Input;
 using Assets.Engine.Editor.Util;
 
 namespace Engine.Game.Soccer.Engine.Database

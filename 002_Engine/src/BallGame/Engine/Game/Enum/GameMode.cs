@@ -1,0 +1,12 @@
+/*
+ * The kind of match the engine runs.
+ */
+namespace BallGame.Engine.Game.Enum
+{
+    public enum GameMode
+    {
+        Campaign,
+        QuickMatch,
+        Tutorial
+    }
+}

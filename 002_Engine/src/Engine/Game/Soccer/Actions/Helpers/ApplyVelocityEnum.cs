@@ -1,0 +1,10 @@
+/*
+ * What ApplyVelocityAction pushes.
+ */
+namespace Engine.Game.Soccer.Actions.Helpers
+{
+    public enum ApplyVelocityEnum
+    {
+        Ball
+    }
+}

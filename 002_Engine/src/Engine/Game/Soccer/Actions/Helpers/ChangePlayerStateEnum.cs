@@ -1,0 +1,10 @@
+/*
+ * The player state SetPlayerStateAction can choose.
+ */
+namespace Engine.Game.Soccer.Actions.Helpers
+{
+    public enum ChangePlayerStateEnum
+    {
+        None
+    }
+}
