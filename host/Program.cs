@@ -1,13 +1,131 @@
+// The start: plays the engine's part. It registers the scene builders, loads the first scene, runs the
+// loop and reads a player's commands (standard input, or the file named on the command line):
+//   wait <seconds>            run the game for that long
+//   press <object>            touch an NGUI button (sends OnClick to the object named or at that path)
+//   type <object> <text>      type into an input and submit it
+//   key <KeyCode>             press and release a key (Escape is Android's Back)
+//   show                      print what the screen shows
+// At the end of the commands it prints the screen once more.
 using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
 
 namespace Host
 {
-    // The start: plays the engine's part for the game.
     public static class Program
     {
+        public const string FirstScene = "UI_Scene";
+        const float Step = 1f / 30f;
+
         public static int Main(string[] args)
         {
+            Debug.Quiet = Environment.GetEnvironmentVariable("GAME_LOG") == null;
+            Scenes.Register();
+            EngineLoop.LoadScene(FirstScene);
+            EngineLoop.Run(1f, Step);
+            using (TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
+            {
+                string line;
+                while ((line = input.ReadLine()) != null)
+                {
+                    Execute(line, Console.Out);
+                }
+            }
+            Console.Out.Write(Show());
             return 0;
+        }
+
+        // Carries out one command line.
+        public static void Execute(string line, TextWriter output)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return;
+            }
+            switch (words[0])
+            {
+                case "wait":
+                    EngineLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), Step);
+                    break;
+                case "press":
+                    Press(string.Join(" ", words.Skip(1)));
+                    break;
+                case "type":
+                    UIInput field = Find(words[1]).GetComponent<UIInput>();
+                    field.value = words.Length > 2 ? words[2] : "";
+                    field.SendMessage("OnSubmit", field.value, SendMessageOptions.DontRequireReceiver);
+                    EngineLoop.Run(Step, Step);
+                    break;
+                case "key":
+                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+                    Input.SetKey(key, true);
+                    EngineLoop.Tick(Step);
+                    Input.SetKey(key, false);
+                    EngineLoop.Tick(Step);
+                    break;
+                case "show":
+                    output.Write(Show());
+                    break;
+                default:
+                    output.WriteLine("unknown command: " + line);
+                    break;
+            }
+        }
+
+        // A touch on a button: NGUI sends OnPress(true), OnPress(false) and OnClick to what was touched.
+        public static void Press(string name)
+        {
+            GameObject target = Find(name);
+            target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            EngineLoop.Run(0.5f, Step);
+        }
+
+        static GameObject Find(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null)
+            {
+                throw new ArgumentException("nothing on screen is named " + name);
+            }
+            return target;
+        }
+
+        // What the screen shows: the open panels, then each active label's text and sprite's name.
+        public static string Show()
+        {
+            var text = new StringBuilder();
+            var root = GameObject.Find("UI Root");
+            if (root != null)
+            {
+                text.Append("panels:");
+                foreach (Transform child in root.transform)
+                {
+                    if (child.gameObject.activeSelf)
+                    {
+                        text.Append(' ').Append(child.name);
+                    }
+                }
+                text.AppendLine();
+            }
+            foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
+            {
+                text.AppendLine(Path(label.transform) + ": " + label.text);
+            }
+            foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>().OrderBy(s => Path(s.transform)))
+            {
+                text.AppendLine(Path(sprite.transform) + ": [" + sprite.spriteName + "]");
+            }
+            return text.ToString();
+        }
+
+        static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
         }
     }
 }

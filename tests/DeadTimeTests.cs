@@ -4,7 +4,6 @@ using Xunit;
 namespace Tests
 {
     // DeadTime (J38): an effect object removes itself after its dead time.
-    [Collection("Engine")]
     public class DeadTimeTests
     {
         [Fact]

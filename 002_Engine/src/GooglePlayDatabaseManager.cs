@@ -102,5 +102,12 @@ public class GooglePlayDatabaseManager : MonoBehaviour {
         if (_database.User.UserFlags == null) {
             _database.User.UserFlags = new System.Collections.Generic.Dictionary<string, bool>();
         }
+
+        // An empty list is not written to the file, so it comes back as null.
+        foreach (CampaignProto campaign in _database.User.Campaigns.Values) {
+            if (campaign.SubObjectives == null) {
+                campaign.SubObjectives = new System.Collections.Generic.List<string>();
+            }
+        }
 	}
 }
