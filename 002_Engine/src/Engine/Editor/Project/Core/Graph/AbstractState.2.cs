@@ -1,5 +1,5 @@
 /*
- * Base for every state and transition in the behaviour graph, stored as a ScriptableObject. Each
+ * Base for every state and transition in the behaviour graph, a component on the graph. Each
  * one holds Node outputs that point at further states, plus an editor position and size, and a
  * link to the Behaviour that runs it. Subclasses override the Execute overloads, and Upgrade
  * passes down to every node.
