@@ -45,16 +45,23 @@ namespace Host
             {
                 return;
             }
+            // The object a press or type is meant for, by name or path (a press's may hold spaces).
+            GameObject target = words.Length < 2 ? null : GameObject.Find(words[0] == "press" ? string.Join(" ", words.Skip(1)) : words[1]);
+            if ((words[0] == "press" || words[0] == "type") && target == null)
+            {
+                output.WriteLine("not on screen: " + line.Trim());
+                return;
+            }
             switch (words[0])
             {
                 case "wait":
                     EngineLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), Step);
                     break;
                 case "press":
-                    Press(string.Join(" ", words.Skip(1)));
+                    Press(target);
                     break;
                 case "type":
-                    UIInput field = Find(words[1]).GetComponent<UIInput>();
+                    UIInput field = target.GetComponent<UIInput>();
                     field.value = words.Length > 2 ? words[2] : "";
                     field.SendMessage("OnSubmit", field.value, SendMessageOptions.DontRequireReceiver);
                     EngineLoop.Run(Step, Step);
@@ -76,23 +83,12 @@ namespace Host
         }
 
         // A touch on a button: NGUI sends OnPress(true), OnPress(false) and OnClick to what was touched.
-        public static void Press(string name)
+        public static void Press(GameObject target)
         {
-            GameObject target = Find(name);
             target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             EngineLoop.Run(0.5f, Step);
-        }
-
-        static GameObject Find(string name)
-        {
-            GameObject target = GameObject.Find(name);
-            if (target == null)
-            {
-                throw new ArgumentException("nothing on screen is named " + name);
-            }
-            return target;
         }
 
         // What the screen shows: the open panels, then each active label's text and sprite's name.
