@@ -12,6 +12,7 @@ namespace Host
         public static void Register()
         {
             EngineLoop.RegisterScene("UI_Scene", BuildMenus);
+            EngineLoop.RegisterScene("Preloading", BuildPreloading);
         }
 
         // "UI_Scene": the loaders of the persistent objects, the top bar and the main menu.
@@ -69,6 +70,7 @@ namespace Host
             menu.SpecialOffer = Panel(root, "SpecialOffer");
             menu.DoubleBuyButton = Panel(m, "DoubleBuyButton");
             menu.TouchGuard = Child(root, "TouchGuard");
+            BuildPreGame(root, menu, backgrounds);
         }
 
         static GameObject Prefab(string path)
