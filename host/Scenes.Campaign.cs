@@ -197,6 +197,7 @@ namespace Host
             picker.max = max;
             picker.cycler = Child(picker.gameObject, "Cycler").AddComponent<IPCycler>();
             picker.cycler.RebuildTransforms(3);
+            picker.cycler.EditorInit();
             picker.onPickerValueChange.Add(new EventDelegate(target, method));
             return picker;
         }
