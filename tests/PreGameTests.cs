@@ -87,6 +87,10 @@ namespace Tests
             Assert.True(Open("Loadout") && !Open("Campaign"));
             Assert.Same(Db.AmateurLevels[0], Db.SelectedCampaign);
 
+            // A second touch takes a chosen item out of its slot again.
+            Do("press UI Root/Loadout/BoostersGrid/LoadoutIcon(Clone)");
+            Do("press UI Root/Loadout/BoostersGrid/LoadoutIcon(Clone)");
+            Assert.Null(Db.BoosterA);
             Do("press UI Root/Loadout/BoostersGrid/LoadoutIcon(Clone)");
             Do("press UI Root/Loadout/ContinueButton");
             Assert.True(Open("Loadout/MovesSlotA") && !Open("Loadout/BoosterSlotA"));
