@@ -19,6 +19,12 @@ public class MusicController : MonoBehaviour
 	private void OnLevelWasLoaded(int level)
 	{
 		_loadedLevelName = Application.loadedLevelName;
+
+		// The controller outlives the scene: once started, start the new scene's theme too.
+		if (AudioManager != null)
+		{
+			Start();
+		}
 	}
 
 	private void Start()

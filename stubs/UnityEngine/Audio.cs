@@ -1,6 +1,10 @@
 // Stand-in for UnityEngine's AudioClip, AudioSource and AudioListener: they hold state and play
-// nothing. A source counts as playing from Play until its clip's length has gone by (in unscaled
-// time, less the time AudioListener.pause or its own Pause held it), or for ever when it loops.
+// nothing. A source counts as playing (while active and enabled) from Play until its clip's length
+// has gone by (in unscaled time, less the time AudioListener.pause or its own Pause held it), or for
+// ever when it loops.
+// Each Play is recorded in AudioSource.played ("clip", or "clip (muted)") and logged as "audio: ...".
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -55,11 +59,15 @@ namespace UnityEngine
             _pause = false;
             _pausedTotal = 0f;
             volume = 1f;
+            AudioSource.played.Clear();
         }
     }
 
     public class AudioSource : Behaviour
     {
+        // What was started, oldest first: the clip's name, with " (muted)" when muted at Play.
+        public static readonly List<string> played = new List<string>();
+
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
@@ -99,7 +107,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!_playing || _paused || clip == null)
+                if (!_playing || _paused || clip == null || !isActiveAndEnabled)
                     return false;
                 return loop || Elapsed() * pitch < clip.length;
             }
@@ -107,6 +115,9 @@ namespace UnityEngine
 
         public void Play()
         {
+            string entry = (clip != null ? clip.name : "no clip") + (mute ? " (muted)" : "");
+            played.Add(entry);
+            Debug.Log("audio: " + entry);
             _playing = true;
             _paused = false;
             Begin(0f);

@@ -54,6 +54,7 @@ namespace BallGame.Engine.Controllers
             BallPost = new SoundEntry(0, audioSet.BallPost, _sound);
             BallLawn = new SoundEntry(0, audioSet.BallLawn, _sound);
             BallKeeper = new SoundEntry(0, audioSet.BallKeeper, _sound);
+            BallBoard = new SoundEntry(0, audioSet.BallBoard, _sound);
 
             WhistleShort = new SoundEntry(0, audioSet.RefWhistleShort, _sound);
             WhistleLong = new SoundEntry(0, audioSet.RefWhistleLong, _sound);

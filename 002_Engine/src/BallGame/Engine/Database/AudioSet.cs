@@ -39,6 +39,11 @@ namespace BallGame.Engine.Database
         /// </summary>
         public List<AudioClip> BallNet;
 
+        /// <summary>
+        /// Sound that played when the ball is kicked/passed against a board.
+        /// </summary>
+        public List<AudioClip> BallBoard;
+
 
         /// <summary>
         /// Sound that played when the ball crossed the goal line.

@@ -115,25 +115,42 @@ namespace BallGame.Engine.Game
         {
             instance = this;
 
-            // Each pool is created only if no pool with that name exists yet.
+            // Each pool is created only if no pool with that name exists yet; else the existing one
+            // is used.
             if (!PoolManager.Pools.ContainsKey(_effectsPool))
 	        {
                 _effectPool = PoolManager.Pools.Create(_effectsPool, gameObject);
+            }
+            else
+            {
+                _effectPool = PoolManager.Pools[_effectsPool];
             }
 
             if (!PoolManager.Pools.ContainsKey(_commentatorsPool))
             {
                 _commentatorPool = PoolManager.Pools.Create(_commentatorsPool, gameObject);
             }
+            else
+            {
+                _commentatorPool = PoolManager.Pools[_commentatorsPool];
+            }
 
             if (!PoolManager.Pools.ContainsKey(_ambiencesPool))
             {
                 _ambiencePool = PoolManager.Pools.Create(_ambiencesPool, gameObject);
             }
+            else
+            {
+                _ambiencePool = PoolManager.Pools[_ambiencesPool];
+            }
 
             if (!PoolManager.Pools.ContainsKey(_musicsPool))
             {
                 _musicPool = PoolManager.Pools.Create(_musicsPool, gameObject);
+            }
+            else
+            {
+                _musicPool = PoolManager.Pools[_musicsPool];
             }
 
 
@@ -267,6 +284,11 @@ namespace BallGame.Engine.Game
 		                aSource.clip = clip;
                         aSource.volume = 0f;
                         aSource.pitch = pitch;
+
+                        if (_db != null)
+                        {
+                            aSource.mute = _db.MuteFx;
+                        }
 
 		                aSource.Play();
 
@@ -437,6 +459,11 @@ namespace BallGame.Engine.Game
 		                aSource.clip = clip;
                         aSource.volume = 0f;
                         aSource.pitch = pitch;
+
+                        if (_db != null)
+                        {
+                            aSource.mute = _db.MuteFx;
+                        }
 
 		                aSource.Play();
 

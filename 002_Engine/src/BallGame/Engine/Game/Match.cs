@@ -239,6 +239,8 @@ namespace BallGame.Engine.Game
 			
 			SoundFX = new SoundFXController(this);
   			SoundFX.Initialize();
+
+			Crowd = new CrowdController(Engine);
 			
 			ParticleFX = new ParticleFXController(this);
 			ParticleFX.Initialize();  		
