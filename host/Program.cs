@@ -5,6 +5,7 @@
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
 //   show                      print what the screen shows
+//   capture                   capture the scene's cameras to PNG files (CaptureCameraHelper)
 // At the end of the commands it prints the screen once more.
 using System;
 using System.IO;
@@ -75,6 +76,9 @@ namespace Host
                     break;
                 case "show":
                     output.Write(Show());
+                    break;
+                case "capture":
+                    Scenes.Capture(output);
                     break;
                 default:
                     output.WriteLine("unknown command: " + line);

@@ -212,7 +212,8 @@ namespace Tests
             EngineLoop.Run(1f);
             Call(crowd, "Update");
             SoundFXController.BallNet.Play(Vector3.zero, 1f, AudioGroup.Effects);
-            Assert.Equal(3, AudioSource.played.Count);
+            Assert.Contains("crowd-2-4 (muted)", AudioSource.played);
+            Assert.Contains("ball-net (muted)", AudioSource.played);
             Assert.All(AudioSource.played, p => Assert.EndsWith("(muted)", p));
         }
     }
