@@ -8,6 +8,8 @@ using BallGame.Engine.Controllers;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
+using Engine.Game.Soccer.Actions;
+using Engine.Game.Soccer.Actions.Helpers;
 using Engine.Game.Soccer.Engine;
 using Host;
 using UnityEngine;
@@ -21,9 +23,10 @@ namespace Tests
     {
         readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
-        void StartGame()
+        void StartGame(Action beforeStart = null)
         {
             EngineLoop.Reset();
+            beforeStart?.Invoke();
             Debug.Quiet = true;
             Application.persistentDataPath = _dataPath;
             Scenes.Register();
@@ -161,7 +164,18 @@ namespace Tests
         [Fact]
         public void MatchSoundsPlayFromTheirBanksAndFollowMuteFx()
         {
-            StartGame();
+            // An ability's kick sound, made (as the game's data is) before the AudioManager wakes.
+            GameObject kick = null;
+            StartGame(() =>
+            {
+                kick = new GameObject("Kick");
+                kick.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(kick);
+                var sound = kick.AddComponent<PlaySoundAction>();
+                sound.SoundEffect = Clip("Effects/ball-kick");
+                sound.PlaySoundOptions = PlaySoundEnum.Position;
+                sound.Volume = 1f;
+            });
             var holder = new GameObject("Match");
             holder.SetActive(false);
             var engine = holder.AddComponent<SoccerEngine>();
@@ -185,6 +199,9 @@ namespace Tests
             EngineLoop.Run(0.5f);
             SoundFXController.WhistleLong.Play(AudioGroup.Effects);
             SoundFXController.Whistle2Short1Long.Play(AudioGroup.Effects);
+            // The ability is cloned for the match and plays through the AudioManager there is now.
+            ((GameObject)UnityEngine.Object.Instantiate(kick)).GetComponent<PlaySoundAction>().Execute(null, null, null);
+            Assert.Equal(4, PoolManager.Pools["Sound"].Count);
 
             // The commentator keeps a line while it plays unless a more important one comes.
             var commentator = new Commentator(match);
@@ -201,9 +218,9 @@ namespace Tests
             Call(crowd, "Update");
             EngineLoop.Run(14f);
             Call(crowd, "Update");
-            Assert.Equal(new[] { "ball-board", "whistle-long", "whistle-goal", "crowd-horn", "whistle-short", "crowd-2-4" },
-                AudioSource.played.Take(6));
-            Assert.Contains(AudioSource.played[6], new[] { "crowd-fanfare", "crowd-drumming", "crowd-horn" });
+            Assert.Equal(new[] { "ball-board", "whistle-long", "whistle-goal", "ball-kick", "crowd-horn", "whistle-short", "crowd-2-4" },
+                AudioSource.played.Take(7));
+            Assert.Contains(AudioSource.played[7], new[] { "crowd-fanfare", "crowd-drumming", "crowd-horn" });
 
             AudioManager.instance.MuteFx();
             AudioSource.played.Clear();

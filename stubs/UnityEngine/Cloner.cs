@@ -1,8 +1,9 @@
 // Stand-in for what Unity's Instantiate does: a deep clone of a GameObject tree with all its
-// components. Every instance field of each component is copied (lists, arrays, dictionaries and the
-// game's [Serializable] classes deep); references to objects inside the cloned tree are remapped to
-// their clones, references outside stay. Delegates and objects Unity would not serialize are not
-// taken over (the clone keeps what its constructor gave). The clones wake (Awake/OnEnable) like new objects.
+// components. Every field Unity serializes of each script (every field of the stand-in's own
+// components) is copied (lists, arrays, dictionaries and the game's [Serializable] classes deep);
+// references to objects inside the cloned tree are remapped to their clones, references outside stay.
+// Delegates and objects Unity would not serialize are not taken over (the clone keeps what its
+// constructor gave). The clones wake (Awake/OnEnable) like new objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -121,6 +122,9 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Serialization.Fields(src.GetType()))
             {
+                // A script's field Unity does not serialize keeps what the clone's constructor gave it.
+                if (f.DeclaringType.Assembly != typeof(Object).Assembly && !Serialization.IsSerialized(f))
+                    continue;
                 object value = f.GetValue(src);
                 object copy;
                 if (TryCopy(value, map, out copy))
