@@ -6,6 +6,7 @@
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
 //   drag <picker> <slots>     drag a picker by some slots (positive: on to later values)
 //   show                      print what the screen shows
+//   capture                   capture the scene's cameras to PNG files (CaptureCameraHelper)
 // At the end of the commands it prints the screen once more.
 using System;
 using System.IO;
@@ -80,6 +81,9 @@ namespace Host
                     break;
                 case "show":
                     output.Write(Show());
+                    break;
+                case "capture":
+                    Scenes.Capture(output);
                     break;
                 default:
                     output.WriteLine("unknown command: " + line);

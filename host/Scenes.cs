@@ -71,6 +71,7 @@ namespace Host
             menu.DoubleBuyButton = Panel(m, "DoubleBuyButton");
             menu.TouchGuard = Child(root, "TouchGuard");
             BuildPreGame(root, menu, backgrounds);
+            BuildCapture();
         }
 
         static GameObject Prefab(string path)
