@@ -4,6 +4,7 @@
 //   press <object>            touch an NGUI button (sends OnClick to the object named or at that path)
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
+//   drag <object> <pixels>    drag a picker's wheel up by that many pixels
 //   show                      print what the screen shows
 // At the end of the commands it prints the screen once more.
 using System;
@@ -47,7 +48,7 @@ namespace Host
             }
             // The object a press or type is meant for, by name or path (a press's may hold spaces).
             GameObject target = words.Length < 2 ? null : GameObject.Find(words[0] == "press" ? string.Join(" ", words.Skip(1)) : words[1]);
-            if ((words[0] == "press" || words[0] == "type") && target == null)
+            if ((words[0] == "press" || words[0] == "type" || words[0] == "drag") && target == null)
             {
                 output.WriteLine("not on screen: " + line.Trim());
                 return;
@@ -72,6 +73,10 @@ namespace Host
                     EngineLoop.Tick(Step);
                     Input.SetKey(key, false);
                     EngineLoop.Tick(Step);
+                    break;
+                case "drag":
+                    target.SendMessage("OnDrag", new Vector2(0, float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)));
+                    EngineLoop.Run(0.5f, Step);
                     break;
                 case "show":
                     output.Write(Show());

@@ -69,6 +69,7 @@ namespace Host
             menu.SpecialOffer = Panel(root, "SpecialOffer");
             menu.DoubleBuyButton = Panel(m, "DoubleBuyButton");
             menu.TouchGuard = Child(root, "TouchGuard");
+            BuildMenuScreens(root, menu);
         }
 
         static GameObject Prefab(string path)

@@ -70,6 +70,12 @@ public class IPCycler : MonoBehaviour
         SendMessageUpwards("ShiftPicker", slots, SendMessageOptions.DontRequireReceiver);
     }
 
+    // NGUI's drag on the cycler: upwards by delta.y pixels scrolls on by that many slot heights.
+    void OnDrag(Vector2 delta)
+    {
+        ScrollBy(Mathf.RoundToInt(delta.y / (_trueSpacing > 0f ? _trueSpacing : spacing)));
+    }
+
     private void Layout(float step)
     {
         for (int i = 0; i < transform.childCount; i++)

@@ -145,6 +145,7 @@ public class GoogleIAPManager : IAPBase {
         _consume = consume; 
 
         if (!IsConnected) {
+            dispatch(ON_PURCHASE_FAILED);
             return;
         }
 

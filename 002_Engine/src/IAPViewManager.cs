@@ -32,7 +32,7 @@ public class IAPViewManager : MonoBehaviour {
 		}
 	}
 
-    void OnEnabled()
+    void OnEnable()
     {
         Reset();
     }

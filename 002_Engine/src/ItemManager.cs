@@ -159,10 +159,13 @@ public class ItemManager : MonoBehaviour
 
     public void OnIAPSuccess()
     {
-        _analyticsManager.BuyCoinsEnd(_coinPack.name, false);
-        _analyticsManager.RegisterSale(Convert.ToInt32(_coinPack.RealMoneyValue));
-
+        _analyticsManager.BuyCoinsEnd(_coinPack.name, true);
         _userManager.UpdateCoins(_coinPack.Quantity, true);
+
+        // The store's price is text such as "$0.99": the sale is registered by its number.
+        decimal price;
+        decimal.TryParse(new string(_coinPack.RealMoneyValue.Where(c => char.IsDigit(c) || c == '.').ToArray()), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out price);
+        _analyticsManager.RegisterSale(Convert.ToInt32(price));
 
         _coinPack = null;
 
@@ -186,7 +189,7 @@ public class ItemManager : MonoBehaviour
         if (_deviceSocial != null && !_userManager.GetFlagValue(UserFlag.KitUpComplete))
         {
             _userManager.AddUserFlag(UserFlag.KitUpComplete, true, true);
-            _deviceSocial.ReportAchievementAsComplete("ACHIEVEMENT_KIT_UP_ID");
+            _deviceSocial.ReportAchievementAsComplete(Achievements.KitUp);
         }
 
         if (save)
@@ -221,7 +224,7 @@ public class ItemManager : MonoBehaviour
 
         if (_deviceSocial != null && _userManager.GetFlagValue(UserFlag.TutorialComplete))
         {
-            _deviceSocial.IncrementAchievement("ACHIEVEMENT_BOOSTERS_USED_ID", 1);
+            _deviceSocial.IncrementAchievement(Achievements.BoostersUsed, 1);
         }
     }
 
@@ -231,7 +234,7 @@ public class ItemManager : MonoBehaviour
 
         if (_deviceSocial != null && _userManager.GetFlagValue(UserFlag.TutorialComplete))
         {
-            _deviceSocial.IncrementAchievement("ACHIEVEMENT_MOVES_USED_ID", 1);
+            _deviceSocial.IncrementAchievement(Achievements.SpecialMoveUsed, 1);
         }
     }
 

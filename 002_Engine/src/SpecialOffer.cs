@@ -104,6 +104,7 @@ public class SpecialOffer : MonoBehaviour
         _analyticsManager.SpecialOfferAction(AnalyticsManager.SPECIAL_OFFER_COMPLETE_BUY);
         _userMansManager.UpdateCoins(5000, false);
         _userMansManager.AddUserFlag(UserFlag.DoublerOwned, true, true);
+        gameObject.SetActive(false);
     }
 
     private void CloseView()

@@ -63,13 +63,14 @@ public class TeamSettingsManager : MonoBehaviour
 	
 	                if (icon.Value == _userManager.GetUserIcon())
 	                {
-	                    _currentIndex = icon.Key;
+	                    // The pickers and the lists go by list position, not by crest number.
+	                    _currentIndex = _crestDetails.CrestId.Count - 1;
 	                    Icon.initIndex = _currentIndex;
 	                    IndexPicker.initValue = _currentIndex;
 	                }
 	            }
 	            Icon.spriteNames = _crestDetails.SpriteName;
-	            IndexPicker.max = _crestDetails.CrestId.Count;
+	            IndexPicker.max = _crestDetails.CrestId.Count - 1;
 	            IPCycler CrestCarousal = gameObject.GetComponentInChildren<IPCycler>();
 	            CrestCarousal.RebuildTransforms(7);
 	            CrestCarousal.EditorInit();

@@ -2,6 +2,7 @@
 // inventory, BillingResult, GoogleProductTemplate and the plugin's GPaymnetManagerExample.consume.
 // There is no Play store here: every request is answered on the next frame with a failed
 // BillingResult (billing unavailable), nothing is ever purchased, and no key is checked or made.
+// Only a test may set PaidPrices: then the store answers as one that takes payment for those SKUs.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,6 +16,12 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
     // Google Play billing response code for "billing unavailable".
     private const int BILLING_UNAVAILABLE = 3;
 
+    /// <summary>
+    /// For tests only: the price the store shows for each SKU it sells and takes payment for. Null
+    /// (always, outside tests): billing is unavailable.
+    /// </summary>
+    public static Dictionary<string, string> PaidPrices;
+
     private readonly List<string> _products = new List<string>();
     public readonly AndroidInventory inventory = new AndroidInventory();
 
@@ -25,22 +32,29 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
 
     public void loadStore(string base64EncodedPublicKey)
     {
-        dispatchNextFrame(BILLING_SETUP_FINISHED, Unavailable());
+        dispatchNextFrame(BILLING_SETUP_FINISHED, PaidPrices != null ? Ok() : Unavailable());
     }
 
     public void retrieveProducDetails()
     {
-        dispatchNextFrame(RETRIEVE_PRODUC_FINISHED, Unavailable());
+        dispatchNextFrame(RETRIEVE_PRODUC_FINISHED, PaidPrices != null ? Ok() : Unavailable());
     }
 
     public void purchase(string sku)
     {
-        dispatchNextFrame(PRODUCT_PURCHASED, Unavailable());
+        bool paid = PaidPrices != null && PaidPrices.ContainsKey(sku);
+        if (paid) inventory.Owned.Add(sku);
+        dispatchNextFrame(PRODUCT_PURCHASED, paid ? Ok() : Unavailable());
     }
 
     public void consume(string sku)
     {
-        dispatchNextFrame(PRODUCT_CONSUMED, Unavailable());
+        dispatchNextFrame(PRODUCT_CONSUMED, inventory.Owned.Remove(sku) ? Ok() : Unavailable());
+    }
+
+    private static BillingResult Ok()
+    {
+        return new BillingResult(0, "OK");
     }
 
     private static BillingResult Unavailable()
@@ -50,19 +64,22 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
 }
 
 /// <summary>
-/// What the store reported as owned and the product details it sent. No store answers here, so
+/// What the store reported as owned and the product details it sent. Without a paying store
 /// nothing is owned and no product has details.
 /// </summary>
 public class AndroidInventory
 {
+    internal readonly HashSet<string> Owned = new HashSet<string>();
+
     public bool IsProductPurchased(string sku)
     {
-        return false;
+        return Owned.Contains(sku);
     }
 
     public GoogleProductTemplate GetProductDetails(string sku)
     {
-        return null;
+        Dictionary<string, string> prices = AndroidInAppPurchaseManager.PaidPrices;
+        return prices != null && prices.ContainsKey(sku) ? new GoogleProductTemplate { SKU = sku, price = prices[sku] } : null;
     }
 }
 

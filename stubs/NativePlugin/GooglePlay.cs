@@ -1,7 +1,8 @@
 // Stand-in for the Android native plugin's Google Play games services: GooglePlayConnection (sign-in),
 // GooglePlayManager (player, achievements, leaderboards) and their result types. No one can sign in
 // here: connecting leaves the state disconnected, loading the player fails, and the achievement and
-// leaderboard calls have no signed-in player to act for, so they do nothing.
+// leaderboard calls have no signed-in player to act for, so they do nothing but are kept in Sent.
+using System.Collections.Generic;
 using UnityEngine;
 
 public enum GPConnectionState
@@ -45,6 +46,11 @@ public class GooglePlayManager : Singletone<GooglePlayManager>
     public const string PLAYER_LOADED = "player_loaded";
 
     /// <summary>
+    /// Each call sent, as "name(arg, ...)", oldest first.
+    /// </summary>
+    public static readonly List<string> Sent = new List<string>();
+
+    /// <summary>
     /// Answers PLAYER_LOADED on the next frame with a failed GooglePlayResult.
     /// </summary>
     public void loadPlayer()
@@ -54,26 +60,32 @@ public class GooglePlayManager : Singletone<GooglePlayManager>
 
     public void showAchivmentsUI()
     {
+        Sent.Add("showAchivmentsUI()");
     }
 
     public void showLeaderBoardsUI()
     {
+        Sent.Add("showLeaderBoardsUI()");
     }
 
     public void submitScore(string leaderboardName, int score)
     {
+        Sent.Add("submitScore(" + leaderboardName + ", " + score + ")");
     }
 
     public void submitScoreById(string leaderboardId, int score)
     {
+        Sent.Add("submitScoreById(" + leaderboardId + ", " + score + ")");
     }
 
     public void reportAchievementById(string achievementId)
     {
+        Sent.Add("reportAchievementById(" + achievementId + ")");
     }
 
     public void incrementAchievementById(string achievementId, int steps)
     {
+        Sent.Add("incrementAchievementById(" + achievementId + ", " + steps + ")");
     }
 }
 
