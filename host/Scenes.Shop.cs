@@ -54,7 +54,9 @@ namespace Host
                 slide.Position = new Vector3(20, 0, 0);
                 slide.Duration = 0.1f;
                 slide.LockOnActive = true;
-                var forward = Label(tab, "Label").gameObject.AddComponent<UiForwardCustomEvents>();
+                UILabel name = Label(tab, "Label");
+                name.text = kind.ToString();
+                var forward = name.gameObject.AddComponent<UiForwardCustomEvents>();
                 forward.target = tab;
                 forward.onHover = forward.onClick = true;
 
@@ -164,6 +166,8 @@ namespace Host
             var settings = popup.AddComponent<SettingsManager>();
             Call(Child(popup, "MusicButton"), typeof(MusicController), "MuteMusic");
             Call(Child(popup, "FxButton"), typeof(AudioManager), "MuteFx");
+            Call(Child(popup, "MusicVolume"), typeof(MusicController), "ChangeVolume").gameObject.AddComponent<UISlider>();
+            Call(Child(popup, "FxVolume"), typeof(AudioManager), "ChangeVolume").gameObject.AddComponent<UISlider>();
             Call(Child(popup, "SignInButton"), typeof(DeviceSocialBase), "Connect");
             Call(Child(popup, "AchievementsButton"), typeof(DeviceSocialBase), "ShowAchivments");
             settings.CloseButton = Child(popup, "CloseButton");
@@ -187,6 +191,7 @@ namespace Host
             GameObject window = Panel(panel, "SkillUpgrade");
             var upgrade = Child(window, "UpgradeButton").AddComponent<UpgradeSkillButton>();
             Click(upgrade.gameObject, upgrade, "Upgrade");
+            Open(upgrade.gameObject, null, window);
             var tree = Child(panel, "Defense").AddComponent<SkillList>();
             tree.ProgressBG = Child(panel, "DefenseProgress").AddComponent<UISlider>();
             SkillsInfo first = Skill(tree.gameObject, "Tackle", window, upgrade, null);
@@ -272,13 +277,14 @@ namespace Host
             return notice;
         }
 
-        // A scene button calling a manager kept across scenes (made by PrefabLoader after the
-        // scene is built, so the scene cannot point at it): the button finds it when pressed.
-        static void Call(GameObject button, Type manager, string method)
+        // A scene button or slider calling a manager kept across scenes (made by PrefabLoader after
+        // the scene is built, so the scene cannot point at it): it finds the manager when touched.
+        static ManagerButton Call(GameObject button, Type manager, string method)
         {
             var call = button.AddComponent<ManagerButton>();
             call.Manager = manager;
             call.Method = method;
+            return call;
         }
 
         class ManagerButton : MonoBehaviour
@@ -288,10 +294,23 @@ namespace Host
 
             void OnClick()
             {
+                Send(null);
+            }
+
+            // A drag along a slider moves its value by a hundredth a pixel and hands the value on.
+            void OnDrag(Vector2 delta)
+            {
+                var slider = GetComponent<UISlider>();
+                slider.value += delta.y / 100f;
+                Send(slider.value);
+            }
+
+            void Send(object value)
+            {
                 var target = UnityEngine.Object.FindObjectOfType(Manager) as Component;
                 if (target != null)
                 {
-                    target.SendMessage(Method);
+                    target.SendMessage(Method, value);
                 }
             }
         }

@@ -230,6 +230,9 @@ namespace Tests
             Assert.True(database.ActivePopup);
             Do("press UI Root/Settings/MusicButton", "press UI Root/Settings/FxButton");
             Assert.True(database.MuteMusic && database.MuteFx);
+            Do("drag MusicVolume -50", "drag FxVolume -30");
+            Assert.Equal(0.5f, One<MusicController>().MusicVolume, 3);
+            Assert.Equal(0.7f, AudioListener.volume, 3);
             Do("press UI Root/Settings/MusicButton", "key Escape");
             Assert.False(database.MuteMusic || database.ActivePopup || Shown("UI Root/Settings"));
         }
