@@ -15,6 +15,10 @@ namespace Host
         static void BuildMenuScreens(GameObject root, MainManager menu)
         {
             GameObject main = menu.gameObject;
+            root.AddComponent<ScreenSize>();
+            var background = menu.BackgroundManager.Default.AddComponent<UISprite>();
+            background.spriteName = "bg_default";
+            background.gameObject.AddComponent<ScreenReference>();
             GameObject shop = Shop(root, main);
             Open(Child(main, "ShopButton"), shop, main);
             GameObject team = Team(root, main);

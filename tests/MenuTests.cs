@@ -106,6 +106,8 @@ namespace Tests
             Assert.Equal(0, shared.Honeycomb.rightAnchor.absolute);
             Do("press UI Root/main_menu/TeamButton", "press UI Root/Team/BackButton");
             Assert.True(Shown("UI Root/main_menu/ShopButton") && Shown("UI Root/Backgrounds/Default"));
+            var background = GameObject.Find("UI Root/Backgrounds/Default").GetComponent<UISprite>();
+            Assert.Equal(new[] { 1280, 720 }, new[] { background.width, background.height });
         }
 
         [Fact]
@@ -152,10 +154,16 @@ namespace Tests
             Assert.Equal(1000u, User.Tokens);
         }
 
+        // A store that takes payment for the coin packs and the special offer.
+        static void PayingStore()
+        {
+            AndroidInAppPurchaseManager.PaidPrices = new Dictionary<string, string> { { "coins.pack.small", "$0.99" }, { "coins.pack.medium", "$2.99" }, { "coins.pack.large", "$7.99" }, { ProductCode.SpecialOfferDoubler, "$1.99" } };
+        }
+
         [Fact]
         public void APaidCoinPackIsCredited()
         {
-            AndroidInAppPurchaseManager.PaidPrices = new Dictionary<string, string> { { "coins.pack.small", "$0.99" }, { "coins.pack.medium", "$2.99" }, { "coins.pack.large", "$7.99" } };
+            PayingStore();
             StartSkipped();
             Do("press UI Root/main_menu/ShopButton", "press UI Root/Shop/Tabs/TeamKits", "press UI Root/Shop/Sections/TeamKits/Previous", "press UI Root/Shop/Buy");
             Assert.True(Shown("UI Root/BuyCoins") && !Shown("UI Root/IAPView/Overlay"));
@@ -188,6 +196,21 @@ namespace Tests
             Assert.True(Shown("UI Root/main_menu/DoubleBuyButton") && !Shown("UI Root/SpecialOffer"));
             Do("press UI Root/main_menu/DoubleBuyButton");
             Assert.True(Shown("UI Root/SpecialOffer"));
+        }
+
+        [Fact]
+        public void APaidSpecialOfferAddsCoinsAndTheDoublerAndCloses()
+        {
+            PayingStore();
+            StartGame();
+            User.TotalPlayTime = 20;
+            One<UserManager>().SaveUser();
+            StartGame();
+            Do("press UI Root/SpecialOffer/TakeOffer");
+            Assert.False(Shown("UI Root/SpecialOffer") || Shown("UI Root/main_menu/DoubleBuyButton"));
+            Assert.Equal(6000u, User.Tokens);
+            Assert.True(One<UserManager>().GetFlagValue(UserFlag.DoublerOwned));
+            Assert.Contains("SpecialOfferAction(CompleteBuy)", Events);
         }
 
         [Fact]
