@@ -197,7 +197,9 @@ namespace Host
             Click(upgrade.gameObject, upgrade, "Upgrade");
             Open(upgrade.gameObject, null, window);
             var tree = Child(panel, "Defense").AddComponent<SkillList>();
+            upgrade.GetComponent<UIButton>().onClick.Add(new EventDelegate(tree, "UpdateAllSkills"));
             tree.ProgressBG = Child(panel, "DefenseProgress").AddComponent<UISlider>();
+            tree.ProgressBG.value = 0;
             SkillsInfo first = Skill(tree.gameObject, "Tackle", window, upgrade, null);
             Skill(tree.gameObject, "Block", window, upgrade, first);
 

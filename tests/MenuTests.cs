@@ -313,9 +313,23 @@ namespace Tests
             Assert.True(menu.EquipedPowerUps[0].SlotOccupied && !menu.EquipedPowerUps[1].SlotOccupied);
             Assert.Equal("icon_speed", GameObject.Find("UI Root/Prototype/PowerUpSlots/Slot0").GetComponent<UISprite>().spriteName);
 
-            Do("press UI Root/Prototype/Defense/Tackle", "press UI Root/Prototype/SkillUpgrade/UpgradeButton", "type Prototype Tigers");
-            Assert.Equal(1, GameObject.Find("UI Root/Prototype/Defense/Tackle").GetComponent<SkillsInfo>().CurrentSkillLevel);
-            Assert.Equal(1, menu.PlayerDefenseSpentSkillPoints);
+            var block = GameObject.Find("UI Root/Prototype/Defense/Block").GetComponent<SkillsInfo>();
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(block.SkillImage.color.r < 1f);
+                Do("press UI Root/Prototype/Defense/Block", "press UI Root/Prototype/SkillUpgrade/UpgradeButton");
+                Do("press UI Root/Prototype/Defense/Tackle", "press UI Root/Prototype/SkillUpgrade/UpgradeButton");
+            }
+            Assert.Equal(new[] { 3, 0, 3 }, new[] { GameObject.Find("UI Root/Prototype/Defense/Tackle").GetComponent<SkillsInfo>().CurrentSkillLevel, block.CurrentSkillLevel, menu.PlayerDefenseSpentSkillPoints });
+            Assert.Equal(Color.white, block.SkillImage.color);
+            Assert.Equal(0.5f, GameObject.Find("UI Root/Prototype/DefenseProgress").GetComponent<UISlider>().value);
+            for (int i = 0; i < 3; i++)
+            {
+                Do("press UI Root/Prototype/Defense/Block", "press UI Root/Prototype/SkillUpgrade/UpgradeButton");
+            }
+            Assert.Equal(3, block.CurrentSkillLevel);
+            Assert.Equal(1f, GameObject.Find("UI Root/Prototype/DefenseProgress").GetComponent<UISlider>().value);
+            Do("type Prototype Tigers");
             Assert.Equal("Tigers", GameObject.Find("UI Root/Prototype/Team").GetComponent<UILabel>().text);
             Assert.Equal("3 Mins", GameObject.Find("UI Root/Prototype/Time").GetComponent<UILabel>().text);
         }

@@ -33,7 +33,7 @@ public class SkillList : MonoBehaviour
 
 				if(ProgressBG != null )
 				{
-					if (ProgressBG.value != 1f/Skills[i].SkillTier) {
+					if (ProgressBG.value != (1f/SkillCount) * Skills[i].SkillTier) {
 						ProgressBG.value = (1f/SkillCount) * Skills[i].SkillTier;
 					}
 				}
