@@ -4,7 +4,7 @@
 //   press <object>            touch an NGUI button (sends OnClick to the object named or at that path)
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
-//   drag <picker> <slots>     drag a picker by some slots (positive: on to later values)
+//   drag <object> <pixels>    drag a picker's wheel or a slider by that many pixels
 //   show                      print what the screen shows
 //   capture                   capture the scene's cameras to PNG files (CaptureCameraHelper)
 // At the end of the commands it prints the screen once more.
@@ -76,7 +76,7 @@ namespace Host
                     EngineLoop.Tick(Step);
                     break;
                 case "drag":
-                    target.GetComponentInChildren<IPCycler>().ScrollBy(int.Parse(words[2]));
+                    target.BroadcastMessage("OnDrag", new Vector2(0, float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)));
                     EngineLoop.Run(0.5f, Step);
                     break;
                 case "show":

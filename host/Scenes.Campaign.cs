@@ -103,8 +103,7 @@ namespace Host
             lo.quickMatch = quick;
             lo.campaign = campaign;
             lo.vsScreen = vs;
-            lo.CoinsView = Panel(root, "BuyCoinsPopUp"); // merged: BuyCoinsPopUp
-            lo.CoinsView.AddComponent<BuyCoinsPopUpManager>();
+            lo.CoinsView = BuyCoinsPopUp(root);
             lo.HUD = root.transform.Find("HUD").gameObject;
             lo.Backgrounds = backgrounds;
             lo.BoosterSlotA = Slot(loadout, "BoosterSlotA", true);

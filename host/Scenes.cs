@@ -72,6 +72,7 @@ namespace Host
             menu.TouchGuard = Child(root, "TouchGuard");
             BuildPreGame(root, menu, backgrounds);
             BuildCapture();
+            BuildMenuScreens(root, menu);
         }
 
         static GameObject Prefab(string path)

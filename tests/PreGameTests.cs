@@ -138,9 +138,9 @@ namespace Tests
         {
             StartWith();
             Do("press UI Root/main_menu/QuickMatchButton");
-            Do("drag StadiumPicker 1");
-            Do("drag TimePicker 2");
-            Do("drag DifficultyPicker 1");
+            Do("drag StadiumPicker 110");
+            Do("drag TimePicker 220");
+            Do("drag DifficultyPicker 110");
             var match = Assert.IsType<QuickMatch>(Db.SelectedCampaign);
             Assert.True(Db.uiQuickMatch);
             Assert.Equal("Stadium Jungle", match.SceneName);
@@ -174,7 +174,7 @@ namespace Tests
             Do("press UI Root/Loadout/BoostersGrid/LoadoutIcon(Clone)");
             // The popup is open until the frame's end, when billing answers that it cannot connect.
             GameObject.Find("UI Root/Loadout/ContinueButton").SendMessage("OnPress", false);
-            Assert.True(Open("BuyCoinsPopUp") && Open("Loadout/BoosterSlotA"));
+            Assert.True(Open("BuyCoins") && Open("Loadout/BoosterSlotA"));
             Assert.NotNull(Db.BoosterA);
 
             GameObject.Find("UI Root/BuyCoinsPopUp").GetComponent<BuyCoinsPopUpManager>().Close();
