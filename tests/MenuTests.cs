@@ -118,18 +118,18 @@ namespace Tests
             Assert.Equal(ItemManager.Section.Boosters, One<ShopManager>().ActiveShopSection.Section);
             Assert.Equal("2x Coins", GameObject.Find("UI Root/Shop/Sections/Boosters/Name").GetComponent<UILabel>().text);
             Do("press UI Root/Shop/Buy");
-            Assert.Equal(750u, User.Tokens);
+            Assert.Equal(900u, User.Tokens);
             Assert.Equal("x1", GameObject.Find("UI Root/Shop/Sections/Boosters/Count").GetComponent<UILabel>().text);
             Assert.Contains("BuyItem(BOOSTER_COINS_2X)", Events);
 
             Do("press UI Root/Shop/Tabs/TeamKits", "press UI Root/Shop/Buy");
-            Assert.Equal(250u, User.Tokens);
+            Assert.Equal(400u, User.Tokens);
             Assert.True(Shown("UI Root/Shop/Sections/TeamKits/Equipped"));
             // (attack 1 + kit 1 + movement (1 + kit 1) / 2), all multipliers 1
             Assert.Equal(3f, User.UserStatsProto.AttackCalculated);
 
             StartGame();
-            Assert.Equal(250u, User.Tokens);
+            Assert.Equal(400u, User.Tokens);
             Assert.Equal(1, User.InventoryItems[Id(ItemManager.Section.Boosters, 0)]);
             Assert.Equal(Id(ItemManager.Section.TeamKits, 0), One<ItemManager>().GetEquipedItem().Id);
         }

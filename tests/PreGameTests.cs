@@ -138,9 +138,9 @@ namespace Tests
         {
             StartWith();
             Do("press UI Root/main_menu/QuickMatchButton");
-            Do("drag StadiumPicker 110");
-            Do("drag TimePicker 220");
-            Do("drag DifficultyPicker 110");
+            Do("drag StadiumPicker 10");
+            Do("drag TimePicker 20");
+            Do("drag DifficultyPicker 10");
             var match = Assert.IsType<QuickMatch>(Db.SelectedCampaign);
             Assert.True(Db.uiQuickMatch);
             Assert.Equal("Stadium Jungle", match.SceneName);
@@ -177,7 +177,7 @@ namespace Tests
             Assert.True(Open("BuyCoins") && Open("Loadout/BoosterSlotA"));
             Assert.NotNull(Db.BoosterA);
 
-            GameObject.Find("UI Root/BuyCoinsPopUp").GetComponent<BuyCoinsPopUpManager>().Close();
+            GameObject.Find("UI Root/BuyCoins").GetComponent<BuyCoinsPopUpManager>().Close();
             Assert.Null(Db.BoosterA);
             Assert.Contains("Loadout/BoosterSlotA: [alpha]", Program.Show());
             Assert.Equal(50u, Db.User.Tokens);
