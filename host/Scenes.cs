@@ -20,7 +20,8 @@ namespace Host
             var loaders = new GameObject("Loaders");
             loaders.AddComponent<DatabaseAutoLoader>().Prefab = Prefab("Prefabs/Database");
             var prefabLoader = loaders.AddComponent<PrefabLoader>();
-            prefabLoader.Prefabs = Prefabs("UserManager", "ItemManager", "AdManager", "AnalyticsManager", "AudioManager", "MusicController");
+            // ItemManager before UserManager (their update order): a pending level-up's popup reads the items at once.
+            prefabLoader.Prefabs = Prefabs("ItemManager", "UserManager", "AdManager", "AnalyticsManager", "AudioManager", "MusicController");
             prefabLoader.AndroidPrefabs = Prefabs("GoogleIAPManager", "GooglePlayPlusManager");
 
             var root = new GameObject("UI Root");

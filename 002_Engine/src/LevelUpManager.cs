@@ -137,7 +137,7 @@ public class LevelUpManager : MonoBehaviour
 		}
 		else
 		{
-			_analyticsManager.LevelUp(_userManager.Level.ToString(), database.SelectedCampaign.LevelNumber);
+			_analyticsManager.LevelUp(_userManager.Level.ToString(), database.SelectedCampaign != null ? database.SelectedCampaign.LevelNumber : string.Empty);
 		}
 	}
 

@@ -141,9 +141,9 @@ public class MatchResultsManager : MonoBehaviour
 			}
 			
 			var campaignObjectives = _database.SelectedCampaign.Objectives;
-			FootyADescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[0].ObjectiveId).name);
-			FootyBDescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[1].ObjectiveId).name);
-			FootyCDescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[2].ObjectiveId).name);
+			FootyADescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[0].ObjectiveId).Name);
+			FootyBDescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[1].ObjectiveId).Name);
+			FootyCDescription.text = Localization.instance.Get(_database.GetObjective(campaignObjectives[2].ObjectiveId).Name);
 			
 			CampaignProto campaign = _database.User.Campaigns[_database.SelectedCampaign.Id];
 			

@@ -97,7 +97,10 @@ public class RewardsManager : MonoBehaviour
 
     public void CompleteSub(string subId)
     {
-        this.SubsCompleted.Add(subId);
+        if (!this.SubsCompleted.Contains(subId))
+        {
+            this.SubsCompleted.Add(subId);
+        }
     }
 
     public void CalculateRewards()

@@ -103,6 +103,8 @@ public class UserManager : MonoBehaviour
     private IEnumerator Init()
     {
         this._initd = true;
+        // The level at once: a pending level-up opens its popup in this same frame.
+        this.Level = this._database.User.Level;
        
         yield return new WaitForEndOfFrame();
         LeanTween.value(gameObject, "UpdateCoinsValue", 0f, _database.User.Tokens, Mathf.Clamp(_database.User.Tokens / 50000f, 0.5f, 1.5f));
@@ -117,7 +119,6 @@ public class UserManager : MonoBehaviour
         this.XPTop = (int) _database.LevelXP.Get(_database.User.Level - 1);
         this.XPCurrent = (int) _database.User.Xp;
         this.XPPercent = Mathf.Clamp((float) (XPCurrent - XPBottom)/(float) (XPTop - XPBottom), 0f, 1f);
-        this.Level = this._database.User.Level;
     }
 
     public GetUserResponse GetRawUserObject()
@@ -177,7 +178,7 @@ public class UserManager : MonoBehaviour
     public void UpdateXpValue(float val)
     {
         this.XPCurrent = (int) val;
-        if (this.XPCurrent > this.XPTop)
+        if (this.XPCurrent > this.XPTop && this._database.User.Level < this._database.LevelXP.Curve.Length)
         {
             this.Level++;
             this._database.User.Level++;
@@ -252,7 +253,7 @@ public class UserManager : MonoBehaviour
             return this._database.LevelUpsPrefab.Levels[this.Level-1].Rewards;
         }
 
-        return this._database.LevelUpsPrefab.Levels[level - 1].Rewards;
+        return this._database.LevelUpsPrefab.Levels[Mathf.Min(level, this._database.LevelUpsPrefab.Levels.Count) - 1].Rewards;
     }
 
     public void SaveUser()
