@@ -5,6 +5,8 @@
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
 //   show                      print what the screen shows
+//   load [ai] <scene>         load a scene by name (a stadium plays a match without the menus; with
+//                             "ai" the player's team is left to its AI as well)
 // At the end of the commands it prints the screen once more.
 using System;
 using System.IO;
@@ -76,6 +78,10 @@ namespace Host
                 case "show":
                     output.Write(Show());
                     break;
+                case "load":
+                    Scenes.FullAI = words[1] == "ai";
+                    EngineLoop.LoadScene(string.Join(" ", words.Skip(Scenes.FullAI ? 2 : 1)));
+                    break;
                 default:
                     output.WriteLine("unknown command: " + line);
                     break;
@@ -107,6 +113,11 @@ namespace Host
                     }
                 }
                 text.AppendLine();
+            }
+            var match = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Game.Match>();
+            if (match != null && match.MatchResult != null)
+            {
+                text.AppendLine(Scenes.Scoreboard(match));
             }
             foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
             {

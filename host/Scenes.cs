@@ -12,6 +12,7 @@ namespace Host
         public static void Register()
         {
             EngineLoop.RegisterScene("UI_Scene", BuildMenus);
+            RegisterStadiums();
         }
 
         // "UI_Scene": the loaders of the persistent objects, the top bar and the main menu.

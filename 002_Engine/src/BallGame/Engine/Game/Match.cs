@@ -343,7 +343,9 @@ namespace BallGame.Engine.Game
 		
 		public void Update()
 		{
-			if (MatchPhase == MatchPhase.BeforeGame)
+			// Before the game only the first kick-off starts here (once initialised, while the status
+			// has never changed); restarts start their own.
+			if (MatchPhase == MatchPhase.BeforeGame && (_ball == null || _matchStatusChangeTime > 0))
 				return;
 			
 			if (_ball.TargetPlayer != null && _ball.TargetPlayer.Data.UnitType == UnitType.Keeper && _ball.IsBallGrounded())

@@ -1,6 +1,7 @@
 /*
- * Who moves a unit: its AI (the default, 0), the player through the stick and buttons, or manual
- * moves set by states and actions.
+ * Who moves a unit: its AI (the default, 0), or the player through the stick and buttons. Manual is
+ * the AI's own moves to the targets its states and actions set: the animator moves a unit under that
+ * name while the actor runs its graphs under AIControl, so both name the same state.
  */
 namespace BallGame.Engine.Game.Enum
 {
@@ -8,6 +9,6 @@ namespace BallGame.Engine.Game.Enum
     {
         AIControl = 0,
         PlayerControl,
-        Manual
+        Manual = AIControl
     }
 }

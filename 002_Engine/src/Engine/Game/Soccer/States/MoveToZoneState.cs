@@ -142,10 +142,7 @@ namespace Engine.Game.Soccer.States
             base.Enter(actor);
             _actor = (SoccerActor) actor;
 
-            if (_actor.GetBall() != null)
-            {
-                MoveToZone((SoccerActor) actor);
-            }
+            MoveToZone((SoccerActor) actor);
         }
 
         void MoveToZone(SoccerActor actor)

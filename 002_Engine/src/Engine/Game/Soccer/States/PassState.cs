@@ -33,6 +33,7 @@ namespace Engine.Game.Soccer.States {
     [UnityEngine.SerializeField] private SoccerActor _target;
 
     public override void Enter(BallGame.Engine.Game.Match match) {
+      _isComplete = false;
       switch(TeamOptions) {
         case TeamEnum.Home:
           SelectedTeam = match.KickoffTeam;
