@@ -15,6 +15,9 @@ namespace Host
             rewards.MaxTackles = 10f;
             rewards.MaxCoins = 500f;
 
+            // The level-up popup opens under the UI camera.
+            Child(gui.gameObject, "Camera").AddComponent<UICamera>();
+
             GameObject panel = gui.MatchResults;
             var results = panel.AddComponent<MatchResultsManager>();
             results.NextScene = Program.FirstScene;

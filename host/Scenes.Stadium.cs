@@ -118,6 +118,7 @@ namespace Host
             var gui = root.AddComponent<GameGUIManager>();
             gui.InGame = Child(root, "InGame");
             gui.MatchResults = Panel(root, "MatchResults");
+            BuildResults(gui);
             var banner = Child(gui.InGame, "Banner").AddComponent<Banner>();
             banner.Content = Child(banner.gameObject, "Content");
             Label(banner.Content, "Text").text = "GOAL";

@@ -52,6 +52,41 @@ namespace Tests
         }
 
         [Fact]
+        public void ACampaignMatchEndsOnTheResultsScreenThenGoesBackToTheMenus()
+        {
+            StartGame();
+            UnityEngine.Random.seed = 1;
+            var db = One<Database>();
+            One<UserManager>().UpdateXp(450);
+            EngineLoop.Run(1f);
+            // As the campaign screen selects a level; the match is played with no one at the controls.
+            db.SetUpNextGame(db.AmateurLevels[0], 120);
+            Program.Execute("load Stadium Jungle", TextWriter.Null);
+            EngineLoop.Run(145f);
+
+            string screen = Program.Show();
+            Assert.Contains("match: TimeUpRegularTime FinalWhistle 90' 0-0", screen);
+            Assert.Contains("UI Root/MatchResults/GameResult: Draw", screen);
+            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveA: Score 2 goals", screen);
+            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveB: Keep a clean sheet", screen);
+            // 0-0 with most of the ball: two goals not scored, a clean sheet and half the possession met.
+            var met = One<RewardsManager>().SubsCompleted;
+            Assert.Equal(new List<string> { db.AmateurLevels[0].Objectives[1].ObjectiveId, db.AmateurLevels[0].Objectives[2].ObjectiveId }, met);
+            var rewards = One<RewardsManager>().Totals;
+            Assert.Contains("UI Root/MatchResults/XPReward: " + rewards.Xp, screen);
+            Assert.Contains(Popup + "/Level: 2", screen);
+
+            Press(Popup + "/SkillB");
+            Press("UI Root/MatchResults/ContinueButton");
+            Assert.Equal(Program.FirstScene, Application.loadedLevelName);
+            StartGame();
+            Assert.Equal(2, User.Level);
+            Assert.Equal(450u + (uint)rewards.Xp, User.Xp);
+            Assert.Equal(1000u + (uint)rewards.Coins + 500u, User.Tokens);
+            Assert.Equal(0, User.Campaigns[db.AmateurLevels[0].Id].PlayCount);
+        }
+
+        [Fact]
         public void LevelUpWaitsForASkillThenPaysItsRewards()
         {
             StartGame();
