@@ -247,6 +247,8 @@ namespace BallGame.Engine.Game
 			MatchResult.PlayerOneStats = new SaveGameStats();
 			MatchResult.PlayerTwoStats = new SaveGameStats();
 			MatchResult.UserId = Database.User.UserId;
+			if (Database.SelectedCampaign != null && !string.IsNullOrEmpty(Database.SelectedCampaign.Id))
+				MatchResult.CampaignId = new Guid(Database.SelectedCampaign.Id);
 			
 			MatchResult.PlayerOneStats.Goals = new List<short>();
 			MatchResult.PlayerTwoStats.Goals = new List<short>();
@@ -491,6 +493,8 @@ namespace BallGame.Engine.Game
 						
 						//Handle Goal Kick
 						KickoffTeam = _goalTeam == 0 ? TeamOne : TeamTwo;	
+						StartCoroutine(RunCelebrateBehaviour());
+						StartCoroutine(RunUpsetBehaviour());
 						
 						var previousScore = new int[2];
 						previousScore[0] = Score[0];
@@ -1027,6 +1031,8 @@ namespace BallGame.Engine.Game
 			MatchResult.PlayerOneStats = new SaveGameStats();
 			MatchResult.PlayerTwoStats = new SaveGameStats();
 			MatchResult.UserId = Database.User.UserId;
+			if (Database.SelectedCampaign != null && !string.IsNullOrEmpty(Database.SelectedCampaign.Id))
+				MatchResult.CampaignId = new Guid(Database.SelectedCampaign.Id);
 			
 			MatchResult.PlayerOneStats.Goals = new List<short>();
 			MatchResult.PlayerTwoStats.Goals = new List<short>();
