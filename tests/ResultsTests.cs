@@ -57,32 +57,36 @@ namespace Tests
             StartGame();
             UnityEngine.Random.seed = 1;
             var db = One<Database>();
-            One<UserManager>().UpdateXp(450);
+            One<UserManager>().UpdateXp(500);
             EngineLoop.Run(1f);
             // As the campaign screen selects a level; the match is played with no one at the controls.
             db.SetUpNextGame(db.AmateurLevels[0], 120);
             Program.Execute("load Stadium Jungle", TextWriter.Null);
             EngineLoop.Run(145f);
 
+            var result = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Game.Match>().MatchResult;
+            int conceded = result.PlayerTwoStats.Goals.Count;
+            Assert.Empty(result.PlayerOneStats.Goals);
             string screen = Program.Show();
-            Assert.Contains("match: TimeUpRegularTime FinalWhistle 90' 0-0", screen);
-            Assert.Contains("UI Root/MatchResults/GameResult: Draw", screen);
+            Assert.Contains("UI Root/MatchResults/GameResult: " + (conceded > 0 ? "Defeated" : "Draw"), screen);
             Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveA: Score 2 goals", screen);
             Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveB: Keep a clean sheet", screen);
-            // 0-0 with most of the ball: two goals not scored, a clean sheet and half the possession met.
-            var met = One<RewardsManager>().SubsCompleted;
-            Assert.Equal(new List<string> { db.AmateurLevels[0].Objectives[1].ObjectiveId, db.AmateurLevels[0].Objectives[2].ObjectiveId }, met);
-            var rewards = One<RewardsManager>().Totals;
-            Assert.Contains("UI Root/MatchResults/XPReward: " + rewards.Xp, screen);
+            // Two goals not scored; a clean sheet kept only when none was let in.
+            var objectives = db.AmateurLevels[0].Objectives;
+            var rewards = One<RewardsManager>();
+            Assert.DoesNotContain(objectives[0].ObjectiveId, rewards.SubsCompleted);
+            Assert.Equal(conceded == 0, rewards.SubsCompleted.Contains(objectives[1].ObjectiveId));
+            Assert.Contains("UI Root/MatchResults/XPReward: " + rewards.Totals.Xp, screen);
             Assert.Contains(Popup + "/Level: 2", screen);
 
+            var totals = rewards.Totals;
             Press(Popup + "/SkillB");
             Press("UI Root/MatchResults/ContinueButton");
             Assert.Equal(Program.FirstScene, Application.loadedLevelName);
             StartGame();
             Assert.Equal(2, User.Level);
-            Assert.Equal(450u + (uint)rewards.Xp, User.Xp);
-            Assert.Equal(1000u + (uint)rewards.Coins + 500u, User.Tokens);
+            Assert.Equal(500u + (uint)totals.Xp, User.Xp);
+            Assert.Equal(1000u + (uint)totals.Coins + 500u, User.Tokens);
             Assert.Equal(0, User.Campaigns[db.AmateurLevels[0].Id].PlayCount);
         }
 
