@@ -80,11 +80,13 @@ namespace Tests
             Assert.Contains(Popup + "/Level: 2", screen);
 
             var totals = rewards.Totals;
+            Press(Popup + "/NextButton");
             Press(Popup + "/SkillB");
             Press("UI Root/MatchResults/ContinueButton");
             Assert.Equal(Program.FirstScene, Application.loadedLevelName);
             StartGame();
             Assert.Equal(2, User.Level);
+            Assert.Equal(2f, User.UserStatsProto.Attack);
             Assert.Equal(500u + (uint)totals.Xp, User.Xp);
             Assert.Equal(1000u + (uint)totals.Coins + 500u, User.Tokens);
             Assert.Equal(0, User.Campaigns[db.AmateurLevels[0].Id].PlayCount);
