@@ -55,7 +55,7 @@ namespace Tests
         public void ACampaignMatchEndsOnTheResultsScreenThenGoesBackToTheMenus()
         {
             StartGame();
-            UnityEngine.Random.seed = 1;
+            UnityEngine.Random.seed = 2;
             var db = One<Database>();
             One<UserManager>().UpdateXp(500);
             EngineLoop.Run(1f);
@@ -69,13 +69,14 @@ namespace Tests
             Assert.Empty(result.PlayerOneStats.Goals);
             string screen = Program.Show();
             Assert.Contains("UI Root/MatchResults/GameResult: " + (conceded > 0 ? "Defeated" : "Draw"), screen);
-            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveA: Score 2 goals", screen);
-            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveB: Keep a clean sheet", screen);
-            // Two goals not scored; a clean sheet kept only when none was let in.
+            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveA: Win the match", screen);
+            Assert.Contains("UI Root/MatchResults/ResultsSection/ObjectiveB: Score 3 goals", screen);
+            // Not won, three goals not scored; a clean sheet kept only when none was let in.
             var objectives = db.AmateurLevels[0].Objectives;
             var rewards = One<RewardsManager>();
             Assert.DoesNotContain(objectives[0].ObjectiveId, rewards.SubsCompleted);
-            Assert.Equal(conceded == 0, rewards.SubsCompleted.Contains(objectives[1].ObjectiveId));
+            Assert.DoesNotContain(objectives[1].ObjectiveId, rewards.SubsCompleted);
+            Assert.Equal(conceded == 0, rewards.SubsCompleted.Contains(objectives[2].ObjectiveId));
             Assert.Contains("UI Root/MatchResults/XPReward: " + rewards.Totals.Xp, screen);
             Assert.Contains(Popup + "/Level: 2", screen);
 
