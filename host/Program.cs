@@ -7,6 +7,8 @@
 //   drag <object> <pixels>    drag a picker's wheel or a slider by that many pixels
 //   show                      print what the screen shows
 //   capture                   capture the scene's cameras to PNG files (CaptureCameraHelper)
+//   load [ai] <scene>         load a scene by name (a stadium plays a match without the menus; with
+//                             "ai" the player's team is left to its AI as well)
 // At the end of the commands it prints the screen once more.
 using System;
 using System.IO;
@@ -85,6 +87,10 @@ namespace Host
                 case "capture":
                     Scenes.Capture(output);
                     break;
+                case "load":
+                    Scenes.FullAI = words[1] == "ai";
+                    EngineLoop.LoadScene(string.Join(" ", words.Skip(Scenes.FullAI ? 2 : 1)));
+                    break;
                 default:
                     output.WriteLine("unknown command: " + line);
                     break;
@@ -116,6 +122,11 @@ namespace Host
                     }
                 }
                 text.AppendLine();
+            }
+            var match = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Game.Match>();
+            if (match != null && match.MatchResult != null)
+            {
+                text.AppendLine(Scenes.Scoreboard(match));
             }
             foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
             {

@@ -249,6 +249,8 @@ namespace BallGame.Engine.Game
 			MatchResult.PlayerOneStats = new SaveGameStats();
 			MatchResult.PlayerTwoStats = new SaveGameStats();
 			MatchResult.UserId = Database.User.UserId;
+			if (Database.SelectedCampaign != null && !string.IsNullOrEmpty(Database.SelectedCampaign.Id))
+				MatchResult.CampaignId = new Guid(Database.SelectedCampaign.Id);
 			
 			MatchResult.PlayerOneStats.Goals = new List<short>();
 			MatchResult.PlayerTwoStats.Goals = new List<short>();
@@ -345,7 +347,9 @@ namespace BallGame.Engine.Game
 		
 		public void Update()
 		{
-			if (MatchPhase == MatchPhase.BeforeGame)
+			// Before the game only the first kick-off starts here (once initialised, while the status
+			// has never changed); restarts start their own.
+			if (MatchPhase == MatchPhase.BeforeGame && (_ball == null || _matchStatusChangeTime > 0))
 				return;
 			
 			if (_ball.TargetPlayer != null && _ball.TargetPlayer.Data.UnitType == UnitType.Keeper && _ball.IsBallGrounded())
@@ -491,6 +495,8 @@ namespace BallGame.Engine.Game
 						
 						//Handle Goal Kick
 						KickoffTeam = _goalTeam == 0 ? TeamOne : TeamTwo;	
+						StartCoroutine(RunCelebrateBehaviour());
+						StartCoroutine(RunUpsetBehaviour());
 						
 						var previousScore = new int[2];
 						previousScore[0] = Score[0];
@@ -1027,6 +1033,8 @@ namespace BallGame.Engine.Game
 			MatchResult.PlayerOneStats = new SaveGameStats();
 			MatchResult.PlayerTwoStats = new SaveGameStats();
 			MatchResult.UserId = Database.User.UserId;
+			if (Database.SelectedCampaign != null && !string.IsNullOrEmpty(Database.SelectedCampaign.Id))
+				MatchResult.CampaignId = new Guid(Database.SelectedCampaign.Id);
 			
 			MatchResult.PlayerOneStats.Goals = new List<short>();
 			MatchResult.PlayerTwoStats.Goals = new List<short>();
