@@ -19,11 +19,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        public static readonly string[] Stadiums =
-        {
-            "Stadium Temple", "Stadium Jungle", "Stadium Of Champions", "Stadium Carrier"
-        };
-
         // Whether the player's team (TeamOne) is left to its AI too, for a match with no one at the controls.
         public static bool FullAI;
 

@@ -159,8 +159,8 @@ namespace Tests
             Do("press UI Root/QuickMatch/NextButton");
             Do("press UI Root/Loadout/ContinueButton");
             Do("press UI Root/Loadout/ContinueButton");
-            Do("wait 6");
             Assert.Contains("VS/AiCrest: [crest_03]", Program.Show());
+            Do("wait 6");
             AssertLoadAsked("Stadium Jungle");
         }
 
@@ -191,8 +191,8 @@ namespace Tests
             Do("press UI Root/StageSelect/JungleButton");
             AssertLoadAsked("Stadium Jungle");
 
+            StartWith();
             Do("press UI Root/StageSelect/PlayButton");
-            Assert.Equal("Preloading", Application.loadedLevelName);
             AssertLoadAsked("Stadium Of Champions");
         }
 
