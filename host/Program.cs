@@ -77,6 +77,13 @@ namespace Host
                     Input.SetKey(key, false);
                     EngineLoop.Tick(Step);
                     break;
+                case "hold":
+                    KeyCode held = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+                    Input.SetKey(held, true);
+                    EngineLoop.Run(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), Step);
+                    Input.SetKey(held, false);
+                    EngineLoop.Tick(Step);
+                    break;
                 case "drag":
                     target.BroadcastMessage("OnDrag", new Vector2(0, float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)));
                     EngineLoop.Run(0.5f, Step);
