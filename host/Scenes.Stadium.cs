@@ -92,7 +92,7 @@ namespace Host
             match.TeamOne = Team(matchObject, "TeamOne", TeamId.TeamOne, HomeTeamId, FullAI, field);
             match.TeamTwo = Team(matchObject, "TeamTwo", TeamId.TeamTwo, AwayTeamId, true, field);
             match.Referee = Child(matchObject, "Referee").AddComponent<RefereeActor>();
-            match.AudioSet = Resources.Load<BallGame.Engine.Database.AudioSet>("Match/AudioSet");
+            match.AudioSet = Resources.Load<BallGame.Engine.Database.AudioSet>("Audio/AudioSet");
             match.PassTargetIndicator = Indicator(matchObject, "PassTarget");
             match.ControlledPlayerIndicator = Indicator(matchObject, "ControlledPlayer");
             match.BallLandingIndicator = Indicator(matchObject, "BallLanding");
