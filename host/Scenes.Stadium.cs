@@ -98,6 +98,7 @@ namespace Host
             match.BallLandingIndicator = Indicator(matchObject, "BallLanding");
             match.PowerIndicator = Indicator(matchObject, "Power");
             match.ThreatIndicator = Indicator(matchObject, "Threat");
+            AddIndicatorScripts(match);
             match.KickoffBehaviour = Graph("Match/Graphs/Kickoff");
             match.HalfTimeBehaviour = Graph("Match/Graphs/HalfTime");
             match.KickoffGoalBehaviour = Graph("Match/Graphs/KickoffGoal");

@@ -75,6 +75,7 @@ namespace Host
             BuildPreGame(root, menu, backgrounds);
             BuildCapture();
             BuildMenuScreens(root, menu);
+            BuildMenuPieces();
         }
 
         static GameObject Prefab(string path)

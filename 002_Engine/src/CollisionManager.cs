@@ -15,10 +15,7 @@ public class CollisionManager
 	
 	public CollisionManager()
     {
-        // Only the first instance becomes Instance; later ones still work but cannot be reached
-        // through it.
-        if(Instance != null) { return; }
-
+        // Each Match makes one: the latest becomes Instance.
         Instance = this;
     }
 

@@ -1,7 +1,6 @@
 /*
  * Restarts child particle systems after a delay. Init gathers them, clears them, disables emission
- * and play-on-awake, then schedules Start 0.034 seconds later to re-enable and play them. Start
- * reads the array Init fills, so Init must run first.
+ * and play-on-awake, then schedules Restart 0.034 seconds later to re-enable and play them.
  */
 using UnityEngine;
 
@@ -24,10 +23,10 @@ public class ParticleThreadFix : MonoBehaviour
             particleSystem.playOnAwake = false;
         }
 
-        Invoke("Start", 0.034f);
+        Invoke("Restart", 0.034f);
     }
 
-    private void Start()
+    private void Restart()
     {
         foreach (var particleSystem in _ps)
         {
