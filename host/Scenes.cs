@@ -14,6 +14,7 @@ namespace Host
             EngineLoop.RegisterScene("UI_Scene", BuildMenus);
             EngineLoop.RegisterScene("Preloading", BuildPreloading);
             RegisterStadiums();
+            RegisterTutorial();
         }
 
         // "UI_Scene": the loaders of the persistent objects, the top bar and the main menu.

@@ -146,9 +146,9 @@ public class OnBoardingManager : MonoBehaviour {
 	}
 
 	private void UpdateShootingInstructions() {
-		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Shooting);
 		HideCenter();
 		ShowBottom(Step004);
+		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Shooting);
 	}
 
 	private void UpdateShootingChargeDialog() {
@@ -157,10 +157,10 @@ public class OnBoardingManager : MonoBehaviour {
 	}
 	
 	private void UpdateShootingChargeInstructions() {
-		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.ShootingCharge);
 		HideCenter();
 		ShowBottom(Step006);
 		Step007.SetActive(false);
+		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.ShootingCharge);
 	}
 
 	public void FailedChargedShot() {
@@ -181,9 +181,9 @@ public class OnBoardingManager : MonoBehaviour {
 	}
 
 	private void UpdatePassingInstructions() {
-		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Passing);
 		HideCenter();
 		ShowBottom(Step009);
+		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Passing);
 	}
 
 	private void UpdateTacklingDialog() {
@@ -192,9 +192,9 @@ public class OnBoardingManager : MonoBehaviour {
 	}
 
 	private void UpdateTacklingInstructions() {
-		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Tackling);
 		HideCenter();
 		ShowBottom(Step011);
+		_tutorialManager.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.Tackling);
 	}
 
 	private void UpdateComplete() {

@@ -211,7 +211,8 @@ public class TutorialGameManager : GameManager
 	private void ShowCompleteDialog()
 	{
 		SoccerActor player = Engine.Ball.GetPlayer();
-		player.GetComponent<MecanimAnimator>().Pause = true;
+		if (player != null)
+			player.GetComponent<MecanimAnimator>().Pause = true;
 		Indicator.SetActive(false);
 		JoyStick.Disable();
 		JoyStick.gameObject.SetActive(false);
@@ -382,6 +383,12 @@ public class TutorialGameManager : GameManager
 		}
 		else if (player != null && player.Data.UnitType == UnitType.Keeper && !_waitingForBall)
 		{
+			if(_lastOwner == null)
+			{
+				Reset();
+				return;
+			}
+
 			JoyStick.Disable();
 			JoyStick.gameObject.SetActive(false);
 			_lastOwner.GetComponent<MecanimAnimator>().Pause = true;

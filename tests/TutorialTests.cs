@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using BallGame.Engine.Game;
+using BallGame.Engine.Game.Enum;
+using Engine.Game.Soccer.Actions;
+using Host;
+using UnityEngine;
+using Xunit;
+using Phase = TutorialGameManager.TutorialPhase;
+
+namespace Tests
+{
+    // J56 and the flags of J55: the tutorial match in "Stadium Tutorial", from part one's Next to part two.
+    public class TutorialTests : IDisposable
+    {
+        readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+        TutorialGameManager _tutorial;
+
+        void StartGame()
+        {
+            EngineLoop.Reset();
+            Debug.Quiet = true;
+            UnityEngine.Random.seed = 1;
+            Application.persistentDataPath = _dataPath;
+            Scenes.Register();
+            EngineLoop.LoadScene(Program.FirstScene);
+            EngineLoop.Run(2f);
+        }
+
+        // A new profile presses part one's Next; the tutorial match kicks off and shows its welcome.
+        Match StartTutorial()
+        {
+            StartGame();
+            Do("press UI Root/TutorialPartOne/NextButton");
+            _tutorial = UnityEngine.Object.FindObjectOfType<TutorialGameManager>();
+            var match = UnityEngine.Object.FindObjectOfType<Match>();
+            RunUntil(() => Open("Tutorial/OnBoarding/CenterDialog/Step001"), 5f);
+            Assert.Equal(MatchStatus.Running, match.MatchStatus);
+            return match;
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            if (Directory.Exists(_dataPath))
+            {
+                Directory.Delete(_dataPath, true);
+            }
+        }
+
+        static void Do(string command)
+        {
+            Program.Execute(command, TextWriter.Null);
+        }
+
+        static bool Open(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        static void RunUntil(Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds && !condition(); t += 1f / 30f)
+            {
+                EngineLoop.Tick(1f / 30f);
+            }
+            Assert.True(condition());
+        }
+
+        // The dialog open on screen, centre or bottom.
+        static string OpenDialog()
+        {
+            for (int i = 1; i <= 12; i++)
+            {
+                foreach (string dialog in new[] { "CenterDialog", "BottomDialog" })
+                {
+                    string path = string.Format("Tutorial/OnBoarding/{0}/Step{1:000}", dialog, i);
+                    if (Open(path))
+                    {
+                        return path;
+                    }
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void EveryStepAdvancesToTheMenusAndARestartResumesAtPartTwo()
+        {
+            StartTutorial();
+            Assert.False(_tutorial.CanShowBanner);
+            var seen = new System.Collections.Generic.List<string>();
+            var phases = new System.Collections.Generic.List<Phase>();
+            for (string dialog = OpenDialog(); dialog != null && seen.Count < 20; dialog = OpenDialog())
+            {
+                seen.Add(dialog.Substring(dialog.Length - 7));
+                Do("press " + dialog + "/NextButton");
+                phases.Add(_tutorial != null ? _tutorial.CurrentPhase : Phase.Exit);
+            }
+            // The centre dialogs wait for their Next; the instructions at the bottom may end by play.
+            Assert.Equal(new[] { "Step001", "Step003", "Step005", "Step008", "Step010", "Step012" }, seen.FindAll(s => Array.IndexOf(Scenes.CenterSteps, int.Parse(s.Substring(4))) >= 0));
+            Assert.Equal(Phase.ShootingDialog, phases[0]);
+            Assert.Equal(Phase.Shooting, phases[seen.IndexOf("Step003")]);
+            Assert.Equal(Phase.ShootingCharge, phases[seen.IndexOf("Step005")]);
+            Assert.Equal(Phase.Tackling, phases[seen.IndexOf("Step010")]);
+            Assert.Equal(Phase.Exit, phases[phases.Count - 1]);
+
+            Assert.Equal(Program.FirstScene, Application.loadedLevelName);
+            Assert.True(Open("UI Root/TutorialPartTwo") && !Open("UI Root/TutorialPartOne"));
+            StartGame();
+            Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP1Complete));
+            Assert.True(Open("UI Root/TutorialPartTwo/Step001") && !Open("UI Root/TutorialPartOne"));
+        }
+
+        [Fact]
+        public void SkipLeavesTheMatchWithPartOneDone()
+        {
+            StartTutorial();
+            Do("press Tutorial/OnBoarding/CenterDialog/Step001/SkipButton");
+            Assert.Equal(Program.FirstScene, Application.loadedLevelName);
+            Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP1Complete));
+            Assert.True(Open("UI Root/TutorialPartTwo"));
+        }
+
+        [Fact]
+        public void TackledByTheKeeperWarnsThenGoesBackToTheStep()
+        {
+            Match match = StartTutorial();
+            Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
+            RunUntil(() => _tutorial.CurrentPhase == Phase.ShootingDialog, 10f);
+            Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
+            Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
+
+            var striker = match.TeamTwo.GetSpecificUnit(UnitType.Striker);
+            match.Engine.Ball.SetPlayer(match.TeamOne.GoalKeeper, false);
+            new NotifyKeeperTackledAction().Execute(striker, match.TeamOne.GoalKeeper, null);
+            EngineLoop.Tick(1f / 30f);
+            Assert.Equal(Phase.TackledByKeeper, _tutorial.CurrentPhase);
+            Assert.True(Open("Tutorial/OnBoarding/CenterDialog/TackledWarning"));
+            Assert.Same(striker, match.ControlledTeam.CurrentlyControlledUnit);
+            Do("press Tutorial/OnBoarding/CenterDialog/TackledWarning/NextButton");
+            Assert.True(Open("Tutorial/OnBoarding/BottomDialog/TackledInstructions"));
+
+            // Once the striker has the ball again the shooting step carries on.
+            match.Engine.Ball.SetPlayer(striker, false);
+            RunUntil(() => _tutorial.CurrentPhase == Phase.Shooting, 1f);
+            EngineLoop.Tick(1f / 30f);
+            Assert.True(Open("Tutorial/OnBoarding/BottomDialog/Step004") && !Open("Tutorial/OnBoarding/BottomDialog/TackledInstructions"));
+            Assert.False(_tutorial.WasTackledByKeeper);
+        }
+
+        [Fact]
+        public void ChargedShotAndCompleteStepsBearAKeeperBallOrNoOwner()
+        {
+            Match match = StartTutorial();
+            Debug.LastError = null;
+            match.Engine.Ball.SetPlayer(match.TeamOne.GoalKeeper, true);
+            _tutorial.ChangeOnBoardingPhase(Phase.ShootingCharge);
+            EngineLoop.Tick(1f / 30f);
+            match.Engine.Ball.SetPlayer(match.TeamTwo.GetSpecificUnit(UnitType.Striker), false);
+            EngineLoop.Tick(1f / 30f);
+            Assert.True(_tutorial.Indicator.activeSelf);
+
+            match.Engine.Ball.SetPlayer(null, false);
+            _tutorial.ChangeOnBoardingPhase(Phase.Complete);
+            EngineLoop.Tick(1f / 30f);
+            Assert.Equal(Phase.Exit, _tutorial.CurrentPhase);
+            Assert.True(Debug.LastError == null, Debug.LastError);
+        }
+    }
+}
