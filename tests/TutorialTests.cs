@@ -113,13 +113,23 @@ namespace Tests
         }
 
         [Fact]
-        public void SkipLeavesTheMatchWithPartOneDone()
+        public void SkipSavesPartOneAndPartTwoStartsOverWithoutAKitBoughtMeanwhile()
         {
             StartTutorial();
             Do("press Tutorial/OnBoarding/CenterDialog/Step001/SkipButton");
             Assert.Equal(Program.FirstScene, Application.loadedLevelName);
-            Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP1Complete));
             Assert.True(Open("UI Root/TutorialPartTwo"));
+            Do("press UI Root/main_menu/ShopButton");
+            Do("press UI Root/Shop/Tabs/TeamKits");
+            Do("press UI Root/Shop/Buy");
+            var db = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Database.Database>();
+            Assert.Single(db.User.EquippedItems);
+
+            StartGame();
+            db = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Database.Database>();
+            Assert.True(Open("UI Root/TutorialPartTwo/Step001"));
+            Assert.Equal(1000u, db.User.Tokens);
+            Assert.Empty(db.User.EquippedItems);
         }
 
         [Fact]
