@@ -133,6 +133,27 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBackKeyWaitsForTheTutorialsEnd()
+        {
+            StartGame();
+            Do("press UI Root/TutorialPartOne/SkipButton");
+            Do("press UI Root/main_menu/CampaignButton");
+            Do("key Escape");
+            Assert.True(Open("UI Root/Campaign") && !Open("UI Root/main_menu"));
+            Do("press UI Root/Campaign/Amateur/CampaignLevel(Clone)");
+            Do("key Escape");
+            Assert.True(Open("UI Root/Loadout") && !Open("UI Root/Campaign"));
+
+            Do("press UI Root/Loadout/SkipTutorial");
+            Assert.False(Open("UI Root/TutorialPartTwo") || Open("UI Root/TutorialLayer"));
+            Do("key Escape");
+            Assert.True(Open("UI Root/Campaign") && !Open("UI Root/Loadout"));
+            StartGame();
+            Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialComplete));
+            Assert.False(Open("UI Root/TutorialPartTwo") || Open("UI Root/TutorialPartThree"));
+        }
+
+        [Fact]
         public void TackledByTheKeeperWarnsThenGoesBackToTheStep()
         {
             Match match = StartTutorial();
