@@ -1,4 +1,4 @@
-// "Stadium Tutorial": the stadium's pitch and match, with the player's team on the side the tutorial
+// "Stadium Tutorial": the stadium's pitch and match (without the "Game Logic" scene), with the player's team on the side the tutorial
 // expects (TeamTwo, TeamSide.Away), the match in tutorial mode, the tutorial's game manager on "- Logic"
 // (joystick, action buttons, header, indicator, the waypoints the AI runs while the player tackles) and
 // the onboarding popup: the centre and bottom dialogs Step001-Step012 and the keeper warnings, each with
@@ -29,6 +29,8 @@ namespace Host
         static void BuildTutorial()
         {
             BuildStadium();
+            // The tutorial's own "- Logic" and dialogs stand for the "Game Logic" screens: no second game manager.
+            Object.DestroyImmediate(GameObject.Find("Loader"));
             var match = Object.FindObjectOfType<Match>();
             match.TutorialMode = true;
             match.TeamOne.AI = true;
