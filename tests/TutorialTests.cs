@@ -154,6 +154,22 @@ namespace Tests
         }
 
         [Fact]
+        public void PartTwosMatchSavesItsFlagAndARestartOpensPartThree()
+        {
+            StartGame();
+            Do("press UI Root/TutorialPartOne/SkipButton");
+            foreach (string button in new[] { "main_menu/CampaignButton", "Campaign/Amateur/CampaignLevel(Clone)", "Loadout/ContinueButton", "Loadout/ContinueButton" })
+            {
+                Do("press UI Root/" + button);
+            }
+            RunUntil(() => Application.loadedLevelName == "Stadium Jungle", 10f);
+            RunUntil(() => Open("UI Root/MatchResults"), 200f);
+            StartGame();
+            Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP2Complete));
+            Assert.True(Open("UI Root/TutorialPartThree") && !Open("UI Root/TutorialPartTwo"));
+        }
+
+        [Fact]
         public void TackledByTheKeeperWarnsThenGoesBackToTheStep()
         {
             Match match = StartTutorial();
