@@ -5,6 +5,7 @@
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
 //   drag <object> <pixels>    drag a picker's wheel or a slider by that many pixels
+//   stick <x> <y> <seconds>   hold the touch joystick pushed by (x, y) while the game runs for that long
 //   show                      print what the screen shows
 //   capture                   capture the scene's cameras to PNG files (CaptureCameraHelper)
 //   load [ai] <scene>         load a scene by name (a stadium plays a match without the menus; with
@@ -62,6 +63,11 @@ namespace Host
                     EngineLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), Step);
                     break;
                 case "press":
+                    if (target.GetComponent<UIButton>() != null && !target.GetComponent<UIButton>().isEnabled)
+                    {
+                        output.WriteLine("not enabled: " + line.Trim());
+                        break;
+                    }
                     Press(target);
                     break;
                 case "type":
@@ -82,6 +88,14 @@ namespace Host
                     Input.SetKey(held, true);
                     EngineLoop.Run(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), Step);
                     Input.SetKey(held, false);
+                    EngineLoop.Tick(Step);
+                    break;
+                case "stick":
+                    string[] push = words[2].Split(' ');
+                    var stick = UnityEngine.Object.FindObjectOfType<Joystick>();
+                    stick.Press(new Vector2(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(push[0], System.Globalization.CultureInfo.InvariantCulture)));
+                    EngineLoop.Run(float.Parse(push[1], System.Globalization.CultureInfo.InvariantCulture), Step);
+                    stick.Release();
                     EngineLoop.Tick(Step);
                     break;
                 case "drag":
@@ -134,6 +148,7 @@ namespace Host
             if (match != null && match.MatchResult != null)
             {
                 text.AppendLine(Scenes.Scoreboard(match));
+                text.Append(Scenes.Controls(match));
             }
             foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
             {

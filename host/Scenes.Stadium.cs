@@ -117,6 +117,7 @@ namespace Host
             var banner = Child(gui.InGame, "Banner").AddComponent<Banner>();
             banner.Content = Child(banner.gameObject, "Content");
             Label(banner.Content, "Text").text = "GOAL";
+            BuildControls(gui.InGame);
         }
 
         static void Solid(GameObject parent, string name, string tag, Vector3 position, Vector3 size)

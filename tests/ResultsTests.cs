@@ -62,7 +62,10 @@ namespace Tests
             // As the campaign screen selects a level; the match is played with no one at the controls.
             db.SetUpNextGame(db.AmateurLevels[0], 120);
             Program.Execute("load Stadium Jungle", TextWriter.Null);
-            EngineLoop.Run(145f);
+            EngineLoop.Run(3f);
+            // The tutorial's last note closed and a thumb resting on the stick: no special-move tray (slow motion).
+            Program.Execute("press UI Root/LastNote/OKButton", TextWriter.Null);
+            Program.Execute("stick 0 0 141.5", TextWriter.Null);
 
             var result = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Game.Match>().MatchResult;
             int conceded = result.PlayerTwoStats.Goals.Count;

@@ -242,7 +242,7 @@ public class InGameManager : MonoBehaviour
 		if (_deltaTime <= 0f)
 		{
 			// 5400sec per full starting counter
-			float multiplier = 5400 / _match.Database.TotalGameTime;
+			float multiplier = 5400f / _match.Database.TotalGameTime;
 
 			if (_match.Database.TotalGameTime == _match.GameTimeCountDown)
 			{

@@ -12,7 +12,22 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
+        // As in Unity, a velocity that is not a number (e.g. a move divided by a paused frame's zero
+        // deltaTime) is refused with an error and the body keeps its velocity.
+        public Vector3 velocity
+        {
+            get { return _velocity; }
+            set
+            {
+                if (float.IsNaN(value.x) || float.IsNaN(value.y) || float.IsNaN(value.z) || float.IsInfinity(value.x) || float.IsInfinity(value.y) || float.IsInfinity(value.z))
+                {
+                    Debug.LogError("rigidbody.velocity assign attempt for '" + name + "' is not valid. Input velocity is { " + value.x + ", " + value.y + ", " + value.z + " }.");
+                    return;
+                }
+                _velocity = value;
+            }
+        }
+        Vector3 _velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;

@@ -142,7 +142,7 @@ namespace BallGame.Engine.Behaviors
 			float chargePower = 0f;
 			if (CurrentlyControlledUnit != null)
 			{
-				chargePower = CurrentlyControlledUnit.Info.ChargePower / 10f * 0.1f * 0.1f;
+				chargePower = CurrentlyControlledUnit.Info.LastChargePower / 10f * 0.1f * 0.1f;
 			}
 
 			float sc = Mathf.Floor(Mathf.Clamp(userAttackStat / (userAttackStat + theirDefenceStat) + t.Data.SaveOverride + chargePower, 0.1f, 1f) * 100f) / 100f;

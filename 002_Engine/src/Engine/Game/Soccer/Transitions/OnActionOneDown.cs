@@ -1,7 +1,6 @@
 /*
- * Player transition labelled "Action 1 Down" whose Execute only calls the base Execute, so
- * everything it does on each call comes from BaseTransition; it adds no fields and no state of its
- * own.
+ * Player transition labelled "Action 1 Down": fires once for each press of action button 1 that GameManager
+ * consumes (SoccerEngine.ActionOneConsume), and clears it.
  */
 namespace Engine.Game.Soccer.Transitions {
     using global::Engine.Database.Graph;
@@ -22,6 +21,11 @@ namespace Engine.Game.Soccer.Transitions {
         
         public override void Execute(Actor actor) {
             base.Execute(actor);
+            if (actor.Engine.ActionOneConsume)
+            {
+                actor.Engine.ActionOneConsume = false;
+                this.MoveToDefaultState();
+            }
         }
     }
 }

@@ -1,7 +1,5 @@
 /*
- * Player transition labelled "Action 1 Up" whose Execute only calls the base Execute, so
- * everything it does on each call comes from BaseTransition; it adds no fields and no state of its
- * own.
+ * Player transition labelled "Action 1 Up": fires while action button 1 is not held (SoccerEngine.ActionOnePressed).
  */
 namespace Engine.Game.Soccer.Transitions {
     using global::Engine.Database.Graph;
@@ -22,6 +20,10 @@ namespace Engine.Game.Soccer.Transitions {
         
         public override void Execute(Actor actor) {
             base.Execute(actor);
+            if (!actor.Engine.ActionOnePressed)
+            {
+                this.MoveToDefaultState();
+            }
         }
     }
 }

@@ -1,7 +1,5 @@
 /*
- * Player transition labelled "Action 2 Up" whose Execute only calls the base Execute, so
- * everything it does on each call comes from BaseTransition; it adds no fields and no state of its
- * own.
+ * Player transition labelled "Action 2 Up": fires while action button 2 is not held (SoccerEngine.ActionTwoPressed).
  */
 namespace Engine.Game.Soccer.Transitions {
     using global::Engine.Database.Graph;
@@ -22,6 +20,10 @@ namespace Engine.Game.Soccer.Transitions {
         
         public override void Execute(Actor actor) {
             base.Execute(actor);
+            if (!actor.Engine.ActionTwoPressed)
+            {
+                this.MoveToDefaultState();
+            }
         }
     }
 }
