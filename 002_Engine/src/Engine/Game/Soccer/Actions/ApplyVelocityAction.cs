@@ -42,18 +42,18 @@ namespace Engine.Game.Soccer.Actions
 							
 							// Calculate the position
 							Vector3 calculatedPosition = Vector3.zero;
-							ball.TargetPlayer = actor;
+							ball.TargetPlayer = applyVelocityTarget.Value;
 							
 							if (UseCustomTime)
 							{
 								calculatedPosition = applyVelocityTarget.Value.CalcFuturePos(CustomTime, true);
-								ball.ApplyConstantVelocityToTarget(calculatedPosition, CustomTime);
+								ball.ApplyConstantVelocityToTarget(calculatedPosition, Vector3.Distance(ball.Pos(), calculatedPosition) / CustomTime);
 							}
 							else
 							{
 								Time = variables.GetVariables().GetFloatVariable(Time.Id);
 								calculatedPosition = applyVelocityTarget.Value.CalcFuturePos(Time.Value, true);
-								ball.ApplyConstantVelocityToTarget(calculatedPosition, Time.Value);
+								ball.ApplyConstantVelocityToTarget(calculatedPosition, Vector3.Distance(ball.Pos(), calculatedPosition) / Time.Value);
 							}
 							
 							
@@ -77,7 +77,7 @@ namespace Engine.Game.Soccer.Actions
 							ball.TargetPlayer = target;
 						}
 							
-						ball.ApplyConstantVelocityToTarget(calculatedPosition, UseCustomTime ? CustomTime : Time.Value);
+						ball.ApplyConstantVelocityToTarget(calculatedPosition, Vector3.Distance(ball.Pos(), calculatedPosition) / (UseCustomTime ? CustomTime : Time.Value));
 					}
 				}
 

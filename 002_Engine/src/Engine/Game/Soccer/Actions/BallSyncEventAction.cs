@@ -222,7 +222,7 @@ namespace Engine.Game.Soccer.Actions
                     actor.Animator.Motor.LockRotation = true;
                 }
 
-                _ball.StartCoroutine (_ball.AddShotStat ((SoccerActor)actor));
+                _ball.StartCoroutine (_ball.AddShotStat ((SoccerActor)actor, _time));
             } else
             { //--> FORWARD PASS
                 _speed = 10f;

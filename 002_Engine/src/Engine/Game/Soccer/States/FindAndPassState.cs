@@ -146,7 +146,7 @@ namespace Engine.Game.Soccer.States
                     actor.Match.MatchResult.PlayerTwoStats.Passes++;
                 }
                 
-                if (dot > ForwardPassAngle)
+                if (dot < ForwardPassAngle)
                 {
                     ability = _targetActor.Engine.AbilityFactory.GetActorAbility(_targetActor, PassForward);
                     if (ability != null)

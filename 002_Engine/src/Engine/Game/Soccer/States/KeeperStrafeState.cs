@@ -71,8 +71,6 @@ namespace Engine.Game.Soccer.States
             _targetPosition = targetPosition;
             _targetTransformPosition = interposed;
             _distanceLeft = Vector3.Distance(targetPosition, actor.Pos());
-            _intercepted = false;
-            _saved = false;
         }
 
         void LookAtBall(Actor actor)
@@ -214,7 +212,7 @@ namespace Engine.Game.Soccer.States
         
         void RunHomeDance(Actor actor)
         {
-            Vector3 home = actor.Data.ZoneGroupHome.DefenceZone.Center;
+            Vector3 home = _actor.DefenceZone.Center;
             _distanceLeft = Vector3.Distance(home, actor.Pos());
             if (_distanceLeft < 0.15f)
             {

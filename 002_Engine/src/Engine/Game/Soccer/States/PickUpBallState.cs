@@ -31,7 +31,7 @@ namespace Engine.Game.Soccer.States {
         actor.SetTarget(actor.Engine.Ball.Pos());
       }
 
-      if(Vector3.Distance(actor.Pos(), actor.Engine.Ball.Pos()) < ChaseBallRange) {
+      if(actor.Engine.Ball.GetPlayer() == null && Vector3.Distance(actor.Pos(), actor.Engine.Ball.Pos()) < ChaseBallRange) {
         actor.Engine.Ball.SetPlayer( (Actors.SoccerActor)actor );
       }
 

@@ -31,7 +31,7 @@ namespace Engine.Game.Soccer.States {
         }
 
         if(t.GoalKeeper != null) {
-          t.GoalKeeper.FSMEnabled( !t.GoalKeeper.IsFSMEnabled() );
+          t.GoalKeeper.FSMEnabled( true );
         }
       }
 
