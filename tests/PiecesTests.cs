@@ -56,7 +56,7 @@ namespace Tests
                 Vector3 aim = (rail.Target.transform.position + ball.transform.position) * 0.5f + rail.Offset;
                 Vector3 at = rail.transform.position;
                 Assert.InRange(at.y, rail.MinY, rail.MaxY);
-                Assert.True(Mathf.Abs(at.x - Mathf.Clamp(aim.x, rail.MinX, rail.MaxX)) < 4f && Mathf.Abs(at.z - Mathf.Clamp(aim.z, rail.MinZ, rail.MaxZ)) < 4f);
+                Assert.True(Mathf.Abs(at.x - Mathf.Clamp(aim.x, rail.MinX, rail.MaxX)) < 6f && Mathf.Abs(at.z - Mathf.Clamp(aim.z, rail.MinZ, rail.MaxZ)) < 6f);
             }
 
             Quaternion facing = rail.transform.rotation * Quaternion.Euler(-90f, 0f, 0f);

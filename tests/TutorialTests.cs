@@ -163,7 +163,10 @@ namespace Tests
                 Do("press UI Root/" + button);
             }
             RunUntil(() => Application.loadedLevelName == "Stadium Jungle", 10f);
-            RunUntil(() => Open("UI Root/MatchResults"), 200f);
+            // No one at the controls holds the ball in slow motion: the referee blows the final whistle.
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<Match>() != null && UnityEngine.Object.FindObjectOfType<Match>().MatchStatus == MatchStatus.Running, 10f);
+            UnityEngine.Object.FindObjectOfType<Match>().SetMatchPhase(MatchPhase.TimeUpRegularTime);
+            RunUntil(() => Open("UI Root/MatchResults"), 20f);
             StartGame();
             Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP2Complete));
             Assert.True(Open("UI Root/TutorialPartThree") && !Open("UI Root/TutorialPartTwo"));
