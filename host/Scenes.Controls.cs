@@ -102,7 +102,7 @@ namespace Host
             }
             SoccerActor controlled = match.ControlledTeam != null ? match.ControlledTeam.CurrentlyControlledUnit : null;
             var stats = match.MatchResult.PlayerOneStats;
-            string ball = match.Engine.Ball.GetPlayer() != null ? Name(match.Engine.Ball.GetPlayer()) : string.Format("free {0:0} m/s", match.Engine.Ball.Velocity.magnitude);
+            string ball = match.Engine.Ball.GetPlayer() != null ? Name(match.Engine.Ball.GetPlayer()) : string.Format("free {0:0} m/s", match.Engine.Ball.rigidbody.velocity.magnitude);
             string at = controlled != null ? string.Format(" at ({0:0.0}, {1:0.0})", controlled.transform.position.x, controlled.transform.position.z) : "";
             return string.Format("controls: controlled {0}{12} ball {1} charge {2:0} time x{3:0.##}{4} | markers: pass target {5}, controlled {6}, landing {7} | passes {8} shots {9} tackles won {10} missed {13} moves {11}\n",
                 Name(controlled), ball, controlled != null ? controlled.Info.LastChargePower : 0f,

@@ -114,10 +114,15 @@ namespace Tests
             Match match = StartMatch(1);
             SoccerActor shooter = Controlled(match);
             Do("hold T 1.5");
-            RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
-            Assert.Equal(0f, shooter.Info.ChargePower);
+            EngineLoop.Run(0.1f);
             // The charge is kept for the shot's chance after the charge state has let go of it.
-            Assert.True(shooter.Info.LastChargePower > 50f);
+            Assert.Equal(0f, shooter.Info.ChargePower);
+            float charge = shooter.Info.LastChargePower, chance = match.TeamOne.ScoreChance();
+            Assert.True(charge > 50f);
+            shooter.Info.LastChargePower = 0f;
+            Assert.True(chance > match.TeamOne.ScoreChance());
+            shooter.Info.LastChargePower = charge;
+            RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
             float x = match.Engine.Ball.Pos().x;
             EngineLoop.Run(1f);
             Assert.True(match.Engine.Ball.Pos().x < x - 1f || match.Engine.Ball.GetPlayer() == match.TeamTwo.GoalKeeper);
