@@ -4,6 +4,8 @@ using System.Linq;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
+using Engine.Database.Variables;
+using Engine.Game.Soccer.Actions;
 using Engine.Game.Soccer.Actors;
 using Engine.Game.Soccer.States;
 using Host;
@@ -155,6 +157,41 @@ namespace Tests
             pickUp.Enter(other);
             pickUp.Execute(other);
             Assert.Same(other, ball.GetPlayer());
+        }
+
+        [Fact]
+        public void ApplyVelocityAimsTheBallAtTheReceiverToArriveInTheTimeGiven()
+        {
+            Match match = StartMatch(1);
+            Ball ball = Ball(match);
+            var passer = match.TeamOne.Units[0];
+            var receiver = match.TeamOne.Units[1];
+            ball.SetPlayer(passer);
+            var ability = new GameObject().AddComponent<BallGame.Engine.Database.Ability>();
+            var target = new ActorVariable("Receiver") { Value = receiver };
+            ability.Variables.ActorVariables.Add(target);
+            var action = new GameObject().AddComponent<ApplyVelocityAction>();
+            action.ApplyVelocityTarget = target;
+            action.UseCustomTime = true;
+            action.CustomTime = 1f;
+
+            Vector3 distance = receiver.CalcFuturePos(1f, true) - ball.Pos();
+            action.Execute(passer, receiver, ability);
+            Assert.Same(receiver, ball.TargetPlayer);
+            Vector3 velocity = ball.rigidbody.velocity;
+            Assert.Equal(new Vector2(distance.x, distance.z).magnitude, new Vector2(velocity.x, velocity.z).magnitude, 1);
+        }
+
+        [Fact]
+        public void AnIdleKeeperRunsHomeToHisGoalAndDances()
+        {
+            Match match = StartMatch(1);
+            var keeper = match.TeamTwo.GoalKeeper;
+            keeper.Idle = true;
+
+            Assert.True(RunUntil(() => Shows(keeper, "Dance"), 20f));
+            Assert.True(Vector3.Distance(keeper.Pos(), keeper.DefenceZone.Center) < 0.2f);
+            Assert.True(Mathf.Abs(keeper.Pos().x) > 15f);
         }
     }
 }

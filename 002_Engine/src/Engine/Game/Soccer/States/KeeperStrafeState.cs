@@ -387,7 +387,7 @@ namespace Engine.Game.Soccer.States
                 _state = State.RunBack;
             }
             
-            if (actor.Idle)
+            if (actor.Idle && _state != State.Dance)
             {
                 _state = State.RunHomeAndDance;
                 if (actor.Match.MatchStatus == MatchStatus.HalfTime)
