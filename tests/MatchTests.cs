@@ -63,6 +63,10 @@ namespace Tests
             Assert.Equal(match.Score[0] + match.Score[1], match.MatchResult.PlayerOneStats.Goals.Count + match.MatchResult.PlayerTwoStats.Goals.Count);
             Assert.Single(Directory.GetFiles(Path.Combine(_dataPath, "stats")));
             Assert.True(GameObject.Find("UI Root/MatchResults").activeSelf);
+            // The match is heard: kicks, the referee's whistles and the crowd.
+            Assert.Contains("ball-kick", AudioSource.played);
+            Assert.Contains("whistle-long", AudioSource.played);
+            Assert.Contains(AudioSource.played, clip => clip.StartsWith("crowd-"));
         }
     
         [Fact]
