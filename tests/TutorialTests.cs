@@ -41,6 +41,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Scenes.FullAI = false;
             EngineLoop.Reset();
             if (Directory.Exists(_dataPath))
             {
@@ -158,6 +159,8 @@ namespace Tests
         {
             StartGame();
             Do("press UI Root/TutorialPartOne/SkipButton");
+            // The match is played with no one at the controls.
+            Scenes.FullAI = true;
             foreach (string button in new[] { "main_menu/CampaignButton", "Campaign/Amateur/CampaignLevel(Clone)", "Loadout/ContinueButton", "Loadout/ContinueButton" })
             {
                 Do("press UI Root/" + button);
