@@ -159,8 +159,6 @@ namespace Tests
         {
             StartGame();
             Do("press UI Root/TutorialPartOne/SkipButton");
-            // The match is played with no one at the controls.
-            Scenes.FullAI = true;
             foreach (string button in new[] { "main_menu/CampaignButton", "Campaign/Amateur/CampaignLevel(Clone)", "Loadout/ContinueButton", "Loadout/ContinueButton" })
             {
                 Do("press UI Root/" + button);
