@@ -134,6 +134,7 @@ namespace Host
             if (match != null && match.MatchResult != null)
             {
                 text.AppendLine(Scenes.Scoreboard(match));
+                text.AppendLine(Scenes.TacticsLine(match));
             }
             foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
             {

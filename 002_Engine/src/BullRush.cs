@@ -79,7 +79,7 @@ public class BullRush : MonoBehaviour
 			{
 				SoccerActor target = _soccerActor.GetClosestOpposingPlayer();
 
-				if (Vector3.Distance(_soccerActor.Pos(), target.Pos()) < DistanceToTrigger && !_soccerActor.Engine.AbilityFactory.IsActorUsingAbility(target.Id))
+				if (target != null && Vector3.Distance(_soccerActor.Pos(), target.Pos()) < DistanceToTrigger && !_soccerActor.Engine.AbilityFactory.IsActorUsingAbility(target.Id))
 				{
 					if (DebugMode)
 						Debug.DrawLine(_soccerActor.Pos(), target.Pos(), Color.red, 1f);

@@ -114,7 +114,8 @@ namespace Engine.Managers
 
         public void AddCallback(Action<KeyValuePair<string, FSMData>> callback)
         {
-            OnComplete.Add(callback);
+            if (!OnComplete.Contains(callback))
+                OnComplete.Add(callback);
         }
 
         public void RemoveCallback(Action<KeyValuePair<string, FSMData>> callback)
@@ -122,9 +123,16 @@ namespace Engine.Managers
             OnComplete.Remove(callback);
         }
 
+        // An FSM that has reached its exit state completes: the callbacks pool it and tell its user.
         void Update()
         {
-
+            foreach (var fsm in _activeFSMs.ToList())
+            {
+                if (fsm.Value == null || !fsm.Value.AIBehaviour.HasExited)
+                    continue;
+                foreach (var callback in OnComplete.ToList())
+                    callback(fsm);
+            }
         }
 
         AIBehaviour GetFSM(GUID fsmID)

@@ -258,6 +258,7 @@ namespace BallGame.Engine.Game
 			MatchResult.PlayerOneStats.SpecialMovesUsed = new List<string>();
 			MatchResult.PlayerOneStats.BoostersUsed = new List<string>();
 			MatchResult.PlayerOneStats.SpecialShotsUsed = new List<string>();
+			MatchResult.PlayerTwoStats.SpecialShotsUsed = new List<string>();
 
 			Engine.ForwardAllTeamsCreated();		
             BallLandingIndicator.Engine = Engine;

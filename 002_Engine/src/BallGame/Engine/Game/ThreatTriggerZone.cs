@@ -16,7 +16,7 @@ namespace BallGame.Engine.Game
 
         private SoccerActor _unit;
 
-        public void OnTriggerEnter(Component other)
+        public void OnTriggerEnter(Collider other)
         {
             // get Actor if not defined
             if ( _unit == null)
@@ -61,7 +61,7 @@ namespace BallGame.Engine.Game
             }
         }
 
-        public void OnTriggerExit(Component other)
+        public void OnTriggerExit(Collider other)
         {
             // get Actor if not defined
             if(_unit == null)

@@ -65,7 +65,7 @@ namespace BallGame.Engine.Behaviors.Data
 
         public float GetThreatLossRatePerTick()
         {
-            return _formulaFactory.Calculate(_actor.Data.ThreatFillRatePerTick, 0, _actor, null);
+            return _formulaFactory.Calculate(_actor.Data.ThreatLossRatePerTick, 0, _actor, null);
         }
 
         public void SetThreat(float threatValue)

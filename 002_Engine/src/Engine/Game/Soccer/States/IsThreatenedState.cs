@@ -51,6 +51,10 @@ namespace Engine.Game.Soccer.States
                             MoveToDefaultStateInNode(_notThreatened);
                         }
                     }
+                    else
+                    {
+                        MoveToDefaultStateInNode(_notThreatened);
+                    }
                 }
                 else
                 {

@@ -45,6 +45,7 @@ namespace Engine.Game.Soccer.States {
               MoveToDefaultStateInNode(_insideZone);
               return;
             }
+            MoveToDefaultStateInNode(_notInsideZone);
           }
           else {
             if(_otherPlayer != null && EvalThreat(_otherPlayer) && _otherPlayer.AttackZone.IsInside(_otherPlayer.Pos())) {
@@ -62,6 +63,7 @@ namespace Engine.Game.Soccer.States {
               MoveToDefaultStateInNode(_insideZone);
               return;
             }
+            MoveToDefaultStateInNode(_notInsideZone);
           }
           else {
             if(_otherPlayer != null && EvalThreat(_otherPlayer) && _otherPlayer.DefenceZone.IsInside(_otherPlayer.Pos())) {

@@ -26,10 +26,10 @@ namespace Engine.Game.Soccer.States {
       _running = false;
 
       if(WaitToComplete) {
-        actor.Engine.FSMFactory.UseFsm(SelectedFSMID, actor, OnFSMComplete);
+        _selectedFSM = actor.Engine.FSMFactory.UseFsm(SelectedFSMID, actor, OnFSMComplete);
       } 
       else {
-        actor.Engine.FSMFactory.UseFsm(SelectedFSMID, actor);
+        _selectedFSM = actor.Engine.FSMFactory.UseFsm(SelectedFSMID, actor);
       }
 
       _running = true;
@@ -40,6 +40,9 @@ namespace Engine.Game.Soccer.States {
 
       if (!WaitToComplete) {
         MoveToDefaultStateInNode(_onComplete);
+      }
+      else if (_running && _selectedFSM != null) {
+        _selectedFSM.Execute(actor);
       }
     }
 

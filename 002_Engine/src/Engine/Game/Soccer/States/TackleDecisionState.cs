@@ -24,6 +24,9 @@ namespace Engine.Game.Soccer.States {
         if(_ballOwner.Info.CurrentThreat > TackleThreatThreshold) {
           MoveToDefaultStateInNode(_canTackle);
         }
+        else {
+          MoveToDefaultStateInNode(_cannotTackle);
+        }
       }
       else {
         MoveToDefaultStateInNode(_cannotTackle);

@@ -1,6 +1,6 @@
 /*
- * Transition that moves to the default state when a SoccerActor gets any player back from its
- * closest-opposing-player lookup; actors of other types return early without moving, after the
+ * Transition that moves to the default state when a SoccerActor's closest opposing player is
+ * nearer than MaxDistance; actors of other types return early without moving, after the
  * base Execute has run.
  */
 namespace Engine.Game.Soccer.Transitions {
@@ -29,8 +29,8 @@ namespace Engine.Game.Soccer.Transitions {
 
             var oponent = soccerActor.GetClosestOpposingPlayer();
 
-            // A null result keeps the graph in its current state.
-            if (oponent != null) {
+            // A null result or one out of range keeps the graph in its current state.
+            if (oponent != null && UnityEngine.Vector3.Distance(oponent.Pos(), actor.Pos()) < MaxDistance) {
                 MoveToDefaultState();
             }
         }

@@ -25,8 +25,7 @@ namespace Engine.Game.Soccer.Transitions {
         public Vector3 Target;
         
         /// <summary>
-        /// When true, this fires only below Distance; when false, it fires on every call that
-        /// reaches the distance check.
+        /// When true, this fires only below Distance; when false, only at Distance or beyond.
         /// </summary>
         public bool IsWithinDistance = true;
         
@@ -100,7 +99,7 @@ namespace Engine.Game.Soccer.Transitions {
             {
                 this.MoveToDefaultState();
             }
-            else if (!IsWithinDistance)
+            else if (!IsWithinDistance && this._currentDistance >= Distance)
             {
                 this.MoveToDefaultState();
             }
