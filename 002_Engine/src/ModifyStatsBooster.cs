@@ -2,8 +2,8 @@
  * A booster placed under a field player. On the first frame it finds that player, it spawns its
  * effect on the affected team and changes team stats once. Attack and defence boosts add 0.25 to
  * the player's own team's base shooting or defence percent. The opponent debuff subtracts 0.1 from
- * four base percents of the opposing team. Because _soccerActor stays cached after the first
- * success, the change never repeats for this component, and OnDespawned only logs.
+ * four base percents of the opposing team. _soccerActor stays cached after the first success,
+ * so the change happens once a spawn; OnDespawned clears it for the pool's next spawn.
  */
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
@@ -148,5 +148,6 @@ public class ModifyStatsBooster : MonoBehaviour
 		{
 			Debug.LogError("Despawned " + base.gameObject.name);
 		}
+		_soccerActor = null;
 	}
 }
