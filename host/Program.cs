@@ -149,6 +149,7 @@ namespace Host
             {
                 text.AppendLine(Scenes.Scoreboard(match));
                 text.AppendLine(Scenes.PlayLine(match));
+                text.AppendLine(Scenes.TacticsLine(match));
                 text.Append(Scenes.Controls(match));
             }
             foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Path(l.transform)))
