@@ -136,13 +136,14 @@ namespace Tests
             Do("hold T 1");
             UnityEngine.Object.FindObjectOfType<Joystick>().Press(Vector2.zero);
             RunUntil(() => match.Engine.Ball.GetPlayer() != null && match.TeamTwo.Units.Contains(match.Engine.Ball.GetPlayer()) && Controlled(match) != null
-                && match.MatchStatus == MatchStatus.Running && match.FirstPassCompleted, 40f);
+                && match.MatchStatus == MatchStatus.Running && match.FirstPassCompleted && !match.Engine.AbilityFactory.IsActorUsingAbility(match.Engine.Ball.GetPlayer().Id)
+                && !match.Engine.AbilityFactory.IsActorUsingAbility(Controlled(match).Id), 40f);
             UnityEngine.Object.FindObjectOfType<Joystick>().Release();
             SoccerActor holder = match.Engine.Ball.GetPlayer();
             SoccerActor tackler = Controlled(match);
-            tackler.transform.position = holder.transform.position + holder.transform.right;
             EngineLoop.Tick(1f / 30f);
             Assert.Equal("Tackle", Text("UI Root/InGame/ButtonTwo/Label"));
+            tackler.transform.position = holder.transform.position + holder.transform.right;
             Do("press UI Root/InGame/ButtonTwo");
             Assert.Same(tackler, match.Engine.Ball.GetPlayer());
             Assert.Equal(1, match.MatchResult.PlayerOneStats.TacklesSuccess);

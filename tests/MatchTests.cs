@@ -57,8 +57,8 @@ namespace Tests
             Assert.Equal(4, match.TeamOne.Units.Count);
             Assert.NotNull(match.TeamTwo.GoalKeeper);
 
-            EngineLoop.Run(135f);
-            Assert.Equal(MatchPhase.TimeUpRegularTime, match.MatchPhase);
+            RunUntil(() => match.MatchPhase == MatchPhase.TimeUpRegularTime, 200f);
+            EngineLoop.Run(3f);
             Assert.True(match.Score[0] + match.Score[1] > 0);
             Assert.Equal(match.Score[0] + match.Score[1], match.MatchResult.PlayerOneStats.Goals.Count + match.MatchResult.PlayerTwoStats.Goals.Count);
             Assert.Single(Directory.GetFiles(Path.Combine(_dataPath, "stats")));

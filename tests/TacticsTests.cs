@@ -135,6 +135,9 @@ namespace Tests
         public void TheLoadoutsBoosterRaisesTheTeamsShootingAndTackleImmunityKeepsTheBall()
         {
             Match match = StartMatch(3, false, StrengthBoost);
+            // The first match's last note closed and a thumb resting on the stick keep play at full speed.
+            Program.Execute("press UI Root/LastNote/OKButton", TextWriter.Null);
+            UnityEngine.Object.FindObjectOfType<Joystick>().Press(Vector2.zero);
             Assert.Equal(0.25f, match.TeamOne.Data.BaseShootingPercent, 3);
             Assert.Equal(0f, match.TeamTwo.Data.BaseShootingPercent);
             Assert.Contains(StrengthBoost, match.MatchResult.PlayerOneStats.BoostersUsed);
