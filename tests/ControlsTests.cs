@@ -34,7 +34,7 @@ namespace Tests
             if (!fullAI)
             {
                 // A new profile's first match shows tutorial part two's last note: the player closes it.
-                RunUntil(() => UnityEngine.Object.FindObjectOfType<GameManager>().ShowingLastNote, 10f);
+                MatchTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameManager>().ShowingLastNote, 10f);
                 Do("press UI Root/LastNote/OKButton");
             }
             return UnityEngine.Object.FindObjectOfType<Match>();
@@ -55,15 +55,6 @@ namespace Tests
         static SoccerActor Controlled(Match match)
         {
             return match.ControlledTeam.CurrentlyControlledUnit;
-        }
-
-        static void RunUntil(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds && !condition(); t += 1f / 30f)
-            {
-                EngineLoop.Tick(1f / 30f);
-            }
-            Assert.True(condition());
         }
 
         public void Dispose()
@@ -104,8 +95,8 @@ namespace Tests
 
             Do("press UI Root/InGame/ButtonOne");
             Assert.Equal(1, match.MatchResult.PlayerOneStats.Passes);
-            RunUntil(() => match.Engine.Ball.GetPlayer() != passer, 5f);
-            RunUntil(() => match.Engine.Ball.GetPlayer() == target && Controlled(match) == target, 10f);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() != passer, 5f);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() == target && Controlled(match) == target, 10f);
         }
 
         [Fact]
@@ -122,7 +113,7 @@ namespace Tests
             shooter.Info.LastChargePower = 0f;
             Assert.True(chance > match.TeamOne.ScoreChance());
             shooter.Info.LastChargePower = charge;
-            RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
             float x = match.Engine.Ball.Pos().x;
             EngineLoop.Run(1f);
             Assert.True(match.Engine.Ball.Pos().x < x - 1f || match.Engine.Ball.GetPlayer() == match.TeamTwo.GoalKeeper);
@@ -135,7 +126,7 @@ namespace Tests
             // A shot gives the ball away; a thumb resting on the stick keeps play at full speed.
             Do("hold T 1");
             UnityEngine.Object.FindObjectOfType<Joystick>().Press(Vector2.zero);
-            RunUntil(() => match.Engine.Ball.GetPlayer() != null && match.TeamTwo.Units.Contains(match.Engine.Ball.GetPlayer()) && Controlled(match) != null
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() != null && match.TeamTwo.Units.Contains(match.Engine.Ball.GetPlayer()) && Controlled(match) != null
                 && match.MatchStatus == MatchStatus.Running && match.FirstPassCompleted && !match.Engine.AbilityFactory.IsActorUsingAbility(match.Engine.Ball.GetPlayer().Id)
                 && !match.Engine.AbilityFactory.IsActorUsingAbility(Controlled(match).Id), 40f);
             UnityEngine.Object.FindObjectOfType<Joystick>().Release();
@@ -163,7 +154,7 @@ namespace Tests
             Do("press UI Root/InGame/SpecialMoves/SpecialMoveButton1");
             Assert.Single(match.MatchResult.PlayerOneStats.SpecialMovesUsed);
             Assert.Null(match.Database.SpecialA);
-            RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() != shooter, 5f);
             // Spent: hidden with the tray or shown disabled, it cannot be used again.
             Assert.NotEqual("", Do("press UI Root/InGame/SpecialMoves/SpecialMoveButton1"));
             Assert.Single(match.MatchResult.PlayerOneStats.SpecialMovesUsed);
@@ -175,7 +166,7 @@ namespace Tests
             Match match = StartMatch(1, true, db => db.TotalGameTime = 240);
             Assert.Equal("Guest United", Text("UI Root/InGame/Scoreboard/Team0Name"));
             Assert.Equal("Jungle Rovers", Text("UI Root/InGame/Scoreboard/Team1Name"));
-            RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 130f);
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 130f);
             // The clock is read every quarter second: 44:54 to 45:00 (88:00 at full time was 44:00 here).
             Assert.InRange(string.CompareOrdinal(Text("UI Root/InGame/Scoreboard/MatchTime"), "44:50"), 1, 100);
             Assert.True(string.CompareOrdinal(Text("UI Root/InGame/Scoreboard/MatchTime"), "45:01") < 0);
@@ -202,7 +193,7 @@ namespace Tests
             Do("press UI Root/InGame/PauseButton");
             Do("press UI Root/PauseMenu/RestartButton");
             Assert.True(Time.timeScale > 0f);
-            RunUntil(() => match.MatchPhase == MatchPhase.FirstHalf && match.MatchStatus == MatchStatus.Running, 10f);
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.FirstHalf && match.MatchStatus == MatchStatus.Running, 10f);
             Assert.True(match.GameTimeCountDown > match.Database.TotalGameTime - 5f);
 
             Do("press UI Root/InGame/PauseButton");

@@ -30,7 +30,7 @@ namespace Tests
         }
 
         // Plays on until the condition holds (at most the seconds given).
-        static void RunUntil(Func<bool> condition, float seconds)
+        internal static void RunUntil(Func<bool> condition, float seconds)
         {
             for (float t = 0f; t < seconds && !condition(); t += 1f / 30f)
             {

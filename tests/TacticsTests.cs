@@ -47,15 +47,6 @@ namespace Tests
             get { return GameObject.FindWithTag("Database").GetComponent<Database>(); }
         }
 
-        static void RunUntil(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds && !condition(); t += 1f / 30f)
-            {
-                EngineLoop.Tick(1f / 30f);
-            }
-            Assert.True(condition());
-        }
-
         static SoccerActor[] Players(Match match)
         {
             return match.TeamOne.Units.Concat(match.TeamTwo.Units).ToArray();
@@ -81,16 +72,16 @@ namespace Tests
         {
             Match match = StartMatch(1);
             SoccerActor tackler = null;
-            RunUntil(() => (tackler = Using(match, "Hard Tackle")) != null, 60f);
+            MatchTests.RunUntil(() => (tackler = Using(match, "Hard Tackle")) != null, 60f);
             SoccerActor victim = match.Engine.Ball.GetPlayer();
             Assert.NotEqual(match.TeamOne.Units.Contains(tackler), match.TeamOne.Units.Contains(victim));
             Assert.True(victim.Info.CurrentThreat > 10f);
 
             // The contact takes the ball; the victim waits in its fall until the tackler notifies it.
-            RunUntil(() => match.Engine.Ball.GetPlayer() == tackler, 1.5f);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() == tackler, 1.5f);
             Assert.Equal("Tackled", victim.ActiveAbilities.Single().Name);
             Assert.False(victim.GetComponent<Animator>().GetBool("Fall"));
-            RunUntil(() => victim.GetComponent<Animator>().GetBool("Fall"), 1.5f);
+            MatchTests.RunUntil(() => victim.GetComponent<Animator>().GetBool("Fall"), 1.5f);
             var stats = match.MatchResult.PlayerTwoStats;
             Assert.True(stats.TacklesSuccess > 0 && stats.TacklesLostBall > 0);
         }
@@ -101,11 +92,11 @@ namespace Tests
             Match match = StartMatch(2);
             SoccerActor holder = null;
             Func<SoccerActor, bool> holding = u => u.AIDefendBehaviour.CurrentState is RunFSMState;
-            RunUntil(() => (holder = Players(match).FirstOrDefault(holding)) != null, 30f);
+            MatchTests.RunUntil(() => (holder = Players(match).FirstOrDefault(holding)) != null, 30f);
             Assert.True(holder.DefenceZone.IsInside(holder.Pos()));
 
             var factory = match.Engine.FSMFactory;
-            RunUntil(() => factory.Cache.Any(f => f.Name == "Hold Zone"), 20f);
+            MatchTests.RunUntil(() => factory.Cache.Any(f => f.Name == "Hold Zone"), 20f);
             Assert.False(factory.Cache.First().HasExited);
             Assert.DoesNotContain(factory.Cache.First(), factory.Active);
         }
@@ -115,7 +106,7 @@ namespace Tests
         {
             Match match = StartMatch(5);
             SoccerActor carrier = null;
-            RunUntil(() => (carrier = match.Engine.Ball.GetPlayer()) != null && carrier is FieldPlayerActor
+            MatchTests.RunUntil(() => (carrier = match.Engine.Ball.GetPlayer()) != null && carrier is FieldPlayerActor
                 && !match.Engine.AbilityFactory.IsActorUsingAbility(carrier.Id), 30f);
             SoccerActor rusher = (match.TeamOne.Units.Contains(carrier) ? match.TeamTwo : match.TeamOne).Units[1];
             rusher.transform.position = carrier.Pos() - carrier.transform.forward;
@@ -123,12 +114,12 @@ namespace Tests
             string bullRush = ((Consumable)UnityEngine.Object.FindObjectOfType<ItemManager>().GetItem(BullRushItem)).AbilityId;
             rusher.UseSpecialMove(bullRush);
 
-            RunUntil(() => carrier.ActiveAbilities.Any(a => a.Name == "Knocked Down"), 1f);
+            MatchTests.RunUntil(() => carrier.ActiveAbilities.Any(a => a.Name == "Knocked Down"), 1f);
             Assert.True(rusher.UsingPowerup);
             Assert.NotSame(carrier, match.Engine.Ball.GetPlayer());
-            RunUntil(() => carrier.GetComponent<Animator>().GetBool("Fall"), 0.5f);
+            MatchTests.RunUntil(() => carrier.GetComponent<Animator>().GetBool("Fall"), 0.5f);
             Assert.Contains(bullRush, match.MatchResult.PlayerTwoStats.SpecialShotsUsed);
-            RunUntil(() => !rusher.UsingPowerup, 4f);
+            MatchTests.RunUntil(() => !rusher.UsingPowerup, 4f);
         }
 
         [Fact]
@@ -146,9 +137,9 @@ namespace Tests
             SoccerActor player = match.TeamOne.Units[2];
             string ability = ((Consumable)UnityEngine.Object.FindObjectOfType<ItemManager>().GetItem(TackleImmunityItem)).AbilityId;
             player.UseSpecialMove(ability);
-            RunUntil(() => player.TackleImmunity, 1f);
+            MatchTests.RunUntil(() => player.TackleImmunity, 1f);
             Assert.Contains(ability, match.MatchResult.PlayerOneStats.SpecialMovesUsed);
-            RunUntil(() => !player.TackleImmunity, 16f);
+            MatchTests.RunUntil(() => !player.TackleImmunity, 16f);
         }
 
         // Slips on the paths above: each decision has its other branch, ranges and loss rate are read.
@@ -157,7 +148,7 @@ namespace Tests
         {
             Match match = StartMatch(4);
             SoccerActor carrier = null;
-            RunUntil(() => (carrier = match.Engine.Ball.GetPlayer()) != null && carrier.Data.UnitType != BallGame.Engine.Game.Enum.UnitType.Keeper
+            MatchTests.RunUntil(() => (carrier = match.Engine.Ball.GetPlayer()) != null && carrier.Data.UnitType != BallGame.Engine.Game.Enum.UnitType.Keeper
                 && !carrier.IsThreatened() && !match.Engine.AbilityFactory.IsActorUsingAbility(carrier.Id), 30f);
             SoccerActor defender = (match.TeamOne.Units.Contains(carrier) ? match.TeamTwo : match.TeamOne).Units[0];
             Assert.Equal(0f, carrier.Info.CurrentThreat);

@@ -34,7 +34,7 @@ namespace Tests
             Do("press UI Root/TutorialPartOne/NextButton");
             _tutorial = UnityEngine.Object.FindObjectOfType<TutorialGameManager>();
             var match = UnityEngine.Object.FindObjectOfType<Match>();
-            RunUntil(() => Open("Tutorial/OnBoarding/CenterDialog/Step001"), 5f);
+            MatchTests.RunUntil(() => Open("Tutorial/OnBoarding/CenterDialog/Step001"), 5f);
             Assert.Equal(MatchStatus.Running, match.MatchStatus);
             return match;
         }
@@ -57,15 +57,6 @@ namespace Tests
         static bool Open(string path)
         {
             return GameObject.Find(path) != null;
-        }
-
-        static void RunUntil(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds && !condition(); t += 1f / 30f)
-            {
-                EngineLoop.Tick(1f / 30f);
-            }
-            Assert.True(condition());
         }
 
         // The dialog open on screen, centre or bottom.
@@ -163,11 +154,11 @@ namespace Tests
             {
                 Do("press UI Root/" + button);
             }
-            RunUntil(() => Application.loadedLevelName == "Stadium Jungle", 10f);
+            MatchTests.RunUntil(() => Application.loadedLevelName == "Stadium Jungle", 10f);
             // No one at the controls holds the ball in slow motion: the referee blows the final whistle.
-            RunUntil(() => UnityEngine.Object.FindObjectOfType<Match>() != null && UnityEngine.Object.FindObjectOfType<Match>().MatchStatus == MatchStatus.Running, 10f);
+            MatchTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<Match>() != null && UnityEngine.Object.FindObjectOfType<Match>().MatchStatus == MatchStatus.Running, 10f);
             UnityEngine.Object.FindObjectOfType<Match>().SetMatchPhase(MatchPhase.TimeUpRegularTime);
-            RunUntil(() => Open("UI Root/MatchResults"), 20f);
+            MatchTests.RunUntil(() => Open("UI Root/MatchResults"), 20f);
             StartGame();
             Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP2Complete));
             Assert.True(Open("UI Root/TutorialPartThree") && !Open("UI Root/TutorialPartTwo"));
@@ -178,7 +169,7 @@ namespace Tests
         {
             Match match = StartTutorial();
             Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
-            RunUntil(() => _tutorial.CurrentPhase == Phase.ShootingDialog, 10f);
+            MatchTests.RunUntil(() => _tutorial.CurrentPhase == Phase.ShootingDialog, 10f);
             Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
             Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
 
@@ -194,7 +185,7 @@ namespace Tests
 
             // Once the striker has the ball again the shooting step carries on.
             match.Engine.Ball.SetPlayer(striker, false);
-            RunUntil(() => _tutorial.CurrentPhase == Phase.Shooting, 1f);
+            MatchTests.RunUntil(() => _tutorial.CurrentPhase == Phase.Shooting, 1f);
             EngineLoop.Tick(1f / 30f);
             Assert.True(Open("Tutorial/OnBoarding/BottomDialog/Step004") && !Open("Tutorial/OnBoarding/BottomDialog/TackledInstructions"));
             Assert.False(_tutorial.WasTackledByKeeper);
