@@ -148,10 +148,13 @@ namespace Tests
             Assert.Equal(1000u, User.Tokens);
             Assert.False(One<ItemManager>().OwnedItem(Id(ItemManager.Section.TeamKits, 2)));
 
-            Do("press UI Root/Shop/Tabs/Coins", "press UI Root/Shop/Buy");
+            // A coin pack bought while the store is not connected: the overlay opens on its failure
+            Do("press UI Root/IAPView/Overlay/CloseButton", "press UI Root/Shop/Tabs/Coins", "press UI Root/Shop/Buy");
             Assert.Contains("BuyCoinsEnd(CoinsSmall, False)", Events);
             Assert.True(Shown("UI Root/IAPView/Overlay/ProcessingFailed"));
             Assert.Equal(1000u, User.Tokens);
+            Do("press UI Root/IAPView/Overlay/CloseButton");
+            Assert.False(Shown("UI Root/IAPView/Overlay"));
         }
 
         // A store that takes payment for the coin packs and the special offer.

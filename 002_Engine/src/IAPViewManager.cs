@@ -72,6 +72,7 @@ public class IAPViewManager : MonoBehaviour {
 	public void OnPurchaseFailed()
 	{
 		Reset();
+        RootObject.SetActive(true);
 		ProcessingFailed.SetActive(true);
         TouchPoint.enabled = true;
 	}

@@ -2,6 +2,7 @@
 // GooglePlayManager (player, achievements, leaderboards) and their result types. No one can sign in
 // here: connecting leaves the state disconnected, loading the player fails, and the achievement and
 // leaderboard calls have no signed-in player to act for, so they do nothing but are kept in Sent.
+// Each call is logged ("sign-in: ...", "achievement: ...", "leaderboard: ...").
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,6 +25,7 @@ public class GooglePlayConnection : Singletone<GooglePlayConnection>
 
     public void start()
     {
+        Debug.Log("sign-in: start()");
         _state = GPConnectionState.STATE_DISCONNECTED;
     }
 
@@ -32,11 +34,13 @@ public class GooglePlayConnection : Singletone<GooglePlayConnection>
     /// </summary>
     public void connect()
     {
+        Debug.Log("sign-in: connect()");
         _state = GPConnectionState.STATE_DISCONNECTED;
     }
 
     public void disconnect()
     {
+        Debug.Log("sign-in: disconnect()");
         _state = GPConnectionState.STATE_DISCONNECTED;
     }
 }
@@ -55,37 +59,44 @@ public class GooglePlayManager : Singletone<GooglePlayManager>
     /// </summary>
     public void loadPlayer()
     {
+        Debug.Log("sign-in: loadPlayer()");
         dispatchNextFrame(PLAYER_LOADED, new GooglePlayResult(false, "Not signed in"));
     }
 
     public void showAchivmentsUI()
     {
-        Sent.Add("showAchivmentsUI()");
+        Send("achievement", "showAchivmentsUI()");
     }
 
     public void showLeaderBoardsUI()
     {
-        Sent.Add("showLeaderBoardsUI()");
+        Send("leaderboard", "showLeaderBoardsUI()");
     }
 
     public void submitScore(string leaderboardName, int score)
     {
-        Sent.Add("submitScore(" + leaderboardName + ", " + score + ")");
+        Send("leaderboard", "submitScore(" + leaderboardName + ", " + score + ")");
     }
 
     public void submitScoreById(string leaderboardId, int score)
     {
-        Sent.Add("submitScoreById(" + leaderboardId + ", " + score + ")");
+        Send("leaderboard", "submitScoreById(" + leaderboardId + ", " + score + ")");
     }
 
     public void reportAchievementById(string achievementId)
     {
-        Sent.Add("reportAchievementById(" + achievementId + ")");
+        Send("achievement", "reportAchievementById(" + achievementId + ")");
     }
 
     public void incrementAchievementById(string achievementId, int steps)
     {
-        Sent.Add("incrementAchievementById(" + achievementId + ", " + steps + ")");
+        Send("achievement", "incrementAchievementById(" + achievementId + ", " + steps + ")");
+    }
+
+    private static void Send(string service, string call)
+    {
+        Sent.Add(call);
+        Debug.Log(service + ": " + call);
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's ad service facade (banner, interstitial, full-screen ad, offer wall).
-// No ad network is here: nothing is ever shown.
+// No ad network is here: nothing is ever shown; each call is logged ("ads: ...").
 using UnityEngine;
 
 public class AdManager : MonoBehaviour
@@ -22,17 +22,21 @@ public class AdManager : MonoBehaviour
 
     public void ShowAd(bool subMenu)
     {
+        Debug.Log("ads: ShowAd(" + subMenu + ")");
     }
 
     public void ShowBannerTop()
     {
+        Debug.Log("ads: ShowBannerTop()");
     }
 
     public void HideBanner()
     {
+        Debug.Log("ads: HideBanner()");
     }
 
     public void ShowOfferWall()
     {
+        Debug.Log("ads: ShowOfferWall()");
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's analytics facade: each call is recorded, as "Name(arg, ...)", in Events
-// instead of being sent anywhere.
+// and logged ("analytics: ...") instead of being sent anywhere.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -107,5 +107,6 @@ public class AnalyticsManager : MonoBehaviour
         }
 
         Events.Add(name + "(" + string.Join(", ", args) + ")");
+        Debug.Log("analytics: " + Events[Events.Count - 1]);
     }
 }
