@@ -49,6 +49,7 @@ namespace Host
                 GameObject slot = Child(gm.SpecialMovesHolder, "SpecialMoveButton" + (i + 1));
                 var button = slot.AddComponent<UIButton>();
                 slot.AddComponent<BoxCollider>();
+                slot.layer = LayerMask.NameToLayer("UI");
                 var move = slot.AddComponent<SpecialMoveButton>();
                 move.GameManager = gm;
                 move.SMButtonSlot = ButtonActionType.SpecialMoveButton1 + i;

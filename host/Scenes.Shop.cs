@@ -38,6 +38,7 @@ namespace Host
             view.Processing = Notice(view.RootObject, "Processing", "Processing the purchase");
             view.ProcessingFailed = Notice(view.RootObject, "ProcessingFailed", "The purchase did not go through");
             view.TouchPoint = view.RootObject.AddComponent<BoxCollider>();
+            view.RootObject.layer = LayerMask.NameToLayer("UI");
             Click(Child(view.RootObject, "CloseButton"), view, "Close");
         }
 

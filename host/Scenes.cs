@@ -15,6 +15,11 @@ namespace Host
             EngineLoop.RegisterScene("Preloading", BuildPreloading);
             RegisterStadiums();
             RegisterTutorial();
+            // Project settings: the UI layer's colliders (the buttons') take no part in the physics.
+            for (int layer = 0; layer < 32; layer++)
+            {
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("UI"), layer);
+            }
         }
 
         // "UI_Scene": the loaders of the persistent objects, the top bar and the main menu.

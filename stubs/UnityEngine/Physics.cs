@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine's Physics: gravity, ray casts against the live colliders, ignored pairs,
-// and Simulate, run by the loop after each fixed step: moves rigidbodies, finds overlapping colliders,
-// pushes solid pairs apart and sends OnTrigger*/OnCollision* (Enter, Stay, Exit) to both sides.
+// Stand-in for UnityEngine's Physics: gravity, ray casts against the live colliders, ignored pairs
+// and layers (the project's collision matrix), and Simulate, run by the loop after each fixed step:
+// moves rigidbodies, finds overlapping colliders, pushes solid pairs apart and sends
+// OnTrigger*/OnCollision* (Enter, Stay, Exit) to both sides.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +21,7 @@ namespace UnityEngine
         static readonly List<Collider> colliders = new List<Collider>();
         static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static readonly HashSet<long> ignored = new HashSet<long>();
+        static readonly int[] ignoredLayers = new int[32];
         static Dictionary<long, Contact> touching = new Dictionary<long, Contact>();
 
         class Contact
@@ -36,6 +38,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             ignored.Clear();
+            Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             touching.Clear();
             gravity = new Vector3(0f, -9.81f, 0f);
         }
@@ -65,6 +68,12 @@ namespace UnityEngine
                 ignored.Add(key);
             else
                 ignored.Remove(key);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | (1 << layer2) : ignoredLayers[layer1] & ~(1 << layer2);
+            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | (1 << layer1) : ignoredLayers[layer2] & ~(1 << layer1);
         }
 
         // --- ray casts ---
@@ -210,7 +219,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (a.gameObject == b.gameObject)
+                    if (a.gameObject == b.gameObject || (ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0)
                         continue;
                     Rigidbody ra = rbs[i], rb = rbs[j];
                     if (ra != null && ReferenceEquals(ra, rb))
