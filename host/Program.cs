@@ -1,7 +1,8 @@
 // The start: plays the engine's part. It registers the scene builders, loads the first scene, runs the
 // loop and reads a player's commands (standard input, or the file named on the command line):
 //   wait <seconds>            run the game for that long
-//   press <object>            touch an NGUI button (sends OnClick to the object named or at that path)
+//   press <object>            touch an NGUI button (sends OnClick to the object named or at that path;
+//                             <object>#n: the n-th of several of that name)
 //   type <object> <text>      type into an input and submit it
 //   key <KeyCode>             press and release a key (Escape is Android's Back)
 //   drag <object> <pixels>    drag a picker's wheel or a slider by that many pixels
@@ -51,7 +52,7 @@ namespace Host
                 return;
             }
             // The object a press or type is meant for, by name or path (a press's may hold spaces).
-            GameObject target = words.Length < 2 ? null : GameObject.Find(words[0] == "press" ? string.Join(" ", words.Skip(1)) : words[1]);
+            GameObject target = words.Length < 2 ? null : Find(words[0] == "press" ? string.Join(" ", words.Skip(1)) : words[1]);
             if ((words[0] == "press" || words[0] == "type" || words[0] == "drag") && target == null)
             {
                 output.WriteLine("not on screen: " + line.Trim());
@@ -116,6 +117,19 @@ namespace Host
                     output.WriteLine("unknown command: " + line);
                     break;
             }
+        }
+
+        // An object by name or path; "<name>#n" is the n-th of several of that name or path.
+        static GameObject Find(string name)
+        {
+            int n, hash = name.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n))
+            {
+                return GameObject.Find(name);
+            }
+            string path = name.Substring(0, hash);
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => Path(t) == path || Path(t).EndsWith("/" + path))
+                .Select(t => t.gameObject).ElementAtOrDefault(n - 1);
         }
 
         // A touch on a button: NGUI sends OnPress(true), OnPress(false) and OnClick to what was touched.
