@@ -94,6 +94,11 @@ namespace Host
                 case "stick":
                     string[] push = words[2].Split(' ');
                     var stick = UnityEngine.Object.FindObjectOfType<Joystick>();
+                    if (stick == null)
+                    {
+                        output.WriteLine("not on screen: " + line.Trim());
+                        break;
+                    }
                     stick.Press(new Vector2(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(push[0], System.Globalization.CultureInfo.InvariantCulture)));
                     EngineLoop.Run(float.Parse(push[1], System.Globalization.CultureInfo.InvariantCulture), Step);
                     stick.Release();

@@ -1,7 +1,7 @@
-// The camera capture tool (J63): the menu camera holds a CaptureCameraHelper that writes what the
-// camera sees (blank: the renderer draws nothing) as PNG files to the persistent data folder. Helpers
-// only live while CaptureCameraHelper.isCapture is set, so the `capture` command sets it, loads the
-// current scene again and runs it until the helpers report the capture complete.
+// The camera capture tool (J63): a CaptureCameraHelper on a camera writes what the camera sees
+// (blank: the renderer draws nothing) as PNG files to the persistent data folder. Helpers only live
+// while CaptureCameraHelper.isCapture is set, so the `capture` command sets it, puts a helper on each
+// camera of the open scene, where it is, and runs it until the helpers report the capture complete.
 using System;
 using System.IO;
 using System.Linq;
@@ -12,13 +12,8 @@ namespace Host
 {
     public static partial class Scenes
     {
-        // The menu camera's helper: one image of 320x240, named "Menu_<frame>.png".
-        static void BuildCapture()
-        {
-            AddCaptureHelper(GameObject.Find("UI Root/Camera"), "Menu");
-        }
-
-        // A helper on a camera object as set in its inspector; the capture ends when it completes.
+        // A helper on a camera object as set in its inspector (one image of 320x240, named
+        // "<prefix>_<frame>.png"); the capture ends when it completes.
         public static CaptureCameraHelper AddCaptureHelper(GameObject cameraObject, string prefix)
         {
             if (cameraObject.GetComponent<Camera>() == null)
@@ -41,14 +36,22 @@ namespace Host
             return helper;
         }
 
-        // `capture`: the current scene again with capturing on, run until complete (at most 30 s);
-        // prints the PNG files written, once their writer threads have finished.
-        public static void Capture(TextWriter output)
+        // `capture`: a helper named after its camera (set further by setUp) on each camera of the open
+        // scene, run until complete (at most 30 s); prints the PNG files written, once their writer
+        // threads have finished.
+        public static void Capture(TextWriter output, Action<CaptureCameraHelper> setUp = null)
         {
             DateTime start = DateTime.UtcNow.AddSeconds(-1);
             CaptureCameraHelper.clearHelpers();
             CaptureCameraHelper.isCapture = true;
-            EngineLoop.LoadScene(Application.loadedLevelName);
+            foreach (Camera camera in Camera.allCameras)
+            {
+                CaptureCameraHelper helper = AddCaptureHelper(camera.gameObject, camera.name);
+                if (setUp != null)
+                {
+                    setUp(helper);
+                }
+            }
             string[] folders = UnityEngine.Object.FindObjectsOfType<CaptureCameraHelper>().Select(h => h.renderPath).Distinct().ToArray();
             for (int frame = 0; frame < 900 && CaptureCameraHelper.isCapture; frame++)
             {

@@ -34,7 +34,7 @@ namespace Host
 
             var root = new GameObject("UI Root");
             root.AddComponent<UIRoot>();
-            Child(root, "Camera").AddComponent<UICamera>();
+            Child(root, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
 
             var hud = Child(root, "HUD").AddComponent<HUDManager>();
             hud.teamName = Label(hud.gameObject, "TeamName");
@@ -79,7 +79,6 @@ namespace Host
             menu.DoubleBuyButton = Panel(m, "DoubleBuyButton");
             menu.TouchGuard = Child(root, "TouchGuard");
             BuildPreGame(root, menu, backgrounds);
-            BuildCapture();
             BuildMenuScreens(root, menu);
             BuildMenuPieces();
         }

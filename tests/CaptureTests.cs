@@ -27,15 +27,15 @@ namespace Tests
             Directory.Delete(_dataPath, true);
         }
 
-        // Runs `capture` on a fresh folder; returns what it printed.
-        string Capture()
+        // Runs `capture` on a fresh folder, the helpers set further as given; returns what it printed.
+        string Capture(Action<CaptureCameraHelper> setUp = null)
         {
             foreach (string png in Directory.GetFiles(_dataPath, "*.png"))
             {
                 File.Delete(png);
             }
             var output = new StringWriter();
-            Program.Execute("capture", output);
+            Scenes.Capture(output, setUp);
             return output.ToString().Trim();
         }
 
@@ -54,14 +54,14 @@ namespace Tests
             return (width, height);
         }
 
-        // A scene of cameras named by their faces, each with a helper set up as given.
-        static void LoadCameras(Action<CaptureCameraHelper> setUp, params string[] faces)
+        // A scene of cameras named by their faces.
+        static void LoadCameras(params string[] faces)
         {
             EngineLoop.RegisterScene("Cameras", () =>
             {
                 foreach (string face in faces)
                 {
-                    setUp(Scenes.AddCaptureHelper(new GameObject(face), face));
+                    new GameObject(face).AddComponent<Camera>();
                 }
             });
             EngineLoop.LoadScene("Cameras");
@@ -75,8 +75,8 @@ namespace Tests
             EngineLoop.Run(1f);
             Assert.Null(UnityEngine.Object.FindObjectOfType<CaptureCameraHelper>());
 
-            Assert.Equal("captured: Menu_0.png", Capture());
-            Assert.Equal((320, 240), PngSize("Menu_0.png"));
+            Assert.Equal("captured: Camera_0.png", Capture());
+            Assert.Equal((320, 240), PngSize("Camera_0.png"));
             Assert.False(CaptureCameraHelper.isCapture);
             Assert.Null(UnityEngine.Object.FindObjectOfType<CaptureCameraHelper>());
         }
@@ -85,35 +85,31 @@ namespace Tests
         public void PanoramasPackTheFacesOfAllCameras()
         {
             string[] faces = { "Front", "Right", "Back", "Left", "Top", "Bottom" };
-            LoadCameras(h => h.capturePanoMode = CaptureCameraPanoMode.strip, faces);
-            Assert.Equal("captured: StripPano_0.png", Capture());
+            LoadCameras(faces);
+            Assert.Equal("captured: StripPano_0.png", Capture(h => h.capturePanoMode = CaptureCameraPanoMode.strip));
             Assert.Equal((768, 128), PngSize("StripPano_0.png"));
 
-            LoadCameras(h => h.capturePanoMode = CaptureCameraPanoMode.cross, faces);
-            Assert.Equal("captured: CrossPano_0.png", Capture());
+            Assert.Equal("captured: CrossPano_0.png", Capture(h => h.capturePanoMode = CaptureCameraPanoMode.cross));
             Assert.Equal((512, 384), PngSize("CrossPano_0.png"));
 
-            LoadCameras(h => h.capturePanoMode = CaptureCameraPanoMode.threeTwo, faces);
-            Assert.Equal("captured: 3x2_Pano_0.png", Capture());
+            Assert.Equal("captured: 3x2_Pano_0.png", Capture(h => h.capturePanoMode = CaptureCameraPanoMode.threeTwo));
             Assert.Equal((384, 256), PngSize("3x2_Pano_0.png"));
 
             // Cube faces: one image a camera.
-            LoadCameras(h => { }, "Front", "Top");
+            LoadCameras("Front", "Top");
             Assert.Equal("captured: Front_0.png, Top_0.png", Capture());
         }
 
         [Fact]
         public void SequencesNameFilesByFrameOrTime()
         {
-            LoadCameras(h => { h.captureShotMode = CaptureCameraShotMode.frameLimitSequence; h.captureFrames = 3; }, "Front");
-            Assert.Equal("captured: Front_0.png, Front_1.png, Front_2.png", Capture());
+            LoadCameras("Front");
+            Assert.Equal("captured: Front_0.png, Front_1.png, Front_2.png", Capture(h => { h.captureShotMode = CaptureCameraShotMode.frameLimitSequence; h.captureFrames = 3; }));
 
             // 10 images a second for half a second.
-            LoadCameras(h => { h.captureShotMode = CaptureCameraShotMode.timeLimitSequence; h.captureTime = 0.5f; h.captureFPS = 10f; }, "Front");
-            Assert.Equal("captured: Front_0.png, Front_1.png, Front_2.png, Front_3.png, Front_4.png", Capture());
+            Assert.Equal("captured: Front_0.png, Front_1.png, Front_2.png, Front_3.png, Front_4.png", Capture(h => { h.captureShotMode = CaptureCameraShotMode.timeLimitSequence; h.captureTime = 0.5f; h.captureFPS = 10f; }));
 
-            LoadCameras(h => h.captureNameMode = CaptureCameraNameMode.systemTime, "Front");
-            Assert.Matches(@"^captured: Front_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d\.png$", Capture());
+            Assert.Matches(@"^captured: Front_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d\.png$", Capture(h => h.captureNameMode = CaptureCameraNameMode.systemTime));
         }
     }
 }
