@@ -15,6 +15,11 @@ namespace Host
             EngineLoop.RegisterScene("Preloading", BuildPreloading);
             RegisterStadiums();
             RegisterTutorial();
+            // Project settings: the UI layer's colliders (the buttons') take no part in the physics.
+            for (int layer = 0; layer < 32; layer++)
+            {
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("UI"), layer);
+            }
         }
 
         // "UI_Scene": the loaders of the persistent objects, the top bar and the main menu.
@@ -29,7 +34,7 @@ namespace Host
 
             var root = new GameObject("UI Root");
             root.AddComponent<UIRoot>();
-            Child(root, "Camera").AddComponent<UICamera>();
+            Child(root, "Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
 
             var hud = Child(root, "HUD").AddComponent<HUDManager>();
             hud.teamName = Label(hud.gameObject, "TeamName");
@@ -74,7 +79,6 @@ namespace Host
             menu.DoubleBuyButton = Panel(m, "DoubleBuyButton");
             menu.TouchGuard = Child(root, "TouchGuard");
             BuildPreGame(root, menu, backgrounds);
-            BuildCapture();
             BuildMenuScreens(root, menu);
             BuildMenuPieces();
         }
