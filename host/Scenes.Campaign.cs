@@ -87,7 +87,7 @@ namespace Host
             cm.SuperstarButton = tabs[2];
             cm.LegendaryButton = tabs[3];
 
-            // Quick match: stadium, match length and difficulty pickers, and the match's campaign entry.
+            // Quick match: stadium, match length and difficulty pickers (the entry they fill is made with the managers).
             var qm = quick.AddComponent<QuickMatchManager>();
             qm.backgrounds = Picker(quick, "StadiumPicker", 3, qm, "UpdateMatchScene");
             qm.MatchTime = Picker(quick, "TimePicker", 4, qm, "UpdateMatchTime");
@@ -96,7 +96,6 @@ namespace Host
             qm.BackButton = Child(quick, "BackButton");
             Opens(qm.BackButton, main, quick);
             Opens(Child(quick, "NextButton"), loadout, quick);
-            Object.Instantiate(Prefab("Data/Campaigns/QuickMatch"));
 
             // Loadout: boosters page, then special moves and power-ups page.
             var lo = loadout.AddComponent<PregameLoadOutManager>();

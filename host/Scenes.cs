@@ -26,6 +26,8 @@ namespace Host
             // ItemManager before UserManager (their update order): a pending level-up's popup reads the items at once.
             prefabLoader.Prefabs = Prefabs("ItemManager", "UserManager", "AdManager", "AnalyticsManager", "AudioManager", "MusicController");
             prefabLoader.AndroidPrefabs = Prefabs("GoogleIAPManager", "GooglePlayPlusManager");
+            // The quick match's campaign entry: its screen fills it and the match reads it, so it lives on as they do.
+            prefabLoader.Prefabs.Add(Prefab("Data/Campaigns/QuickMatch"));
 
             var root = new GameObject("UI Root");
             root.AddComponent<UIRoot>();

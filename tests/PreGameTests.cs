@@ -165,6 +165,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheQuickMatchIsPlayedAgainstItsTeamAtItsDifficulty()
+        {
+            StartWith();
+            Do("press UI Root/main_menu/QuickMatchButton");
+            Do("drag DifficultyPicker 20");
+            var quick = Assert.IsType<QuickMatch>(Db.SelectedCampaign);
+            Do("press UI Root/QuickMatch/NextButton");
+            Do("press UI Root/Loadout/ContinueButton");
+            Do("press UI Root/Loadout/ContinueButton");
+            Do("wait 9");
+            var match = UnityEngine.Object.FindObjectOfType<BallGame.Engine.Game.Match>();
+            Assert.Same(quick, Db.SelectedCampaign);
+            Assert.Equal(quick.TeamId, match.TeamTwo.LoadTeamId);
+            Assert.Equal(2, match.TeamTwo.Data.BaseLevel);
+            Assert.Equal(quick.Id, match.MatchResult.CampaignId.ToString());
+        }
+
+        [Fact]
         public void TooFewCoinsOpensBuyCoinsAndItsCloseEmptiesTheSlots()
         {
             var user = StartWith();
