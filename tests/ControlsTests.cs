@@ -202,5 +202,30 @@ namespace Tests
             Assert.Equal(Program.FirstScene, Application.loadedLevelName);
             Assert.Equal(1f, Time.timeScale);
         }
+
+        [Fact]
+        public void RestartShowsTheScoreBackAtNil()
+        {
+            Match match = StartMatch(1, true, db => db.uiQuickMatch = true);
+            MatchTests.RunUntil(() => match.Score[0] + match.Score[1] > 0 && match.MatchStatus == MatchStatus.Running, 140f);
+            Assert.NotEqual("00", Text("UI Root/InGame/Scoreboard/Team0Score") + Text("UI Root/InGame/Scoreboard/Team1Score"));
+            Do("press UI Root/InGame/PauseButton");
+            Do("press UI Root/PauseMenu/RestartButton");
+            MatchTests.RunUntil(() => match.Score[0] + match.Score[1] == 0, 5f);
+            Assert.Equal("00", Text("UI Root/InGame/Scoreboard/Team0Score") + Text("UI Root/InGame/Scoreboard/Team1Score"));
+        }
+
+        [Fact]
+        public void PauseAtHalfTimeHoldsTheMatch()
+        {
+            Match match = StartMatch(3, false, db => { db.uiQuickMatch = true; db.TotalGameTime = 20; });
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 60f);
+            Do("press UI Root/InGame/PauseButton");
+            MatchStatus status = match.MatchStatus;
+            Do("wait 3");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(status, match.MatchStatus);
+            Assert.Equal(MatchPhase.HalfTime, match.MatchPhase);
+        }
     }
 }

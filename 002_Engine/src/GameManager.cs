@@ -201,7 +201,7 @@ public class GameManager : MonoBehaviour
 	
 	public void ToggleSmHolder(bool enable, bool instantChange) {
 
-        if (Paused && Engine.MatchController.Match.MatchStatus == MatchStatus.Running) {
+        if (Paused) {
             return;
         }
 

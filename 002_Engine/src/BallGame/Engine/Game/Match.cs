@@ -1167,6 +1167,9 @@ namespace BallGame.Engine.Game
             GameTimeCountDown = Database.TotalGameTime;            
             Score[0] = 0;
             Score[1] = 0;
+
+            if (ScoreAction != null)
+                ScoreAction(0, 0);
         }
 		
 		
