@@ -33,6 +33,8 @@ namespace Host
             Object.DestroyImmediate(GameObject.Find("Loader"));
             var match = Object.FindObjectOfType<Match>();
             match.TutorialMode = true;
+            // The lessons' kick-off: no pass (the ball waits on the spot for the player); only the player's side and the keepers play.
+            match.KickoffBehaviour = Graph("Match/Graphs/TutorialKickoff");
             match.TeamOne.AI = true;
             match.TeamOne.LoadTeamId = AwayTeamId;
             match.TeamTwo.AI = false;

@@ -91,7 +91,7 @@ namespace Tests
             }
             // The centre dialogs wait for their Next; the instructions at the bottom may end by play.
             Assert.Equal(new[] { "Step001", "Step003", "Step005", "Step008", "Step010", "Step012" }, seen.FindAll(s => Array.IndexOf(Scenes.CenterSteps, int.Parse(s.Substring(4))) >= 0));
-            Assert.Equal(Phase.ShootingDialog, phases[0]);
+            Assert.Equal(Phase.BasicControls, phases[0]);
             Assert.InRange(phases[seen.IndexOf("Step003")], Phase.Shooting, Phase.ShootingCharge);
             Assert.InRange(phases[seen.IndexOf("Step005")], Phase.ShootingCharge, Phase.Passing);
             Assert.InRange(phases[seen.IndexOf("Step010")], Phase.Tackling, Phase.Exit);
@@ -102,6 +102,24 @@ namespace Tests
             StartGame();
             Assert.True(UnityEngine.Object.FindObjectOfType<UserManager>().GetFlagValue(UserFlag.TutorialP1Complete));
             Assert.True(Open("UI Root/TutorialPartTwo/Step001") && !Open("UI Root/TutorialPartOne"));
+        }
+
+        [Fact]
+        public void TheLessonsWaitForThePlayerToRunToTheBallAndToShoot()
+        {
+            Match match = StartTutorial();
+            Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
+            Do("wait 3");
+            Assert.True(Open("Tutorial/OnBoarding/BottomDialog/Step002"));
+            Assert.Null(match.Engine.Ball.GetPlayer());
+            // The player's striker runs to the ball on the spot (+x) and keeps it while the shooting lesson waits.
+            var striker = match.TeamTwo.GetSpecificUnit(UnitType.Striker);
+            Do("stick -1 0 3");
+            Assert.True(Open("Tutorial/OnBoarding/CenterDialog/Step003"));
+            Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
+            Do("wait 5");
+            Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
+            Assert.Same(striker, match.Engine.Ball.GetPlayer());
         }
 
         [Fact]
@@ -169,6 +187,7 @@ namespace Tests
         {
             Match match = StartTutorial();
             Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
+            Do("stick -1 0 3");
             MatchTests.RunUntil(() => _tutorial.CurrentPhase == Phase.ShootingDialog, 10f);
             Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
             Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
