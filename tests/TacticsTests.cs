@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
+using BallGame.Engine.Locomotion;
 using Engine.Database;
 using Engine.Database.Items;
 using Engine.Game.Soccer.Actors;
@@ -84,6 +85,20 @@ namespace Tests
             MatchTests.RunUntil(() => victim.GetComponent<Animator>().GetBool("Fall"), 1.5f);
             var stats = match.MatchResult.PlayerTwoStats;
             Assert.True(stats.TacklesSuccess > 0 && stats.TacklesLostBall > 0);
+        }
+
+        // A carrier already busy (down from another tackle) at contact: the tackler keeps the ball and turns again.
+        [Fact]
+        public void ATacklerWhoseVictimIsBusyAtContactTakesTheBallAndTurnsAgain()
+        {
+            Match match = StartMatch(1);
+            SoccerActor tackler = null;
+            MatchTests.RunUntil(() => (tackler = Using(match, "Hard Tackle")) != null, 60f);
+            SoccerActor victim = match.Engine.Ball.GetPlayer();
+            match.Engine.AbilityFactory.UseAbility("762622be-bdbb-4c47-abb1-b2e6390d991a", victim, tackler, null);
+
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() == tackler && !tackler.ActiveAbilities.Any(), 3f);
+            Assert.False(tackler.GetComponent<MecanimAnimator>().Motor.LockRotation);
         }
 
         [Fact]

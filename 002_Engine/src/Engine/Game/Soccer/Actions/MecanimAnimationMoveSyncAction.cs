@@ -210,6 +210,7 @@ namespace Engine.Game.Soccer.Actions {
 					actor.Engine.AbilityFactory.UseAbility(TargetAbilityId, target, actor, OnAbilityComplete);
 				} else 
 				{
+					actor.Animator.Motor.LockRotation = false;
 					return ReturnType.Continue;
 				}
 			}
