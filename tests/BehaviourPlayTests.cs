@@ -88,6 +88,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AKickOffPassNoOneCollectsIsChasedAllTheSame()
+        {
+            Match match = StartMatch(1);
+            Ball ball = Ball(match);
+            Assert.True(RunUntil(() => ball.GetPlayer() != null, 20f));
+
+            // The ball loose with no one meant for it, both teams still Idle from the kick-off.
+            ball.SetPlayer(null);
+            ball.TargetPlayer = null;
+            ball.rigidbody.velocity = Vector3.zero;
+            ball.transform.position = new Vector3(6f, 0.15f, -6f);
+            match.TeamOne.CurrentState = match.TeamTwo.CurrentState = TeamState.Idle;
+
+            Assert.True(RunUntil(() => ball.GetPlayer() != null, 15f));
+        }
+
+        [Fact]
         public void APassReachesTheTeamMateItIsAimedAt()
         {
             Match match = StartMatch(1);

@@ -582,12 +582,13 @@ namespace BallGame.Engine.Game
 
 		public void FixedUpdate()
 		{
-            if (TeamOne.CurrentState == TeamState.Attacking && Engine.Ball.GetPlayer() == null && Engine.Ball.TargetPlayer == null)
+            //A loose ball no one is meant for is chased, also by teams still Idle from a kick-off pass no one collected
+            if ((TeamOne.CurrentState == TeamState.Attacking || MatchStatus == MatchStatus.Running) && Engine.Ball.GetPlayer() == null && Engine.Ball.TargetPlayer == null)
             {
                 TeamOne.CurrentState = TeamState.Defending;
             }
             
-            if (TeamTwo.CurrentState == TeamState.Attacking && Engine.Ball.GetPlayer() == null && Engine.Ball.TargetPlayer == null)
+            if ((TeamTwo.CurrentState == TeamState.Attacking || MatchStatus == MatchStatus.Running) && Engine.Ball.GetPlayer() == null && Engine.Ball.TargetPlayer == null)
             {
                 TeamTwo.CurrentState = TeamState.Defending;
             }
