@@ -45,10 +45,16 @@ namespace Host
             Field field = fieldObject.AddComponent<Field>();
             field.Size = new FieldSize { FieldLength = 42f, FieldDepth = 22f, FieldLengthHalf = 21f, FieldDepthHalf = 11f };
             Solid(fieldObject, "Lawn", "Field", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 40f));
-            Solid(fieldObject, "Board North", "Board", new Vector3(0f, 1f, 12.5f), new Vector3(52f, 2f, 1f));
-            Solid(fieldObject, "Board South", "Board", new Vector3(0f, 1f, -12.5f), new Vector3(52f, 2f, 1f));
+            // Players keep within |x| <= 19.5, |z| <= 10.9 and pick up a ball within 0.6 m: the boards (and
+            // the corners beside each goal) stop a ball where they can still reach it.
+            Solid(fieldObject, "Board North", "Board", new Vector3(0f, 1f, 11.8f), new Vector3(52f, 2f, 1f));
+            Solid(fieldObject, "Board South", "Board", new Vector3(0f, 1f, -11.8f), new Vector3(52f, 2f, 1f));
             Solid(fieldObject, "Board West", "Board", new Vector3(-24.5f, 1f, 0f), new Vector3(1f, 2f, 26f));
             Solid(fieldObject, "Board East", "Board", new Vector3(24.5f, 1f, 0f), new Vector3(1f, 2f, 26f));
+            Solid(fieldObject, "Board North West", "Board", new Vector3(-20.85f, 1f, 7.75f), new Vector3(1.7f, 2f, 9.1f));
+            Solid(fieldObject, "Board South West", "Board", new Vector3(-20.85f, 1f, -7.75f), new Vector3(1.7f, 2f, 9.1f));
+            Solid(fieldObject, "Board North East", "Board", new Vector3(20.85f, 1f, 7.75f), new Vector3(1.7f, 2f, 9.1f));
+            Solid(fieldObject, "Board South East", "Board", new Vector3(20.85f, 1f, -7.75f), new Vector3(1.7f, 2f, 9.1f));
             field.LeftGoal = Goal(fieldObject, "Left Goal", 1);
             field.RightGoal = Goal(fieldObject, "Right Goal", -1);
 
@@ -130,14 +136,14 @@ namespace Host
         }
 
         // A goal at the end of the field on the side of x (the left goal, as the camera sees it, is
-        // at +x): its mouth (what shots aim through), the trigger past the line, the net behind.
+        // at +x): its mouth (what shots aim through), the trigger past the line and the net around it.
         static GameObject Goal(GameObject parent, string name, int side)
         {
             GameObject goal = Trigger(parent, "Shot Intersects", new Vector3(side * 21.5f, 1.2f, 0f), new Vector3(0.2f, 2.4f, 6f));
             goal.name = name;
             goal.layer = 21;
             Trigger(goal, "Goal Trigger", new Vector3(side * 22.3f, 1.2f, 0f), new Vector3(1.2f, 2.4f, 6f));
-            Trigger(goal, "NetTrigger", new Vector3(side * 23.2f, 1.2f, 0f), new Vector3(0.4f, 2.6f, 6.4f));
+            Trigger(goal, "NetTrigger", new Vector3(side * 22.3f, 1.2f, 0f), new Vector3(1.2f, 2.4f, 6f));
             Solid(goal, "Post", "Goal Post", new Vector3(side * 21.6f, 1.2f, 3.1f), new Vector3(0.2f, 2.4f, 0.2f));
             Solid(goal, "Post", "Goal Post", new Vector3(side * 21.6f, 1.2f, -3.1f), new Vector3(0.2f, 2.4f, 0.2f));
             return goal;
