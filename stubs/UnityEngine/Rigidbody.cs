@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Rigidbody: velocity, gravity, drag and forces, integrated by
-// Physics.Simulate each fixed step; kinematic bodies are moved by their transform only.
+// Physics.Simulate each fixed step; kinematic bodies, and bodies held with their collider off (a
+// carried ball), are moved by their transform only and gather no speed.
 namespace UnityEngine
 {
     public enum ForceMode
@@ -110,7 +111,7 @@ namespace UnityEngine
         // One fixed step of motion.
         internal void Integrate(float dt)
         {
-            if (isKinematic || _sleeping)
+            if (isKinematic || _sleeping || (collider != null && !collider.enabled))
             {
                 _acceleration = Vector3.zero;
                 return;
