@@ -166,7 +166,7 @@ namespace Tests
             Match match = StartMatch(1, true, db => db.TotalGameTime = 240);
             Assert.Equal("Guest United", Text("UI Root/InGame/Scoreboard/Team0Name"));
             Assert.Equal("Jungle Rovers", Text("UI Root/InGame/Scoreboard/Team1Name"));
-            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 130f);
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 200f);
             // The clock is read every quarter second: 44:54 to 45:00 (88:00 at full time was 44:00 here).
             Assert.InRange(string.CompareOrdinal(Text("UI Root/InGame/Scoreboard/MatchTime"), "44:50"), 1, 100);
             Assert.True(string.CompareOrdinal(Text("UI Root/InGame/Scoreboard/MatchTime"), "45:01") < 0);

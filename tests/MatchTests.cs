@@ -125,7 +125,7 @@ namespace Tests
             // The tutorial's last note closed and a thumb resting on the stick: the special-move tray
             // (and its slow motion) stays away.
             Program.Execute("press UI Root/LastNote/OKButton", TextWriter.Null);
-            Program.Execute("stick 0 0 64.5", TextWriter.Null);
+            Program.Execute("stick 0 0 75", TextWriter.Null);
             var one = match.MatchResult.PlayerOneStats;
             var two = match.MatchResult.PlayerTwoStats;
             Assert.True(one.BallOwnedTime + two.BallOwnedTime > 55f);
