@@ -91,7 +91,7 @@ namespace Engine.Game.Soccer.States
                 case FindPlayerEnum.ClosestOpposingPlayer:
                     if (_actor != null)
                     {
-                        _targetActor = _actor.Engine.GetOpposingTeam(_actor.Team).GetRandomPlayerExcludingType(UnitType.Keeper);
+                        _targetActor = _actor.GetClosestOpposingTeamPlayer();
                 }
                     break;
                 case FindPlayerEnum.OpposingAttacker:
