@@ -1,7 +1,7 @@
-// "Stadium Tutorial": the stadium's pitch and match (without the "Game Logic" scene), with the player's team on the side the tutorial
-// expects (TeamTwo, TeamSide.Away), the match in tutorial mode, the tutorial's game manager on "- Logic"
-// (joystick, action buttons, header, indicator, the waypoints the AI runs while the player tackles) and
-// the onboarding popup: the centre and bottom dialogs Step001-Step012 and the keeper warnings, each with
+// "Stadium Tutorial": the stadium's pitch and match (without the "Game Logic" scene), with the player's team on TeamOne as in
+// every match (TeamSide.Away: it attacks -x, where the lessons' circles and waypoints lie), the match in tutorial mode, the
+// tutorial's game manager on "- Logic" (joystick, action buttons, header, indicator, the waypoints the AI runs while the
+// player tackles) and the onboarding popup: the centre and bottom dialogs Step001-Step012 and the keeper warnings, each with
 // a NextButton (OnBoardingManager.NextStep) and a SkipButton (SkipSection).
 using BallGame.Engine.Game;
 using UnityEngine;
@@ -21,6 +21,8 @@ namespace Host
             "Time to tackle", "Run to the ball carrier and press Tackle", "Tutorial complete!"
         };
 
+        const string TutorialTeamId = "a62028f2-3028-464f-8585-63d6bb4db4b8";
+
         static void RegisterTutorial()
         {
             EngineLoop.RegisterScene("Stadium Tutorial", BuildTutorial);
@@ -33,12 +35,11 @@ namespace Host
             Object.DestroyImmediate(GameObject.Find("Loader"));
             var match = Object.FindObjectOfType<Match>();
             match.TutorialMode = true;
-            // The lessons' kick-off: no pass (the ball waits on the spot for the player); only the player's side and the keepers play.
+            // The lessons' kick-off: no pass (the ball waits on the spot for the player). Both sides field the tutorial's
+            // team, whose players stand by unless the player controls them and whose keeper throws to the other side.
             match.KickoffBehaviour = Graph("Match/Graphs/TutorialKickoff");
-            match.TeamOne.AI = true;
-            match.TeamOne.LoadTeamId = AwayTeamId;
-            match.TeamTwo.AI = false;
-            match.TeamTwo.LoadTeamId = HomeTeamId;
+            match.TeamOne.LoadTeamId = TutorialTeamId;
+            match.TeamTwo.LoadTeamId = TutorialTeamId;
 
             // The stick and what it steers wake before the manager, which hides the stick.
             var root = new GameObject("Tutorial");

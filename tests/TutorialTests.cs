@@ -18,6 +18,7 @@ namespace Tests
 
         void StartGame()
         {
+            Scenes.FullAI = false;
             EngineLoop.Reset();
             Debug.Quiet = true;
             UnityEngine.Random.seed = 1;
@@ -112,13 +113,57 @@ namespace Tests
             Do("wait 3");
             Assert.True(Open("Tutorial/OnBoarding/BottomDialog/Step002"));
             Assert.Null(match.Engine.Ball.GetPlayer());
-            // The player's striker runs to the ball on the spot (+x) and keeps it while the shooting lesson waits.
-            var striker = match.TeamTwo.GetSpecificUnit(UnitType.Striker);
-            Do("stick -1 0 3");
+            // The player's striker runs to the ball on the spot (-x) and keeps it while the shooting lesson waits.
+            var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
+            Do("stick 1 0 4");
             Assert.True(Open("Tutorial/OnBoarding/CenterDialog/Step003"));
             Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
             Do("wait 5");
             Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
+            Assert.Same(striker, match.Engine.Ball.GetPlayer());
+        }
+
+        [Fact]
+        public void TheKeeperThrowsTheShotHeHoldsBackToTheStriker()
+        {
+            Match match = StartTutorial();
+            Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
+            Do("stick 1 0 4");
+            Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
+            // The striker runs into the circle at (-6, 0); the other side's keeper holds his shot and throws it back to him.
+            var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
+            Do("stick 1 0 7");
+            match.Engine.Ball.SetPlayer(match.TeamTwo.GoalKeeper, true);
+            EngineLoop.Tick(1f / 30f);
+            Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() == striker, 5f);
+            EngineLoop.Tick(1f / 30f);
+            Assert.Equal(Phase.ShootingChargeDialog, _tutorial.CurrentPhase);
+            Assert.True(Open("Tutorial/OnBoarding/CenterDialog/Step005"));
+        }
+
+        [Fact]
+        public void TheTacklingLessonsCarrierRunsTheWaypointsUntilTheStrikerWinsTheBall()
+        {
+            Match match = StartTutorial();
+            var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
+            match.Engine.Ball.SetPlayer(striker, false);
+            _tutorial.ChangeOnBoardingPhase(Phase.Tackling);
+            EngineLoop.Run(1f);
+            // The ball goes to the other side's winger, who carries it round the waypoints in turn.
+            var carrier = match.TeamTwo.GetSpecificUnit(UnitType.ForwardLeft);
+            Assert.Same(carrier, match.Engine.Ball.GetPlayer());
+            foreach (Transform waypoint in _tutorial.Waypoints)
+            {
+                MatchTests.RunUntil(() => Vector3.Distance(carrier.Pos(), waypoint.position) < 0.5f, 15f);
+            }
+            Assert.Same(carrier, match.Engine.Ball.GetPlayer());
+
+            // The striker waiting on his way tackles him as he passes: the lesson is complete.
+            striker.transform.position = _tutorial.Waypoints[0].position;
+            MatchTests.RunUntil(() => Vector3.Distance(carrier.Pos(), striker.Pos()) < 1.9f, 20f);
+            Do("hold T 0.5");
+            MatchTests.RunUntil(() => _tutorial.CurrentPhase != Phase.Tackling, 2f);
             Assert.Same(striker, match.Engine.Ball.GetPlayer());
         }
 
@@ -187,14 +232,14 @@ namespace Tests
         {
             Match match = StartTutorial();
             Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
-            Do("stick -1 0 3");
+            Do("stick 1 0 4");
             MatchTests.RunUntil(() => _tutorial.CurrentPhase == Phase.ShootingDialog, 10f);
             Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
             Assert.Equal(Phase.Shooting, _tutorial.CurrentPhase);
 
-            var striker = match.TeamTwo.GetSpecificUnit(UnitType.Striker);
-            match.Engine.Ball.SetPlayer(match.TeamOne.GoalKeeper, false);
-            new NotifyKeeperTackledAction().Execute(striker, match.TeamOne.GoalKeeper, null);
+            var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
+            match.Engine.Ball.SetPlayer(match.TeamTwo.GoalKeeper, false);
+            new NotifyKeeperTackledAction().Execute(striker, match.TeamTwo.GoalKeeper, null);
             EngineLoop.Tick(1f / 30f);
             Assert.Equal(Phase.TackledByKeeper, _tutorial.CurrentPhase);
             Assert.True(Open("Tutorial/OnBoarding/CenterDialog/TackledWarning"));
@@ -215,10 +260,10 @@ namespace Tests
         {
             Match match = StartTutorial();
             Debug.LastError = null;
-            match.Engine.Ball.SetPlayer(match.TeamOne.GoalKeeper, true);
+            match.Engine.Ball.SetPlayer(match.TeamTwo.GoalKeeper, true);
             _tutorial.ChangeOnBoardingPhase(Phase.ShootingCharge);
             EngineLoop.Tick(1f / 30f);
-            match.Engine.Ball.SetPlayer(match.TeamTwo.GetSpecificUnit(UnitType.Striker), false);
+            match.Engine.Ball.SetPlayer(match.TeamOne.GetSpecificUnit(UnitType.Striker), false);
             EngineLoop.Tick(1f / 30f);
             Assert.True(_tutorial.Indicator.activeSelf);
 
