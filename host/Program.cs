@@ -28,6 +28,8 @@ namespace Host
         public static int Main(string[] args)
         {
             Debug.Quiet = Environment.GetEnvironmentVariable("GAME_LOG") == null;
+            // The engine's random numbers start from the same seed each run, so a command file plays the same way.
+            UnityEngine.Random.seed = 5;
             Scenes.Register();
             EngineLoop.LoadScene(FirstScene);
             EngineLoop.Run(1f, Step);
