@@ -130,7 +130,7 @@ namespace Tests
             Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
             Do("stick 1 0 4");
             Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
-            // The striker runs into the circle at (-6, 0); the other side's keeper holds his shot and throws it back to him.
+            // The striker runs into the circle at (-6, 0); the other side's keeper, given the ball in his hands as by a save, throws it back to him.
             var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
             Do("stick 1 0 7");
             match.Engine.Ball.SetPlayer(match.TeamTwo.GoalKeeper, true);
