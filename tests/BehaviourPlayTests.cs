@@ -210,5 +210,30 @@ namespace Tests
             Assert.True(Vector3.Distance(keeper.Pos(), keeper.DefenceZone.Center) < 0.2f);
             Assert.True(Mathf.Abs(keeper.Pos().x) > 15f);
         }
+
+        [Fact]
+        public void AKeeperWhoPicksUpALooseBallStaysOnTheGroundAndGoesBackToHisLine()
+        {
+            Match match = StartMatch(1);
+            Ball ball = Ball(match);
+            var keeper = match.TeamOne.GoalKeeper;
+            Assert.True(RunUntil(() => match.MatchStatus == MatchStatus.Running && ball.GetPlayer() != null, 20f));
+            Vector3 line = keeper.Pos();
+
+            // The ball lies loose 4 m along his line with a team-mate just beyond it: he runs to it, picks it up and throws it.
+            ball.SetPlayer(null);
+            ball.TargetPlayer = null;
+            ball.rigidbody.velocity = Vector3.zero;
+            ball.transform.position = line + new Vector3(0f, 0.15f, -4f);
+            var mate = match.TeamOne.Units.OrderBy(u => Vector3.Distance(u.Pos(), ball.Pos())).First();
+            mate.transform.position = line + new Vector3(-match.TeamOne.CurrentSide, 0f, -4f);
+            float highest = 0f;
+            Assert.True(RunUntil(() => ball.GetPlayer() == keeper, 5f));
+            RunUntil(() => (highest = Mathf.Max(highest, keeper.Pos().y)) < 0f, 12f);
+
+            Assert.True(highest < 0.05f);
+            Assert.NotSame(keeper, ball.GetPlayer());
+            Assert.True(Vector3.Distance(keeper.Pos(), line) < 1f);
+        }
     }
 }

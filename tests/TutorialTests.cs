@@ -143,6 +143,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AShotAimedAtALeftDivesSavePointIsHeldByTheKeeper()
+        {
+            Match match = StartTutorial();
+            Do("press Tutorial/OnBoarding/CenterDialog/Step001/NextButton");
+            Do("stick 1 0 4");
+            Do("press Tutorial/OnBoarding/CenterDialog/Step003/NextButton");
+            Do("stick 1 0 7");
+            // Of the other side's keeper's save points only Dive Left Low's (1.8 m to his left) is left to aim the shot at.
+            var keeper = match.TeamTwo.GoalKeeper;
+            foreach (var entry in keeper.Data.PossibleAnimations)
+            {
+                entry.Active = entry.AnimationId == "dd83a199-09dc-5077-832c-3d8d7e277ae2";
+            }
+            Do("hold T 0.2");
+            MatchTests.RunUntil(() => match.Engine.Ball.IsInHands(), 3f);
+            Assert.Same(keeper, match.Engine.Ball.GetPlayer());
+            Assert.Equal(0, match.Score[0] + match.Score[1]);
+        }
+
+        [Fact]
         public void TheTacklingLessonsCarrierRunsTheWaypointsUntilTheStrikerWinsTheBall()
         {
             Match match = StartTutorial();

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's Animator: keeps parameters and the current state of each layer; the
 // state's normalizedTime advances with game time and its clip events (data: States) are sent as
-// messages at their normalized times. Root motion moves forward at the "Speed" parameter: the
-// object's OnAnimatorMove receives it if it has one, else applyRootMotion moves the transform.
+// messages at their normalized times. Root motion moves forward along the ground at the "Speed"
+// parameter: the object's OnAnimatorMove receives it if it has one, else applyRootMotion moves the
+// transform.
 // Data members (stand-in only): Layers, States, AddState, AddStateEvent, AddBoolState.
 using System;
 using System.Collections.Generic;
@@ -471,7 +472,7 @@ namespace UnityEngine
                 }
             }
 
-            _deltaPosition = transform.forward * GetFloat("Speed") * dt;
+            _deltaPosition = Vector3.ProjectOnPlane(transform.forward, Vector3.up).normalized * GetFloat("Speed") * dt;
             if (HasAnimatorMove(gameObject))
                 gameObject.SendMessage("OnAnimatorMove", SendMessageOptions.DontRequireReceiver);
             else if (applyRootMotion)
