@@ -236,7 +236,7 @@ namespace BallGame.Engine.Behaviors
 			var dir = target - from;
 
 			RaycastHit hit;
-			if (Physics.Raycast(from, dir, out hit, 35f, 11))
+			if (Physics.Raycast(from, dir, out hit, 35f, 1 << LayerMask.NameToLayer("Player")))
 			{
 				if (hit.collider.tag == "Player")
 				{
@@ -645,7 +645,7 @@ namespace BallGame.Engine.Behaviors
 				if (closestActor == null)
 					closestActor = Units[index];
 
-				if (Vector3.Distance(transform.position, Units[index].transform.position)
+				if (Vector3.Distance(TargetGoalTransform.position, Units[index].transform.position)
 					<= Vector3.Distance(TargetGoalTransform.position, closestActor.transform.position))
 				{
 					closestActor = Units[index];
@@ -781,7 +781,7 @@ namespace BallGame.Engine.Behaviors
 				if (a.IsThreatened() || !IsPassSafeFromAllOpponents(passer.Pos(), a.Pos(), a))
 					continue;
 
-				if (ds < closest * closest)
+				if (ds < closest)
 				{
 					closest = ds;
 					closestActor = a;
@@ -842,7 +842,7 @@ namespace BallGame.Engine.Behaviors
 		public SoccerActor GetRandomAttacker()
 		{
 			var validSelection = Units.Where(player => player.Data.UnitType == UnitType.ForwardCenter && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
-			return validSelection[Random.Range(0, validSelection.Count)];
+			return validSelection.Count == 0 ? null : validSelection[Random.Range(0, validSelection.Count)];
 		}
 
 		public SoccerActor GetRandomAttacker(SoccerActor actor)
@@ -864,6 +864,9 @@ namespace BallGame.Engine.Behaviors
 		public SoccerActor GetRandomWinger(SoccerActor actor)
 		{
 			var validSelection = Units.Where(player => (player.Data.UnitType == UnitType.DefenderCenter || player.Data.UnitType == UnitType.ForwardLeft || player.Data.UnitType == UnitType.ForwardRight) && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
+			if (validSelection.All(player => player == actor))
+				return null;
+
 			var newActor = actor;
 			do
 			{
@@ -875,12 +878,15 @@ namespace BallGame.Engine.Behaviors
 		public SoccerActor GetRandomDefender()
 		{
 			var validSelection = Units.Where(player => (player.Data.UnitType == UnitType.DefenderCenter || player.Data.UnitType == UnitType.DefenderLeft || player.Data.UnitType == UnitType.DefenderRight) && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
-			return validSelection[Random.Range(0, validSelection.Count)];
+			return validSelection.Count == 0 ? null : validSelection[Random.Range(0, validSelection.Count)];
 		}
 
 		public SoccerActor GetRandomDefender(SoccerActor actor)
 		{
 			var validSelection = Units.Where(player => (player.Data.UnitType == UnitType.DefenderCenter || player.Data.UnitType == UnitType.DefenderLeft || player.Data.UnitType == UnitType.DefenderRight) && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
+			if (validSelection.All(player => player == actor))
+				return null;
+
 			var newActor = actor;
 			do
 			{
@@ -892,12 +898,15 @@ namespace BallGame.Engine.Behaviors
 		public SoccerActor GetRandomForward()
 		{
 			var validSelection = Units.Where(player => (player.Data.UnitType == UnitType.ForwardCenter || player.Data.UnitType == UnitType.ForwardLeft || player.Data.UnitType == UnitType.ForwardRight) && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
-			return validSelection[Random.Range(0, validSelection.Count)];
+			return validSelection.Count == 0 ? null : validSelection[Random.Range(0, validSelection.Count)];
 		}
 
 		public SoccerActor GetRandomForward(SoccerActor actor)
 		{
 			var validSelection = Units.Where(player => (player.Data.UnitType == UnitType.ForwardCenter || player.Data.UnitType == UnitType.ForwardLeft || player.Data.UnitType == UnitType.ForwardRight) && !Engine.AbilityFactory.IsActorUsingAbility(player.Id)).ToList();
+			if (validSelection.All(player => player == actor))
+				return null;
+
 			var newActor = actor;
 			do
 			{
