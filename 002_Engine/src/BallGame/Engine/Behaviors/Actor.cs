@@ -118,7 +118,7 @@ namespace BallGame.Engine.Behaviors
             while(true)
             {
                 yield return _wait;
-                Velocity = (_previousVelocity - Trans.position) / Time.deltaTime;
+                Velocity = (Trans.position - _previousVelocity) / Time.deltaTime;
             }
         }
 
@@ -264,7 +264,7 @@ namespace BallGame.Engine.Behaviors
 
         public float AngleTo(Vector3 target)
         {
-            return Vector3.Angle(transform.forward, target);
+            return Vector3.Angle(transform.forward, target - transform.position);
         }
         
         public bool AtTarget()

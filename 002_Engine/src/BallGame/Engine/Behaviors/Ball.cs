@@ -311,7 +311,7 @@ namespace BallGame.Engine.Behaviors
         public IEnumerator AddShotStat(SoccerActor actor)
         {
 
-            while (!IsInGoal)
+            while (!IsInGoal && _player == null)
             {
                 yield return new WaitForEndOfFrame();
             }
@@ -381,7 +381,7 @@ namespace BallGame.Engine.Behaviors
                     CanPickup = false;
                 }
                 _velocityCompleteTime = time;
-                rigidbody.AddForce(direction, ForceMode.VelocityChange);
+                rigidbody.AddForce(velocity, ForceMode.VelocityChange);
             }
 
 
