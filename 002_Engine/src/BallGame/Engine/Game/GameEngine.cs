@@ -20,12 +20,12 @@ namespace BallGame.Engine.Game
 
         public GameEngine()
         {
-            Instance = this;
             Timer = new Timer();
         }
 
         protected void Awake()
         {
+            Instance = this;
             DoAwake();
             if (OnManagerReady != null)
             {
