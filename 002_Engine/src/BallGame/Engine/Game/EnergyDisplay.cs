@@ -22,7 +22,10 @@ namespace BallGame.Engine.Game {
         public void Awake()
         {
             _unit = GetComponent<global::Engine.Game.Soccer.Actors.SoccerActor>();
-            observerTransform = Camera.main.transform;
+            if (Camera.main != null)
+            {
+                observerTransform = Camera.main.transform;
+            }
         }
 
         public void Update()
@@ -31,6 +34,11 @@ namespace BallGame.Engine.Game {
             if (!_unit)
             {
                 _unit = GetComponent<global::Engine.Game.Soccer.Actors.SoccerActor>();
+            }
+
+            if (Camera.main == null)
+            {
+                return;
             }
 
             // The bar's rotation is the camera's rotation followed by a -90° turn about X,

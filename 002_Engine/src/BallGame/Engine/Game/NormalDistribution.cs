@@ -24,7 +24,7 @@ namespace BallGame.Engine.Game
 
         public static int Random10()
         {
-            return Normality[(int) (Random.value*Normality.Count())];
+            return Normality[Random.Range(0, Normality.Count())];
         }
     }
 }
