@@ -124,7 +124,8 @@ namespace Engine.Game.Soccer.Actions {
 
 			if (Time.time > _failSafeTime && !_start) {
 				Debug.LogError("FailSafe Time exceeded "+actor.name + " " + actor.Team.name);
-				Debug.LogError("_eventTriggered " + _eventTriggered + " _group:  " + _group.Id + " _desc:  " +  _desc.Id + " _animEvent:  " + _animEvent.Id + " _animEndEvent:  " + _animEndEvent.Id);
+				Debug.LogError("_eventTriggered " + _eventTriggered + " _group:  " + _group.Id + " _desc:  " +  _desc.Id + " _animEvent:  " + _animEvent.Id + " _animEndEvent:  " + (_animEndEvent != null ? _animEndEvent.Id : "none"));
+				actor.Animator.Motor.LockRotation = false;
 				_returnType = ReturnType.Continue;
 			}
 
@@ -218,6 +219,7 @@ namespace Engine.Game.Soccer.Actions {
             //If it's not told to wait for animation to complete return
 			if (!WaitForAnimationComplete && _eventTriggered)
             {
+                actor.Animator.Motor.LockRotation = false;
                 return ReturnType.Continue;
             }
 
@@ -242,11 +244,11 @@ namespace Engine.Game.Soccer.Actions {
                 
 			    if (_start && _startTime.Equals(0))
 			    {
-			        _actor.Animator.PlayState(_desc.State, _desc.Layer, new string[] {_animEndEvent.EventName,_animEvent.EventName},
-			        new Action[] {OnEndAction, OnActionEvent});
+			        _actor.Animator.PlayState(_desc.State, _desc.Layer, _animEndEvent != null ? new string[] {_animEndEvent.EventName,_animEvent.EventName} : new string[] {_animEvent.EventName},
+			        _animEndEvent != null ? new Action[] {OnEndAction, OnActionEvent} : new Action[] {OnActionEvent});
 			        _start = false;
 			        _startTime = Time.time;
-			        _failSafeTime = Time.time + _animEndEvent.CurrentTime +1;
+			        _failSafeTime = Time.time + (_animEndEvent != null ? _animEndEvent.CurrentTime : _animEvent.CurrentTime) +1;
 			    }
 			    else
 			    {

@@ -60,6 +60,7 @@ namespace Engine.Game.Soccer.Actions {
 
 	    private void OnAnimationEvent()
 	    {
+	        ToggleMovement(_actor, false, false);
 	        _returnType = ReturnType.Continue;
 	    }
 

@@ -20,6 +20,12 @@ namespace Engine.Game.Soccer.Actions
         Animator _anim;
         int _playedCount = 0;
 
+        public override void Initialize(Actor actor, Actor target, IVariableSupport variables)
+        {
+            base.Initialize(actor, target, variables);
+            _playedCount = 0;
+        }
+
         public override ReturnType Execute(Actor actor, Actor target, IVariableSupport variables)
         {
             _anim = actor.GetComponent<Animator>();
