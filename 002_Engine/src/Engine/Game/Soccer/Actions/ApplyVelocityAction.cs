@@ -33,7 +33,7 @@ namespace Engine.Game.Soccer.Actions
 					// Getting target actor, and finding their predicted future position to fire the ball at
 					ActorVariable applyVelocityTarget = variables.GetVariables().GetActorVariable(ApplyVelocityTarget.Id);
 
-					if (applyVelocityTarget != null)
+					if (applyVelocityTarget != null && applyVelocityTarget.Value != null)
 					{
 						if ((actor as SoccerActor).GetBall() != null)
 						{

@@ -317,10 +317,10 @@ namespace Engine.Game.Soccer.Actions
                     _manager.Play (SoundEffect, actor.Engine.Ball.transform, Volume, AudioEffectType);
                     break;
                 case PlaySoundEnum.VariableActor:
+                    PlaySoundTarget = variables.GetVariables ().GetActorVariable (PlaySoundTarget.Id);
                     if (PlaySoundTarget.Value == null) {
                         return;
                     }
-                    PlaySoundTarget = variables.GetVariables ().GetActorVariable (PlaySoundTarget.Id);
                     _manager.Play (SoundEffect, PlaySoundTarget.Value.transform, Volume,  AudioEffectType);
                     break;
                 case PlaySoundEnum.TargetActor:

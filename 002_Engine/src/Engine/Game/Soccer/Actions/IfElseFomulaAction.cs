@@ -255,8 +255,8 @@ namespace Engine.Game.Soccer.Actions
 					StartCoroutine(RunFailureAIBehaviour(
 						FailureAIBehaviourId,
 						FailAction, 
-						actorTarget,
 						actor,
+						actorTarget,
 						variables));
 
 					if(!FailureWaitForAbilityOrBehaviour  && !FailureExit && FailureOptionalGoToIndex)

@@ -38,11 +38,11 @@ namespace Engine.Game.Soccer.Actions
                     _manager.Play(SoundEffect, actor.Engine.Ball.transform, Volume, AudioEffectType);
                     break;
                 case PlaySoundEnum.VariableActor:
+                    PlaySoundTarget = variables.GetVariables().GetActorVariable(PlaySoundTarget.Id);
                     if(PlaySoundTarget.Value == null)
                     {
                         return ReturnType.Exit;
                     }
-                    PlaySoundTarget = variables.GetVariables().GetActorVariable(PlaySoundTarget.Id);
                     _manager.Play(SoundEffect, PlaySoundTarget.Value.transform, Volume, AudioEffectType);
                     break;
                 case PlaySoundEnum.TargetActor:

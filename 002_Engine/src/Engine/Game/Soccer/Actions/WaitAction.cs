@@ -31,7 +31,7 @@ namespace Engine.Game.Soccer.Actions
             }
             if (!_countDown)
             {
-                actor.Engine.Timer.SetTimer(OnTimerComplee, WaitTime, false);
+                actor.Engine.Timer.SetTimer(OnTimerComplee, UseCustomTime ? WaitTime : Time.Value, false);
                 _countDown = true;
             }
             if (_complete)
