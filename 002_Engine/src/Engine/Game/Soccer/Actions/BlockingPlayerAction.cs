@@ -27,7 +27,7 @@ namespace Engine.Game.Soccer.Actions
             if (target == null) {
                 return ReturnType.Continue;
             }
-            int layerMask = 1 << Mask.value;
+            int layerMask = Mask.value;
             var direction = actor.Engine.Ball.transform.position;
             Vector3 dirVector = Vector3.zero;
             float distance =0;

@@ -41,7 +41,7 @@ namespace Engine.Game.Soccer.Actions {
                     actor.LookAtTarget(targetPosition);
                     break;
                 case LookAtEnum.FriendlyGoal:
-                    Vector3 friendlyGoal = target.Team.TargetGoalTransform.position;
+                    Vector3 friendlyGoal = actor.Team.TargetGoalTransform.position;
                     friendlyGoal.y = actor.Pos().y;
                     
                     actor.LookAtTarget(friendlyGoal);

@@ -77,7 +77,7 @@ namespace Engine.Game.Soccer.Actions
                         {
                             if (AttatchToBasePos)
                             {
-                                particleRef = _particleEntry.Spawn(ParticleEffect, soccerActor.transform, ParticleLifeTime);
+                                particleRef = _particleEntry.Spawn(ParticleEffect, target.transform, ParticleLifeTime);
                             }
                             else
                             {
