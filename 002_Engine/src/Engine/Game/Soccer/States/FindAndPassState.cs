@@ -112,6 +112,8 @@ namespace Engine.Game.Soccer.States
                     }
                     break;
             }
+
+            FoundPlayerTarget = _targetActor;
         }
 
         public override void Execute(Actor actor)

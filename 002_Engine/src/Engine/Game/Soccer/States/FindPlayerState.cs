@@ -53,6 +53,7 @@ namespace Engine.Game.Soccer.States
                     break;
             }
 
+            FoundPlayerTarget = targetActor;
             MoveToDefaultStateInNode(targetActor != null ? _foundTarget : _noFoundTarget);
         }
     }

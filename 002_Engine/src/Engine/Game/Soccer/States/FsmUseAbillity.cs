@@ -106,6 +106,7 @@ namespace Engine.Game.Soccer.States
             else
             {
                 Debug.LogError("Skipping due to actor already being in an ability.");
+                _counter = 0;
                 MoveToDefaultStateInNode(_onComplete);
             }
 

@@ -381,7 +381,7 @@ namespace Engine.Game.Soccer.States
 
         void UpdateState(Actor actor)
         {
-            if (!actor.Idle && _state == State.RunHomeAndDance)
+            if (!actor.Idle && (_state == State.RunHomeAndDance || _state == State.Dance))
             {
                 ToggleMovement(actor, true, true);
                 _state = State.RunBack;

@@ -58,7 +58,7 @@ namespace Engine.Game.Soccer.States {
 
       _sourcePlayer = SelectedTeam.GetSpecificUnit( SourcePlayer );
 
-      if (!SpecificPlayer) {
+      if (!SpecificPlayer && _sourcePlayer != null) {
         switch (TargetOptions) {
           case TargetPlayerEnum.ClosestPlayer:
             _target = _sourcePlayer.GetClosestTeamPlayer();

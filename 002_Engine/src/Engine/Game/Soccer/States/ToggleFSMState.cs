@@ -30,7 +30,7 @@ namespace Engine.Game.Soccer.States {
           }
         }
 
-        if(t.GoalKeeper != null) {
+        if(t.GoalKeeper != null && (ToggleHomeTeam && t == match.KickoffTeam || ToggleAwayTeam && t != match.KickoffTeam)) {
           t.GoalKeeper.FSMEnabled( true );
         }
       }

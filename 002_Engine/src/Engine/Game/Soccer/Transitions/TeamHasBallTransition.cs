@@ -22,9 +22,9 @@ namespace Engine.Game.Soccer.Transitions {
         public override void Execute(Actor actor) {
             base.Execute(actor);
             global::Engine.Game.Soccer.Actors.SoccerActor soccerActor = actor as global::Engine.Game.Soccer.Actors.SoccerActor;
-            // The null check comes first so Team is only read from a real holder; the comparison
-            // is against the actor's Team as a SoccerActor.
-            if (actor.Engine.Ball.GetPlayer() != null && actor.Engine.Ball.GetPlayer().Team == soccerActor.Team)
+            // The null checks come first so Team is only read from a real holder and a SoccerActor;
+            // the comparison is against the actor's Team as a SoccerActor.
+            if (soccerActor != null && actor.Engine.Ball.GetPlayer() != null && actor.Engine.Ball.GetPlayer().Team == soccerActor.Team)
             {
                 this.MoveToDefaultState();
             }
