@@ -13,8 +13,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The graph states' rules in a match between two AI teams from the start: Use Abillity, Toggle FSM,
-    // Pass, Find Player and the keeper's dance.
+    // The graph states' rules in a match between two AI teams from the start: Use Abillity, Is Threatened,
+    // Toggle FSM, Pass, Find Player and the keeper's dance.
     public class GraphRuleTests : IDisposable
     {
         readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
@@ -75,6 +75,27 @@ namespace Tests
             graph.Execute(player);
             Assert.Same(rush, graph.CurrentState);
             Assert.Equal("Bull Rush", player.ActiveAbilities.Single().Name);
+        }
+
+        // Attack's Is Threatened (threshold 30): an opponent just in front of the carrier is a threat,
+        // whatever the threat level, and sends him to the Bull Rush chance, not to the dodge.
+        [Fact]
+        public void AThreatInFrontOfTheCarrierIsAThreatBelowTheThreshold()
+        {
+            Match match = StartMatch(4);
+            SoccerActor carrier = null;
+            MatchTests.RunUntil(() => (carrier = match.Engine.Ball.GetPlayer()) != null && carrier.Data.UnitType != UnitType.Keeper
+                && !carrier.IsThreatened() && !match.Engine.AbilityFactory.IsActorUsingAbility(carrier.Id), 30f);
+            SoccerActor defender = (match.TeamOne.Units.Contains(carrier) ? match.TeamTwo : match.TeamOne).Units[0];
+            defender.transform.position = carrier.Pos() + carrier.transform.forward;
+            MatchTests.RunUntil(() => carrier.GetFirstThreat() == defender, 1f);
+
+            AIBehaviour attack = carrier.AIAttackBehaviour;
+            var evade = attack.States.OfType<IsThreatenedState>().Single();
+            Assert.True(evade.UseThreshold && carrier.Info.CurrentThreat <= evade.ThreatThreshold);
+            attack.SetNextState(null);
+            evade.Enter(carrier);
+            Assert.Equal("If Else Formula", attack.NextState.Title);
         }
 
         // Kick-off's Toggle FSM with only the kick-off team's flag: the other side's keeper is left as he is.

@@ -19,7 +19,7 @@ namespace Tests
         {
             EngineLoop.Reset();
             Debug.Quiet = true;
-            UnityEngine.Random.seed = 1;
+            UnityEngine.Random.seed = 5;
             Application.persistentDataPath = _dataPath;
             Scenes.Register();
             EngineLoop.LoadScene(Program.FirstScene);

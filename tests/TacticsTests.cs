@@ -71,7 +71,7 @@ namespace Tests
         [Fact]
         public void ATackleOnAThreatenedCarrierWinsTheBallAndTheCarrierFallsWhenNotified()
         {
-            Match match = StartMatch(1);
+            Match match = StartMatch(2);
             SoccerActor tackler = null;
             MatchTests.RunUntil(() => (tackler = Using(match, "Hard Tackle")) != null, 60f);
             SoccerActor victim = match.Engine.Ball.GetPlayer();
@@ -91,7 +91,7 @@ namespace Tests
         [Fact]
         public void ATacklerWhoseVictimIsBusyAtContactTakesTheBallAndTurnsAgain()
         {
-            Match match = StartMatch(1);
+            Match match = StartMatch(2);
             SoccerActor tackler = null;
             MatchTests.RunUntil(() => (tackler = Using(match, "Hard Tackle")) != null, 60f);
             SoccerActor victim = match.Engine.Ball.GetPlayer();

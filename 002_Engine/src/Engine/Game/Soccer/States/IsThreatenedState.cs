@@ -35,6 +35,7 @@ namespace Engine.Game.Soccer.States
                     {
 						Debug.Log("Threatning Player Infront");
                         MoveToDefaultStateInNode(_isThreatened);
+                        return;
                     }
                 }
 
