@@ -271,7 +271,7 @@ namespace BallGame.Engine.Util
             return diff;
         }
 
-        public static void Normalize(Vector3 v)
+        public static void Normalize(ref Vector3 v)
         {
             if (v.sqrMagnitude <= Epsilon)
                 return;
@@ -362,15 +362,15 @@ namespace BallGame.Engine.Util
             ret.z = CosTable[(int)rotY];
         }
 
-        public static Vector3 IntersectionPoint(Vector3 p1, Vector3 p2, float y)
+        public static Vector3 IntersectionPoint(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4, float y)
         {
             var a1 = p2.z - p1.z;
             var b1 = p1.x - p2.x;
             var c1 = a1 * p1.x + b1 * p1.z;
 
-            var a2 = p2.z - p1.z;
-            var b2 = p1.x - p2.x;
-            var c2 = a2 * p1.x + b2 * p1.z;
+            var a2 = p4.z - p3.z;
+            var b2 = p3.x - p4.x;
+            var c2 = a2 * p3.x + b2 * p3.z;
 
             var det = a1 * b2 - a2 * b1;
 
@@ -441,11 +441,11 @@ namespace BallGame.Engine.Util
             var invSqrLen = 1 / sqrLen;
             var sqrt = Mathf.Sqrt(Mathf.Abs(sqrLen - r2));
 
-            t1.x = c.x + r * (r * dir.x - dir.y * sqrt) * invSqrLen;
-            t1.z = c.z + r * (r * dir.z + dir.z * sqrt) * invSqrLen;
+            t1.x = c.x + r * (r * dir.x - dir.z * sqrt) * invSqrLen;
+            t1.z = c.z + r * (r * dir.z + dir.x * sqrt) * invSqrLen;
 
-            t2.x = c.x + r * (r * dir.x + dir.y * sqrt) * invSqrLen;
-            t2.z = c.z + r * (r * dir.z - dir.z * sqrt) * invSqrLen;
+            t2.x = c.x + r * (r * dir.x + dir.z * sqrt) * invSqrLen;
+            t2.z = c.z + r * (r * dir.z - dir.x * sqrt) * invSqrLen;
             return true;
         }
 

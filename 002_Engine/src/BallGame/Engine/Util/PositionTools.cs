@@ -148,7 +148,7 @@ namespace BallGame.Engine.Util
             var aezMid = gMinZ + gMaxZ;
 
             // x lies one unit in front of the goal centre.
-            var frontX = bounds.center.x + 1f;  //front of safe goal box
+            var frontX = bounds.center.x + (1f * -side);  //front of safe goal box
 
             // z starts at FieldCenter.z less half of gMinZ + gMaxZ and follows the ball's z scaled
             // by (gMinZ + gMaxZ) / FieldDepth. Example: a goal spanning z -3 to 3 makes that sum

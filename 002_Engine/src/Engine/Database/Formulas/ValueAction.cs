@@ -103,7 +103,7 @@ namespace Engine.Database.Formulas
                                     localValue = team.ScoreChance();
                                     break;
                                 case "Score Chance":
-                                    localValue = team.PassChance();
+                                    localValue = team.ScoreChance();
                                     break;
                                 case "Evade Chance":
                                     break;
@@ -135,7 +135,7 @@ namespace Engine.Database.Formulas
                     currentValue %= localValue;
                     break;
                 case "Power Of":
-                    currentValue = Mathf.Pow(localValue, currentValue);
+                    currentValue = Mathf.Pow(currentValue, localValue);
                     break;
             }
 
