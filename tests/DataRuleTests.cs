@@ -134,5 +134,90 @@ namespace Tests
             Match match = Start(1, true);
             Assert.Equal(9f, ValueFormula("Value", null, "Power Of", 2f).Calculate(3f, match.TeamTwo.Units[1], null));
         }
+
+        // A formula id the Database does not have leaves the start value as it is.
+        [Fact]
+        public void AMissingFormulaLeavesTheStartValue()
+        {
+            Match match = Start(1, true);
+            Assert.Equal(5f, match.Engine.FormulaFactory.Calculate("no-such-formula", 5f, match.TeamTwo.Units[1]));
+        }
+
+        // An ability id the Database does not have tests false and calculates nothing.
+        [Fact]
+        public void AMissingAbilityTestsFalseAndCalculatesZero()
+        {
+            Match match = Start(1, true);
+            SoccerActor striker = match.TeamTwo.Units[1];
+            Assert.False(match.Engine.AbilityFactory.TestAbility("no-such-ability", striker, null));
+            Assert.Equal(Vector3.zero, match.Engine.AbilityFactory.Calculate("no-such-ability", striker, null));
+        }
+
+        // A defender holding his zone through Run FSM is using an FSM while it runs.
+        [Fact]
+        public void AnActorIsUsingAnFSMWhileItRuns()
+        {
+            Match match = Start(2, true);
+            var factory = match.Engine.FSMFactory;
+            SoccerActor holder = null;
+            Func<SoccerActor, bool> holding = u => u.AIDefendBehaviour.CurrentState is RunFSMState;
+            MatchTests.RunUntil(() => (holder = match.TeamOne.Units.Concat(match.TeamTwo.Units).FirstOrDefault(holding)) != null, 30f);
+            Assert.True(factory.IsActorUsingFSM(holder));
+        }
+
+        // Variables read from data with no list of a kind find nothing of that kind.
+        [Theory]
+        [InlineData("string")]
+        [InlineData("float")]
+        [InlineData("gameObject")]
+        [InlineData("actor")]
+        [InlineData("vector3")]
+        public void ALookupInVariablesWithNoListFindsNothing(string kind)
+        {
+            var variables = new Variables();
+            switch (kind)
+            {
+                case "string": Assert.Null(variables.GetStringVariable("id")); break;
+                case "float": Assert.Null(variables.GetFloatVariable("id")); break;
+                case "gameObject": Assert.Null(variables.GetGameObjectVariable("id")); break;
+                case "actor": Assert.Null(variables.GetActorVariable("id")); break;
+                case "vector3": Assert.Null(variables.GetVector3Variable("id")); break;
+            }
+        }
+
+        // A copy of a team keeps its name, stats and looks; its spawners are its own.
+        [Fact]
+        public void ACopyOfATeamKeepsItsDataAndOwnsItsSpawners()
+        {
+            Start(1, false);
+            TeamData team = Db.Teams.First(t => t.Spawners.Count > 0);
+            TeamData copy = team.Clone();
+            Assert.Equal(team.Name, copy.Name);
+            Assert.Equal(team.BaseLevel, copy.BaseLevel);
+            Assert.Equal(team.BaseShooting, copy.BaseShooting);
+            Assert.Equal(team.Texture, copy.Texture);
+            Assert.Equal(team.Icon, copy.Icon);
+            Assert.Same(team.KickoffAIBehaviour, copy.KickoffAIBehaviour);
+            Assert.Equal(team.Spawners.Count, copy.Spawners.Count);
+
+            SpawnPointIdentifier spawnPoint = team.Spawners[0].SpawnPoint;
+            copy.Spawners[0].Enabled = !team.Spawners[0].Enabled;
+            copy.Spawners[0].SpawnPoint = spawnPoint == SpawnPointIdentifier.Keeper ? SpawnPointIdentifier.Striker : SpawnPointIdentifier.Keeper;
+            Assert.NotEqual(copy.Spawners[0].Enabled, team.Spawners[0].Enabled);
+            Assert.Equal(spawnPoint, team.Spawners[0].SpawnPoint);
+        }
+
+        // A copy of a stat curve can be edited without changing the curve it came from.
+        [Fact]
+        public void ACopyOfAStatCurveOwnsItsCurve()
+        {
+            Start(1, false);
+            StatCurves curve = Db.LevelXP;
+            int first = curve.Curve[1];
+            StatCurves copy = curve.Clone();
+            copy.Curve[1] = first + 100;
+            Assert.Equal(first, curve.Curve[1]);
+            Assert.Equal(first + 100, copy.Get(1));
+        }
     }
 }

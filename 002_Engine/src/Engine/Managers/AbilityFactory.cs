@@ -97,6 +97,10 @@ namespace Engine.Managers
         public bool TestAbility(string id, BallGame.Engine.Behaviors.Actor actor, BallGame.Engine.Behaviors.Actor target)  
         {
             var ability = GetAbility(id);
+            if (ability == null)
+            {
+                return false;
+            }
             if (actor == null)
             {
                 throw new Exception("Null actor supplied when attempting to use ability " + ability.Name);
@@ -114,6 +118,10 @@ namespace Engine.Managers
         public Vector3 Calculate(string id, BallGame.Engine.Behaviors.Actor actor, BallGame.Engine.Behaviors.Actor target)
         {
             var ability = GetAbility(id);
+            if (ability == null)
+            {
+                return Vector3.zero;
+            }
             if (actor == null)
             {
                 throw new Exception("Null actor supplied when attempting to use ability " + ability.Name);

@@ -169,7 +169,7 @@ namespace Engine.Managers
                 return false;
             }
             var hasExited = _activeFSMs[actor.Id].AIBehaviour.HasExited;
-            return hasExited;
+            return !hasExited;
         }
         #endregion
     }

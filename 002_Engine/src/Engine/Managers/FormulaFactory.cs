@@ -26,7 +26,7 @@ namespace Engine.Managers
         public float Calculate(string id, float startValue, Actor actor, Actor target = null)
         {
            var formula = GetFormula(id);
-            return formula.Calculate(startValue,actor,target);
+            return formula == null ? startValue : formula.Calculate(startValue,actor,target);
         }
 
         Formula GetFormula(string id)

@@ -32,7 +32,7 @@ namespace Engine.Database.Variables
 
         public StringVariable GetStringVariable(string id)
         {
-            for (var i = 0; i < _stringVariables.Count; i++)
+            for (var i = 0; i < StringVariables.Count; i++)
             {
                 if (_stringVariables[i].Id == id)
                 {
@@ -51,7 +51,7 @@ namespace Engine.Database.Variables
 
         public FloatVariable GetFloatVariable(string id)
         {
-            for (var i = 0; i < _floatVariables.Count; i++)
+            for (var i = 0; i < FloatVariables.Count; i++)
             {
                 if (_floatVariables[i].Id == id)
                 {
@@ -76,7 +76,7 @@ namespace Engine.Database.Variables
 
         public GameObjectVariable GetGameObjectVariable(string id)
         {
-            for (var i = 0; i < _gameObjectVariables.Count; i++)
+            for (var i = 0; i < GameObjectVariables.Count; i++)
             {
                 if (_gameObjectVariables[i].Id == id)
                 {
@@ -95,7 +95,7 @@ namespace Engine.Database.Variables
 
         public ActorVariable GetActorVariable(string id)
         {
-            for (var i = 0; i < _actorVariables.Count; i++)
+            for (var i = 0; i < ActorVariables.Count; i++)
             {
                 if (_actorVariables[i].Id == id)
                 {
@@ -114,7 +114,7 @@ namespace Engine.Database.Variables
 
         public Vector3Variable GetVector3Variable(string id)
         {
-            for (var i = 0; i < _vector3Variables.Count; i++)
+            for (var i = 0; i < Vector3Variables.Count; i++)
             {
                 if (_vector3Variables[i].Id == id)
                 {

@@ -45,6 +45,7 @@ namespace Engine.Game.Soccer.Engine.Database
         public StatCurves Clone()
         {
             StatCurves newData = (StatCurves)MemberwiseClone();
+            newData.Curve = (int[])Curve.Clone();
             
             newData.Name = Name + " Clone";
 

@@ -60,12 +60,14 @@ namespace Engine.Game.Soccer.Engine.Database
 
         public TeamData Clone()
         {
-            var newData = new TeamData();
+            var newData = (TeamData)MemberwiseClone();
+            newData._id = null;
+            newData.Spawners = new List<SpawnPlayerDescriptor>();
             
             for (int i = 0; i < Spawners.Count; i++)
             {
                 SpawnPlayerDescriptor playerDescriptor = Spawners[i];
-                newData.Spawners.Add(playerDescriptor);
+                newData.Spawners.Add(playerDescriptor.Clone());
             }
 
             return newData;
