@@ -115,5 +115,21 @@ namespace Tests
             };
             AssertSame(save, RoundTrip(save), "save");
         }
+
+        // A fetched profile's tokens and XP (uint) save back whole, past 65535 too.
+        [Fact]
+        public void CoreSaveKeepsTheFetchedTokensAndXp()
+        {
+            var profile = new GetUserResponse { Tokens = 123456, Xp = 70000 };
+            var save = new SaveCoreUserCommand
+            {
+                Email = "guest@example.org", UserId = "Guest", TeamName = "Guest United", Tokens = profile.Tokens, Xp = profile.Xp,
+                Level = 7, FootyCount = 2, UserFlags = new Dictionary<string, bool> { { "TutorialP1Complete", true } }
+            };
+            SaveCoreUserCommand back = RoundTrip(save);
+            Assert.Equal(123456u, back.Tokens);
+            Assert.Equal(70000u, back.Xp);
+            AssertSame(save, back, "save");
+        }
     }
 }

@@ -98,21 +98,21 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconColor, dest);
         }
-        ushort tmpTokens;
+        uint tmpTokens;
         tmpTokens = writer.Tokens;
-        // Tokens, Xp, Level and FootyCount are ushort here, so this command can carry at most
-        // 65535 for each. The reply writes Tokens and Xp as uint.
-        if (tmpTokens != (ushort)0)
+        // Tokens and Xp are uint, as in the reply; Level and FootyCount are ushort here, so this
+        // command can carry at most 65535 for each of those two.
+        if (tmpTokens != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-            ProtoWriter.WriteUInt16(tmpTokens, dest);
+            ProtoWriter.WriteUInt32(tmpTokens, dest);
         }
-        ushort tmpXp;
+        uint tmpXp;
         tmpXp = writer.Xp;
-        if (tmpXp != (ushort)0)
+        if (tmpXp != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
-            ProtoWriter.WriteUInt16(tmpXp, dest);
+            ProtoWriter.WriteUInt32(tmpXp, dest);
         }
         ushort tmpLevel;
         tmpLevel = writer.Level;
@@ -238,12 +238,12 @@ public sealed class CommandsSerializer : TypeModel
                 case 7:
                     if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
                     Readers.SaveCoreUserCommand tmpTokens = instance;
-                    tmpTokens.Tokens = source.ReadUInt16();
+                    tmpTokens.Tokens = source.ReadUInt32();
                     continue;
                 case 8:
                     if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
                     Readers.SaveCoreUserCommand tmpXp = instance;
-                    tmpXp.Xp = source.ReadUInt16();
+                    tmpXp.Xp = source.ReadUInt32();
                     continue;
                 case 9:
                     if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
@@ -862,8 +862,8 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconColor, dest);
         }
-        // Tokens and Xp are uint in the reply but ushort in SaveCoreUserCommand. A value above
-        // 65535 that arrives here does not fit the command's fields.
+        // Tokens and Xp are uint here as in SaveCoreUserCommand, so a fetched value saves back
+        // whole.
         uint tmpTokens;
         tmpTokens = writer.Tokens;
         if (tmpTokens != (uint)0)

@@ -33,14 +33,14 @@ namespace GameCenter.Client.Commands
         public short IconColor { get; set; }
 
         /// <summary>
-        /// Tokens, Xp, Level and FootyCount are ushort here, so each value sent must lie between 0
-        /// and 65535.
+        /// Tokens and Xp are uint, as in GetUserResponse; Level and FootyCount are ushort here, so
+        /// each of those two must lie between 0 and 65535.
         /// </summary>
         [ProtoMember(7)]
-        public ushort Tokens { get; set; }
+        public uint Tokens { get; set; }
 
         [ProtoMember(8)]
-        public ushort Xp { get; set; }
+        public uint Xp { get; set; }
 
         [ProtoMember(9)]
         public ushort Level { get; set; }
