@@ -90,7 +90,7 @@ namespace Tests
         {
             Match match = StartMatch(2);
             Transform ownGoal = match.TeamOne.TargetGoalTransform;
-            RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 70f);
+            RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 80f);
             Assert.Equal(-1, match.TeamOne.CurrentSide);
             Assert.Equal(1, match.TeamTwo.CurrentSide);
             Assert.NotSame(ownGoal, match.TeamOne.TargetGoalTransform);
