@@ -1141,27 +1141,33 @@ namespace BallGame.Engine.Game
             SetMatchPhase(MatchPhase.BeforeGame);
 
             //Reset goalies
-            TeamOne.GoalKeeper.Engine.AbilityFactory.StopActorAbilities(TeamOne.GoalKeeper);
-            TeamOne.GoalKeeper.Animator.Motor.LockRotation = false;
-            TeamOne.GoalKeeper.Animator.LockMovement = false;
+            if (TeamOne.GoalKeeper != null)
+            {
+                TeamOne.GoalKeeper.Engine.AbilityFactory.StopActorAbilities(TeamOne.GoalKeeper);
+                TeamOne.GoalKeeper.Animator.Motor.LockRotation = false;
+                TeamOne.GoalKeeper.Animator.LockMovement = false;
 
-            if (TeamOne.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
-                TeamOne.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
+                if (TeamOne.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
+                    TeamOne.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
 
-            TeamOne.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
-            TeamOne.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
-            TeamOne.GoalKeeper.LookAtTarget(Vector3.zero);
+                TeamOne.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
+                TeamOne.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
+                TeamOne.GoalKeeper.LookAtTarget(Vector3.zero);
+            }
 
-            TeamTwo.GoalKeeper.Engine.AbilityFactory.StopActorAbilities(TeamTwo.GoalKeeper);
-            TeamTwo.GoalKeeper.Animator.Motor.LockRotation = false;
-            TeamTwo.GoalKeeper.Animator.LockMovement = false;
+            if (TeamTwo.GoalKeeper != null)
+            {
+                TeamTwo.GoalKeeper.Engine.AbilityFactory.StopActorAbilities(TeamTwo.GoalKeeper);
+                TeamTwo.GoalKeeper.Animator.Motor.LockRotation = false;
+                TeamTwo.GoalKeeper.Animator.LockMovement = false;
 
-            if (TeamTwo.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
-                TeamTwo.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
+                if (TeamTwo.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
+                    TeamTwo.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
 
-            TeamTwo.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
-            TeamTwo.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
-            TeamTwo.GoalKeeper.LookAtTarget(Vector3.zero);
+                TeamTwo.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
+                TeamTwo.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
+                TeamTwo.GoalKeeper.LookAtTarget(Vector3.zero);
+            }
 
 			SetMatchStatus(MatchStatus.KickOffTime);
 			StartCoroutine(RunKickoffBehaviour());
@@ -1205,24 +1211,30 @@ namespace BallGame.Engine.Game
 			}
 			
 			//goalies back to norm
-			TeamOne.GoalKeeper.Data.SpeedOverride = false;
-			TeamOne.GoalKeeper.Animator.Motor.LockRotation = false;
-			TeamOne.GoalKeeper.Animator.LockMovement = false;
-			if (TeamOne.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
-				TeamOne.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
-			TeamOne.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
-			TeamOne.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
-			TeamOne.GoalKeeper.LookAtTarget(Vector3.zero);
+			if (TeamOne.GoalKeeper != null)
+			{
+				TeamOne.GoalKeeper.Data.SpeedOverride = false;
+				TeamOne.GoalKeeper.Animator.Motor.LockRotation = false;
+				TeamOne.GoalKeeper.Animator.LockMovement = false;
+				if (TeamOne.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
+					TeamOne.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
+				TeamOne.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
+				TeamOne.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
+				TeamOne.GoalKeeper.LookAtTarget(Vector3.zero);
+			}
 
-			TeamTwo.GoalKeeper.Data.SpeedOverride = false;
-			TeamTwo.GoalKeeper.Animator.Motor.LockRotation = false;
-			TeamTwo.GoalKeeper.Animator.LockMovement = false;
-			if (TeamTwo.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
-				TeamTwo.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
+			if (TeamTwo.GoalKeeper != null)
+			{
+				TeamTwo.GoalKeeper.Data.SpeedOverride = false;
+				TeamTwo.GoalKeeper.Animator.Motor.LockRotation = false;
+				TeamTwo.GoalKeeper.Animator.LockMovement = false;
+				if (TeamTwo.GoalKeeper.Animator.Animator.GetBool("Ball In Hands"))
+					TeamTwo.GoalKeeper.Animator.Animator.SetBool("Ball In Hands", false);
 			
-			TeamTwo.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
-			TeamTwo.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
-			TeamTwo.GoalKeeper.LookAtTarget(Vector3.zero);
+				TeamTwo.GoalKeeper.Animator.Animator.SetFloat("Sideways", 0);
+				TeamTwo.GoalKeeper.Animator.Animator.Play(Animator.StringToHash("Actions.Nothing"));
+				TeamTwo.GoalKeeper.LookAtTarget(Vector3.zero);
+			}
 			
 			time = Time.time;
 			for (var i = 0; i < TeamOne.Units.Count; i++)

@@ -19,10 +19,10 @@ namespace Engine.Game.Soccer.States {
       for (int i = 0; i < match.Teams.Length; i++) {
         var t = match.Teams[i];
 
-        if (ToggleHomeTeam && t == match.KickoffTeam) {
+        if (ToggleHomeTeam && t == match.KickoffTeam && t.GoalKeeper != null) {
           t.GoalKeeper.FSMEnabled( !t.GoalKeeper.IsFSMEnabled() );
         }
-        else if (ToggleAwayTeam && t != match.KickoffTeam) {
+        else if (ToggleAwayTeam && t != match.KickoffTeam && t.GoalKeeper != null) {
           t.GoalKeeper.FSMEnabled( !t.GoalKeeper.IsFSMEnabled() );
         }
       }

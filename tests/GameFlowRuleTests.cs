@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using BallGame.Engine.Database;
+using BallGame.Engine.Game;
+using BallGame.Engine.Game.Enum;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // Rules of the match's flow (half time, kick-offs, restarts), its controls and its music that the
+    // match jobs rest on, each on the plain input that reaches it.
+    public class GameFlowRuleTests : IDisposable
+    {
+        readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+
+        // The start, then "load ai Stadium Jungle"; before the load the teams' data may be changed.
+        Match StartMatch(int seed, Action<Database> choose = null)
+        {
+            EngineLoop.Reset();
+            Debug.Quiet = true;
+            UnityEngine.Random.seed = seed;
+            Application.persistentDataPath = _dataPath;
+            Scenes.Register();
+            EngineLoop.LoadScene(Program.FirstScene);
+            EngineLoop.Run(2f);
+            if (choose != null)
+            {
+                choose(GameObject.FindWithTag("Database").GetComponent<Database>());
+            }
+            Program.Execute("load ai Stadium Jungle", TextWriter.Null);
+            EngineLoop.Run(3f);
+            return UnityEngine.Object.FindObjectOfType<Match>();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            if (Directory.Exists(_dataPath))
+            {
+                Directory.Delete(_dataPath, true);
+            }
+        }
+
+        // A team may field no keeper: half time still runs its course to the second half's kick-off, and a
+        // restart to the first half's.
+        [Fact]
+        public void HalfTimeAndRestartGoOnWhenATeamHasNoKeeper()
+        {
+            Match match = StartMatch(2, db => db.Teams.ForEach(t =>
+                t.Spawners.RemoveAll(s => db.GetPlayer(s.ActorSettings).UnitType == UnitType.Keeper)));
+            Assert.Null(match.TeamOne.GoalKeeper);
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.HalfTime, 70f);
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.SecondHalf && match.KickoffBehaviour.HasExited, 15f);
+
+            match.RestartMatch();
+            MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.FirstHalf && match.KickoffBehaviour.HasExited, 10f);
+            Assert.True(match.GameTimeCountDown > match.Database.TotalGameTime - 10f);
+        }
+    }
+}
