@@ -59,5 +59,33 @@ namespace Tests
             MatchTests.RunUntil(() => match.MatchPhase == MatchPhase.FirstHalf && match.KickoffBehaviour.HasExited, 10f);
             Assert.True(match.GameTimeCountDown > match.Database.TotalGameTime - 10f);
         }
+
+        // An extra half restarts through the half-time switch, which drives the half-time and kick-off
+        // behaviours once: each enters its first state once (the behaviours' own log says so).
+        [Fact]
+        public void AnExtraHalfRunsHalfTimeAndTheKickOffOnce()
+        {
+            Match match = StartMatch(2);
+            var log = new StringWriter();
+            TextWriter stderr = Console.Error;
+            Console.SetError(log);
+            Debug.Quiet = false;
+            Engine.Database.AIBehaviour.Debug = true;
+            try
+            {
+                match.RestartExtraHalf();
+                MatchTests.RunUntil(() => match.MatchStatus == MatchStatus.Running && match.KickoffBehaviour.HasExited, 15f);
+            }
+            finally
+            {
+                Engine.Database.AIBehaviour.Debug = false;
+                Debug.Quiet = true;
+                Console.SetError(stderr);
+            }
+            string[] entered = log.ToString().Split('\n').Where(l => l.Contains("[Match]") && l.Contains("[Entering]: Reset Ball")).ToArray();
+            Assert.Equal(2, entered.Length);
+            Assert.Single(entered, l => l.Contains("HalfTime"));
+            Assert.Equal(MatchPhase.SecondHalf, match.MatchPhase);
+        }
     }
 }

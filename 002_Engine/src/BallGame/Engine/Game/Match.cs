@@ -1016,8 +1016,6 @@ namespace BallGame.Engine.Game
 
             FindObjectOfType<GameGUIManager>().StartGame();
             FindObjectOfType<InGameManager>().ExtraHalfReset();
-            
-            StartCoroutine(WaitForAbilities());
         }
         
         private void HandleHalfTimeSwitch()
