@@ -510,13 +510,16 @@ namespace BallGame.Engine.Game
 
 						ChangeScore(_goalTeam, 1);
 
-						if (Teams[_goalTeam] == ControlledTeam)
+						if (_goalGiven)
 						{
-							MatchResult.PlayerOneStats.Goals.Add((short)(Database.TotalGameTime - GameTimeCountDown));
-						}
-						else
-						{
-							MatchResult.PlayerTwoStats.Goals.Add((short)(Database.TotalGameTime - GameTimeCountDown));
+							if (Teams[_goalTeam] == ControlledTeam)
+							{
+								MatchResult.PlayerOneStats.Goals.Add((short)(Database.TotalGameTime - GameTimeCountDown));
+							}
+							else
+							{
+								MatchResult.PlayerTwoStats.Goals.Add((short)(Database.TotalGameTime - GameTimeCountDown));
+							}
 						}
 
                         if (ScoreAction != null)
