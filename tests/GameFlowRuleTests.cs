@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Code.Engine.AI;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
@@ -16,8 +17,9 @@ namespace Tests
     {
         readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
-        // The start, then "load ai Stadium Jungle"; before the load the teams' data may be changed.
-        Match StartMatch(int seed, Action<Database> choose = null)
+        // The start, then "load ai Stadium Jungle" and the seconds given (the first kick-off is played in
+        // 3); before the load the teams' data may be changed.
+        Match StartMatch(int seed, Action<Database> choose = null, float seconds = 3f)
         {
             EngineLoop.Reset();
             Debug.Quiet = true;
@@ -31,7 +33,7 @@ namespace Tests
                 choose(GameObject.FindWithTag("Database").GetComponent<Database>());
             }
             Program.Execute("load ai Stadium Jungle", TextWriter.Null);
-            EngineLoop.Run(3f);
+            EngineLoop.Run(seconds);
             return UnityEngine.Object.FindObjectOfType<Match>();
         }
 
@@ -86,6 +88,33 @@ namespace Tests
             Assert.Equal(2, entered.Length);
             Assert.Single(entered, l => l.Contains("HalfTime"));
             Assert.Equal(MatchPhase.SecondHalf, match.MatchPhase);
+        }
+
+        // The team AI gives its players back to their AI at each kick-off: the match's first, and the
+        // one after a goal.
+        [Fact]
+        public void TheTeamAIReleasesItsPlayersAtTheKickOffAfterAGoal()
+        {
+            Match match = null;
+            StartMatch(1, null, 0f);
+            MatchTests.RunUntil(() => (match = UnityEngine.Object.FindObjectOfType<Match>()) != null && match.MatchStatus == MatchStatus.KickOffTime, 3f);
+            var ai = new TeamAI(match.TeamTwo);
+            ai.Initialize();
+            ai.Update(match.TeamTwo, match.TeamOne, match);
+            var player = match.TeamTwo.Units[0];
+            Func<MatchStatus, bool> releasedAt = status =>
+            {
+                for (float t = 0f; t < 130f && match.MatchStatus != status; t += 1f / 30f)
+                {
+                    ai.StepFixed();
+                    EngineLoop.Tick(1f / 30f);
+                }
+                player.GivePlayerControl();
+                ai.StepFixed();
+                return match.MatchStatus == status && player.ControlState == UnitControlState.AIControl;
+            };
+            Assert.True(releasedAt(MatchStatus.KickOffTime));
+            Assert.True(releasedAt(MatchStatus.KickOffGoal));
         }
     }
 }

@@ -99,6 +99,10 @@ namespace Assets.Code.Engine.AI
                     teamUnit.ReleasePlayerControl();
                 }
             }
+            else if (matchStatus != MatchStatus.KickOffTime && matchStatus != MatchStatus.KickOffGoal)
+            {
+                _operation = Operation.None;
+            }
             _fsm.FixedUpdate();
         }
 
