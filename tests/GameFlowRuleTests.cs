@@ -17,9 +17,9 @@ namespace Tests
     {
         readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
-        // The start, then "load ai Stadium Jungle" and the seconds given (the first kick-off is played in
+        // The start, then "load [ai] Stadium Jungle" and the seconds given (the first kick-off is played in
         // 3); before the load the teams' data may be changed.
-        Match StartMatch(int seed, Action<Database> choose = null, float seconds = 3f)
+        Match StartMatch(int seed, Action<Database> choose = null, float seconds = 3f, bool fullAI = true)
         {
             EngineLoop.Reset();
             Debug.Quiet = true;
@@ -32,7 +32,7 @@ namespace Tests
             {
                 choose(GameObject.FindWithTag("Database").GetComponent<Database>());
             }
-            Program.Execute("load ai Stadium Jungle", TextWriter.Null);
+            Program.Execute(fullAI ? "load ai Stadium Jungle" : "load Stadium Jungle", TextWriter.Null);
             EngineLoop.Run(seconds);
             return UnityEngine.Object.FindObjectOfType<Match>();
         }
@@ -115,6 +115,23 @@ namespace Tests
             };
             Assert.True(releasedAt(MatchStatus.KickOffTime));
             Assert.True(releasedAt(MatchStatus.KickOffGoal));
+        }
+
+        // With no user manager in the scene during a match, the special-move tray still shows when nothing
+        // is pressed.
+        [Fact]
+        public void TheSpecialMoveTrayWorksWithNoUserManager()
+        {
+            StartMatch(1, null, 0f, false);
+            MatchTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameManager>() != null && UnityEngine.Object.FindObjectOfType<GameManager>().ShowingLastNote, 10f);
+            Program.Execute("press UI Root/LastNote/OKButton", TextWriter.Null);
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<UserManager>().gameObject);
+            GameObject tray = GameObject.Find("UI Root/InGame/SpecialMoves");
+            Program.Execute("stick 0 -1 1", TextWriter.Null);
+            EngineLoop.Run(0.5f);
+            Assert.True(tray.activeSelf);
+            Assert.Equal(0.25f, Time.timeScale);
+            Assert.Null(Debug.LastException);
         }
     }
 }

@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour
 
         if (Engine.MatchController.Match.MatchStatus == MatchStatus.Running && Engine != null && SpecialMovesHolder != null) {
 
-            if (_userManager.GetFlagValue(UserFlag.TutorialP1Complete) && Input.GetKeyUp(KeyCode.Escape)) {
+            if (_userManager && _userManager.GetFlagValue(UserFlag.TutorialP1Complete) && Input.GetKeyUp(KeyCode.Escape)) {
                 if(!Paused) {
                     KeyUsed = true;
                     Paused = true;
