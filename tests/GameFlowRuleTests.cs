@@ -133,5 +133,19 @@ namespace Tests
             Assert.Equal(0.25f, Time.timeScale);
             Assert.Null(Debug.LastException);
         }
+
+        // A joystick controller with a target and no joystick in the scene: the target slows to a stop.
+        [Fact]
+        public void WithNoJoystickTheControllersTargetSlowsDown()
+        {
+            Match match = StartMatch(1);
+            UnityEngine.Object.FindObjectOfType<Joystick>().gameObject.SetActive(false);
+            var controller = new GameObject("Controller").AddComponent<JoyStickController>();
+            controller.Target = match.TeamOne.Units[0];
+            controller.Speed = 1f;
+            EngineLoop.Run(1f);
+            Assert.InRange(controller.Speed, 0f, 0.01f);
+            Assert.Null(Debug.LastException);
+        }
     }
 }

@@ -35,7 +35,7 @@ public class JoyStickController : MonoBehaviour
             _delta = Vector2.zero;
 
         if (Target != null) {
-			if (!_joystick.IsPressed ) {
+			if (_joystick == null || !_joystick.IsPressed ) {
                 Speed = Mathf.Lerp(Speed, 0, Time.deltaTime * 10.0f);
 			}
 			else {
