@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets.Code.Engine.AI;
+using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
@@ -146,6 +148,26 @@ namespace Tests
             EngineLoop.Run(1f);
             Assert.InRange(controller.Speed, 0f, 0.01f);
             Assert.Null(Debug.LastException);
+        }
+
+        // A keyboard proxy on a character runs each frame and hands the arrow keys to its controller.
+        [Fact]
+        public void TheKeyboardProxyHandsTheArrowKeysToItsController()
+        {
+            EngineLoop.Reset();
+            CharacterLocomotion locomotion = null;
+            EngineLoop.Build(() =>
+            {
+                var character = new GameObject("Character");
+                locomotion = character.AddComponent<CharacterLocomotion>();
+                character.AddComponent<KeyboardProxy>().Controller = locomotion;
+            });
+            Input.SetKey(KeyCode.RightArrow, true);
+            Input.SetKey(KeyCode.DownArrow, true);
+            EngineLoop.Tick(1f / 30f);
+            Func<string, object> direction = axis => typeof(AnimatorBase).GetField(axis, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(locomotion);
+            Assert.Equal(1f, direction("Horizontal"));
+            Assert.Equal(-1f, direction("Vertical"));
         }
     }
 }

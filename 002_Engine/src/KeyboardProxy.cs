@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-public class KeyboardProxy
+public class KeyboardProxy : MonoBehaviour
 {
     public CharacterLocomotion Controller;
 
