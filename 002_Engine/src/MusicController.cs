@@ -238,7 +238,7 @@ public class MusicController : MonoBehaviour
 					CurrentClipLength = _menuTheme.CurrentlyPlaying.clip.length;
 				}
 
-				if (_menuTheme.CurrentlyPlaying.time > NextClipTime)
+				if (_menuTheme.CurrentlyPlaying != null && _menuTheme.CurrentlyPlaying.time > NextClipTime)
 				{
 					_menuTheme.Play(BallGame.Engine.Game.Enum.AudioGroup.Music);
 					NextClipTime = _menuTheme.ClipTime(0) - BlendTime;
@@ -253,7 +253,7 @@ public class MusicController : MonoBehaviour
 					CurrentClipLength = _jungleTheme.CurrentlyPlaying.clip.length;
 				}
 
-				if (_jungleTheme.CurrentlyPlaying.time > NextClipTime)
+				if (_jungleTheme.CurrentlyPlaying != null && _jungleTheme.CurrentlyPlaying.time > NextClipTime)
 				{
 					_jungleTheme.Play(BallGame.Engine.Game.Enum.AudioGroup.Music);
 					NextClipTime = _jungleTheme.ClipTime(0) - BlendTime;
@@ -268,7 +268,7 @@ public class MusicController : MonoBehaviour
 					CurrentClipLength = _championsTheme.CurrentlyPlaying.clip.length;
 				}
 
-				if (_championsTheme.CurrentlyPlaying.time > NextClipTime)
+				if (_championsTheme.CurrentlyPlaying != null && _championsTheme.CurrentlyPlaying.time > NextClipTime)
 				{
 					_championsTheme.Play(BallGame.Engine.Game.Enum.AudioGroup.Music);
 					NextClipTime = _championsTheme.ClipTime(0) - BlendTime;
@@ -283,7 +283,7 @@ public class MusicController : MonoBehaviour
 					CurrentClipLength = _carrierTheme.CurrentlyPlaying.clip.length;
 				}
 
-				if (_carrierTheme.CurrentlyPlaying.time > NextClipTime)
+				if (_carrierTheme.CurrentlyPlaying != null && _carrierTheme.CurrentlyPlaying.time > NextClipTime)
 				{
 					_carrierTheme.Play(BallGame.Engine.Game.Enum.AudioGroup.Music);
 					NextClipTime = _carrierTheme.ClipTime(0) - BlendTime;
@@ -298,7 +298,7 @@ public class MusicController : MonoBehaviour
 					CurrentClipLength = _templeTheme.CurrentlyPlaying.clip.length;
 				}
 
-				if (_templeTheme.CurrentlyPlaying.time > NextClipTime)
+				if (_templeTheme.CurrentlyPlaying != null && _templeTheme.CurrentlyPlaying.time > NextClipTime)
 				{
 					_templeTheme.Play(BallGame.Engine.Game.Enum.AudioGroup.Music);
 					NextClipTime = _templeTheme.ClipTime(0) - BlendTime;
