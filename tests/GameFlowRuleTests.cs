@@ -19,9 +19,8 @@ namespace Tests
     {
         readonly string _dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 
-        // The start, then "load [ai] Stadium Jungle" and the seconds given (the first kick-off is played in
-        // 3); before the load the teams' data may be changed.
-        Match StartMatch(int seed, Action<Database> choose = null, float seconds = 3f, bool fullAI = true)
+        // The start: the persistent managers, the profile and the menus, with the menu's music.
+        void StartGame(int seed = 0)
         {
             EngineLoop.Reset();
             Debug.Quiet = true;
@@ -30,6 +29,13 @@ namespace Tests
             Scenes.Register();
             EngineLoop.LoadScene(Program.FirstScene);
             EngineLoop.Run(2f);
+        }
+
+        // The start, then "load [ai] Stadium Jungle" and the seconds given (the first kick-off is played in
+        // 3); before the load the teams' data may be changed.
+        Match StartMatch(int seed, Action<Database> choose = null, float seconds = 3f, bool fullAI = true)
+        {
+            StartGame(seed);
             if (choose != null)
             {
                 choose(GameObject.FindWithTag("Database").GetComponent<Database>());
@@ -37,6 +43,18 @@ namespace Tests
             Program.Execute(fullAI ? "load ai Stadium Jungle" : "load Stadium Jungle", TextWriter.Null);
             EngineLoop.Run(seconds);
             return UnityEngine.Object.FindObjectOfType<Match>();
+        }
+
+        static AudioSource PlayingMusic()
+        {
+            return Assert.Single(PoolManager.Pools["Music"]._spawned).GetComponent<AudioSource>();
+        }
+
+        // A scene the music is chosen by; its content plays no part.
+        static void LoadEmptyScene(string name)
+        {
+            EngineLoop.RegisterScene(name, () => { });
+            EngineLoop.LoadScene(name);
         }
 
         public void Dispose()
@@ -168,6 +186,29 @@ namespace Tests
             Func<string, object> direction = axis => typeof(AnimatorBase).GetField(axis, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(locomotion);
             Assert.Equal(1f, direction("Horizontal"));
             Assert.Equal(-1f, direction("Vertical"));
+        }
+
+        // A scene loaded while the last scene's music still fades in: the track that was fading out
+        // goes back to the pool, and the new one comes up to the music's volume.
+        [Fact]
+        public void MusicPlayedDuringACrossFadeTakesBackTheTrackBeforeIt()
+        {
+            StartGame();
+            LoadEmptyScene("Stadium Jungle");
+            EngineLoop.Run(0.2f);
+            LoadEmptyScene("Stadium Temple");
+            EngineLoop.Run(4f);
+            Assert.Equal("Temple Stadium", PlayingMusic().clip.name);
+            Assert.Equal(0.05f, PlayingMusic().volume, 3);
+
+            // The same through a sound attached to an emitter.
+            Transform emitter = new GameObject("Emitter").transform;
+            AudioManager.instance.Play(Resources.Load<AudioClip>("Audio/Music/Jungle Stadium"), emitter, 0.05f, AudioGroup.Music);
+            EngineLoop.Run(0.2f);
+            AudioManager.instance.Play(Resources.Load<AudioClip>("Audio/Music/Main Menu"), emitter, 0.05f, AudioGroup.Music);
+            EngineLoop.Run(4f);
+            Assert.Equal("Main Menu", PlayingMusic().clip.name);
+            Assert.Equal(0.05f, PlayingMusic().volume, 3);
         }
     }
 }

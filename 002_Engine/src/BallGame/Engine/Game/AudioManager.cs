@@ -64,7 +64,8 @@ namespace BallGame.Engine.Game
         /// </summary>
         private float _previousVolume;
         /// <summary>
-        /// The previous music instance, despawned only once its fade-out has finished.
+        /// The previous music instance, despawned once its fade-out has finished, or when more music
+        /// is played before then.
         /// </summary>
         private Transform _queuedMusicDespawn;
 
@@ -313,6 +314,14 @@ namespace BallGame.Engine.Game
                     // With one track playing, Count goes from 1 to 2 and index 0 is queued.
                     if(_musicPool.Count >= MaxMusicClips)
                     {
+                        // A cross-fade still running is ended now as Update ends it: the track fading
+                        // out is despawned (else it is lost and plays on) and the one fading in is up.
+                        if(_queuedMusicDespawn != null)
+                        {
+                            _musicPool.Despawn(_queuedMusicDespawn);
+                            _fadeClipNew.volume = _previousVolume;
+                        }
+
                         _fadeClipOld = _musicPool._spawned[_musicPool.Count-1].GetComponent<AudioSource>();
                         t = _musicPool.Spawn(GetSource(clip.name));
                         _queuedMusicDespawn = _musicPool._spawned[_musicPool.Count - 2];
@@ -485,6 +494,14 @@ namespace BallGame.Engine.Game
                 case AudioGroup.Music:
                     if(_musicPool.Count >= MaxMusicClips)
                     {
+                        // A cross-fade still running is ended now as Update ends it: the track fading
+                        // out is despawned (else it is lost and plays on) and the one fading in is up.
+                        if(_queuedMusicDespawn != null)
+                        {
+                            _musicPool.Despawn(_queuedMusicDespawn);
+                            _fadeClipNew.volume = _previousVolume;
+                        }
+
                         _fadeClipOld = _musicPool._spawned[_musicPool.Count-1].GetComponent<AudioSource>();
                         t = _musicPool.Spawn(GetSource(clip.name));
                         _queuedMusicDespawn = _musicPool._spawned[_musicPool.Count - 2];
