@@ -5,6 +5,7 @@ using System.Reflection;
 using Assets.Code.Engine.AI;
 using BallGame.Engine.Behaviors;
 using BallGame.Engine.Database;
+using BallGame.Engine.Definitions.CustomAbilities;
 using BallGame.Engine.Game;
 using BallGame.Engine.Game.Enum;
 using Host;
@@ -59,6 +60,7 @@ namespace Tests
 
         public void Dispose()
         {
+            Scenes.FullAI = false;
             EngineLoop.Reset();
             if (Directory.Exists(_dataPath))
             {
@@ -209,6 +211,61 @@ namespace Tests
             EngineLoop.Run(4f);
             Assert.Equal("Main Menu", PlayingMusic().clip.name);
             Assert.Equal(0.05f, PlayingMusic().volume, 3);
+        }
+
+        // Effects muted: ambience played at the pool's cap, fading in over an older one, is muted too.
+        [Fact]
+        public void AmbienceFadingInAtItsCapKeepsTheEffectsMute()
+        {
+            StartGame();
+            AudioManager audio = AudioManager.instance;
+            audio.MuteFx();
+            Transform emitter = new GameObject("Emitter").transform;
+            audio.Play(Resources.Load<AudioClip>("Audio/Ambience/crowd-2-0"), emitter, 0.1f, AudioGroup.Ambience);
+            audio.Play(Resources.Load<AudioClip>("Audio/Ambience/crowd-2-1"), emitter, 0.1f, AudioGroup.Ambience);
+            AudioSource faded = audio.Play(Resources.Load<AudioClip>("Audio/Ambience/crowd-2-2"), emitter, 0.1f, AudioGroup.Ambience);
+            Assert.True(audio.DoFade);
+            Assert.True(faded.mute);
+        }
+
+        // A booster goes back to the pool and comes again under a player of the other team: it raises
+        // that team's shooting too.
+        [Fact]
+        public void ABoosterSpawnedAgainAppliesToItsNewPlayersTeam()
+        {
+            Match match = StartMatch(1);
+            var booster = Resources.Load<GameObject>("Match/Prefabs/AttackBooster");
+            var entry = new PrefabEntry();
+            float one = match.TeamOne.Data.BaseShootingPercent, two = match.TeamTwo.Data.BaseShootingPercent;
+            Transform spawned = entry.Spawn(booster, match.TeamOne.Units[0].transform);
+            EngineLoop.Tick(1f / 30f);
+            entry.Despawn(spawned.gameObject);
+            Assert.Same(spawned, entry.Spawn(booster, match.TeamTwo.Units[0].transform));
+            EngineLoop.Tick(1f / 30f);
+            Assert.Equal(one + 0.25f, match.TeamOne.Data.BaseShootingPercent, 3);
+            Assert.Equal(two + 0.25f, match.TeamTwo.Data.BaseShootingPercent, 3);
+        }
+
+        // The charged-shot lesson after a reset has cleared who shot last, with the keeper holding the
+        // ball: the lesson goes on, and takes up the striker once the keeper has thrown it back to him.
+        [Fact]
+        public void TheChargedShotLessonBearsTheKeepersBallWithNoLastShooter()
+        {
+            Scenes.FullAI = false;
+            StartGame(1);
+            Program.Execute("press UI Root/TutorialPartOne/NextButton", TextWriter.Null);
+            var tutorial = UnityEngine.Object.FindObjectOfType<TutorialGameManager>();
+            var match = UnityEngine.Object.FindObjectOfType<Match>();
+            MatchTests.RunUntil(() => GameObject.Find("Tutorial/OnBoarding/CenterDialog/Step001") != null, 5f);
+
+            tutorial.ChangeOnBoardingPhase(TutorialGameManager.TutorialPhase.ShootingCharge);
+            tutorial.Reset();
+            match.Engine.Ball.SetPlayer(match.TeamTwo.GoalKeeper, true);
+            var striker = match.TeamOne.GetSpecificUnit(UnitType.Striker);
+            MatchTests.RunUntil(() => match.Engine.Ball.GetPlayer() == striker, 5f);
+            EngineLoop.Tick(1f / 30f);
+            Assert.True(tutorial.Indicator.activeSelf);
+            Assert.Null(Debug.LastException);
         }
     }
 }
