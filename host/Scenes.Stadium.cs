@@ -46,15 +46,16 @@ namespace Host
             field.Size = new FieldSize { FieldLength = 42f, FieldDepth = 22f, FieldLengthHalf = 21f, FieldDepthHalf = 11f };
             Solid(fieldObject, "Lawn", "Field", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 40f));
             // Players keep within |x| <= 19.5, |z| <= 10.9 and pick up a ball within 0.6 m: the boards (and
-            // the corners beside each goal) stop a ball where they can still reach it.
-            Solid(fieldObject, "Board North", "Board", new Vector3(0f, 1f, 11.8f), new Vector3(52f, 2f, 1f));
-            Solid(fieldObject, "Board South", "Board", new Vector3(0f, 1f, -11.8f), new Vector3(52f, 2f, 1f));
-            Solid(fieldObject, "Board West", "Board", new Vector3(-24.5f, 1f, 0f), new Vector3(1f, 2f, 26f));
-            Solid(fieldObject, "Board East", "Board", new Vector3(24.5f, 1f, 0f), new Vector3(1f, 2f, 26f));
-            Solid(fieldObject, "Board North West", "Board", new Vector3(-20.85f, 1f, 7.75f), new Vector3(1.7f, 2f, 9.1f));
-            Solid(fieldObject, "Board South West", "Board", new Vector3(-20.85f, 1f, -7.75f), new Vector3(1.7f, 2f, 9.1f));
-            Solid(fieldObject, "Board North East", "Board", new Vector3(20.85f, 1f, 7.75f), new Vector3(1.7f, 2f, 9.1f));
-            Solid(fieldObject, "Board South East", "Board", new Vector3(20.85f, 1f, -7.75f), new Vector3(1.7f, 2f, 9.1f));
+            // the corners beside each goal) stop a ball where they can still reach it, and stand high enough
+            // (10 m, as the stands would) that a shot over the bar comes back onto the pitch.
+            Solid(fieldObject, "Board North", "Board", new Vector3(0f, 5f, 11.8f), new Vector3(52f, 10f, 1f));
+            Solid(fieldObject, "Board South", "Board", new Vector3(0f, 5f, -11.8f), new Vector3(52f, 10f, 1f));
+            Solid(fieldObject, "Board West", "Board", new Vector3(-24.5f, 5f, 0f), new Vector3(1f, 10f, 26f));
+            Solid(fieldObject, "Board East", "Board", new Vector3(24.5f, 5f, 0f), new Vector3(1f, 10f, 26f));
+            Solid(fieldObject, "Board North West", "Board", new Vector3(-20.85f, 5f, 7.75f), new Vector3(1.7f, 10f, 9.1f));
+            Solid(fieldObject, "Board South West", "Board", new Vector3(-20.85f, 5f, -7.75f), new Vector3(1.7f, 10f, 9.1f));
+            Solid(fieldObject, "Board North East", "Board", new Vector3(20.85f, 5f, 7.75f), new Vector3(1.7f, 10f, 9.1f));
+            Solid(fieldObject, "Board South East", "Board", new Vector3(20.85f, 5f, -7.75f), new Vector3(1.7f, 10f, 9.1f));
             field.LeftGoal = Goal(fieldObject, "Left Goal", 1);
             field.RightGoal = Goal(fieldObject, "Right Goal", -1);
 
