@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using Readers = GameCenter.Client.Commands;
-using Writers = GameCenter.Client.Commands;
+using GameCenter.Client.Commands;
 
 
 /// <summary>
@@ -20,37 +19,37 @@ public sealed class CommandsSerializer : TypeModel
     /// </summary>
     private static readonly System.Type[] knownTypes = new System.Type[]
     {
-        typeof(GameCenter.Client.Commands.SaveCoreUserCommand),
-        typeof(GameCenter.Client.Commands.SaveCampaignsCommand),
-        typeof(GameCenter.Client.Commands.SaveSkillsCommand),
-        typeof(GameCenter.Client.Commands.SaveStoreItemsCommand),
-        typeof(GameCenter.Client.Commands.GetUserCommand),
-        typeof(GameCenter.Client.Commands.GetUserResponse),
-        typeof(GameCenter.Client.Commands.SaveStoreItemsResponse),
-        typeof(GameCenter.Client.Commands.SaveSkillsResponse),
-        typeof(GameCenter.Client.Commands.SaveCoreUserResponse),
-        typeof(GameCenter.Client.Commands.SaveCampaignsResponse),
-        typeof(GameCenter.Client.Commands.GameStatsEntryCommand),
-        typeof(GameCenter.Client.Commands.GameStatsEntryResponse),
-        typeof(GameCenter.Client.Commands.UserStatsProto),
+        typeof(SaveCoreUserCommand),
+        typeof(SaveCampaignsCommand),
+        typeof(SaveSkillsCommand),
+        typeof(SaveStoreItemsCommand),
+        typeof(GetUserCommand),
+        typeof(GetUserResponse),
+        typeof(SaveStoreItemsResponse),
+        typeof(SaveSkillsResponse),
+        typeof(SaveCoreUserResponse),
+        typeof(SaveCampaignsResponse),
+        typeof(GameStatsEntryCommand),
+        typeof(GameStatsEntryResponse),
+        typeof(UserStatsProto),
         typeof(System.Collections.Generic.KeyValuePair<string, bool>),
         typeof(System.Collections.Generic.KeyValuePair<string, GameCenter.Client.Commands.CampaignProto>),
         typeof(System.Collections.Generic.KeyValuePair<string, short>),
-        typeof(GameCenter.Client.Commands.UserAchievementsProto),
-        typeof(GameCenter.Client.Commands.SaveGameStats),
-        typeof(GameCenter.Client.Commands.CampaignProto)
+        typeof(UserAchievementsProto),
+        typeof(SaveGameStats),
+        typeof(CampaignProto)
     };
     /// <summary>
     /// Writes a SaveCoreUserCommand. Null strings and zero numbers are left out entirely, so the
     /// reader cannot tell "absent" from "zero" or "null".
     /// </summary>
-    private static void Write(Writers.SaveCoreUserCommand writer, ProtoWriter dest)
+    private static void Write(SaveCoreUserCommand writer, ProtoWriter dest)
     {
         // Only the exact type is accepted. A subclass would carry fields this method does not know
         // about, so it is rejected rather than silently truncated.
-        if (writer.GetType() != typeof(Writers.SaveCoreUserCommand))
+        if (writer.GetType() != typeof(SaveCoreUserCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCoreUserCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserCommand), writer.GetType());
         }
         string tmpEmail;
         tmpEmail = writer.Email;
@@ -137,7 +136,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserName, dest);
         }
-        Readers.UserStatsProto tmpUserStats;
+        UserStatsProto tmpUserStats;
         tmpUserStats = writer.UserStats;
         if (tmpUserStats != null)
         {
@@ -175,7 +174,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a SaveCoreUserCommand. If the caller passes an existing instance, fields present in
     /// the stream overwrite it and absent fields keep their current values.
     /// </summary>
-    private static Readers.SaveCoreUserCommand Read(Readers.SaveCoreUserCommand instance, ProtoReader source)
+    private static SaveCoreUserCommand Read(SaveCoreUserCommand instance, ProtoReader source)
     {
         int fieldNumber;
         // ReadFieldHeader returns zero at the end of the message or sub-message. That ends the
@@ -188,8 +187,8 @@ public sealed class CommandsSerializer : TypeModel
                     // The instance is created lazily on the first field and registered with
                     // NoteObject before any of its contents are read. This way, reference tracking
                     // sees it as soon as it exists.
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpEmail = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     // ReadString is not expected to return null. The check only keeps a null from
                     // replacing an existing value.
@@ -199,8 +198,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpUserId = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
@@ -208,8 +207,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpTeamName = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpTeamName = instance;
                     string tmpTeamNamevalue = source.ReadString();
                     if (tmpTeamNamevalue != null)
                     {
@@ -217,8 +216,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpTeamDescription = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpTeamDescription = instance;
                     string tmpTeamDescriptionvalue = source.ReadString();
                     if (tmpTeamDescriptionvalue != null)
                     {
@@ -226,38 +225,38 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 5:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpIconId = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpIconId = instance;
                     tmpIconId.IconId = source.ReadInt16();
                     continue;
                 case 6:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpIconColor = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpIconColor = instance;
                     tmpIconColor.IconColor = source.ReadInt16();
                     continue;
                 case 7:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpTokens = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpTokens = instance;
                     tmpTokens.Tokens = source.ReadUInt32();
                     continue;
                 case 8:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpXp = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpXp = instance;
                     tmpXp.Xp = source.ReadUInt32();
                     continue;
                 case 9:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpLevel = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpLevel = instance;
                     tmpLevel.Level = source.ReadUInt16();
                     continue;
                 case 10:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpFootyCount = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpFootyCount = instance;
                     tmpFootyCount.FootyCount = source.ReadUInt16();
                     continue;
                 case 11:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpUserName = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpUserName = instance;
                     string tmpUserNamevalue = source.ReadString();
                     if (tmpUserNamevalue != null)
                     {
@@ -265,13 +264,13 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 12:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpUserStats = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpUserStats = instance;
                     // The existing nested stats object, if any, is passed in so that fields read
                     // from the stream merge into it instead of replacing it.
-                    Readers.UserStatsProto tmpUserStatsinstance = instance.UserStats;
+                    UserStatsProto tmpUserStatsinstance = instance.UserStats;
                     SubItemToken tmpUserStats_token = ProtoReader.StartSubItem(source);
-                    Readers.UserStatsProto tmpUserStatsisdone = Read(tmpUserStatsinstance, source);
+                    UserStatsProto tmpUserStatsisdone = Read(tmpUserStatsinstance, source);
                     ProtoReader.EndSubItem(tmpUserStats_token, source);
                     // A non-null result is assigned back. This matters when the property started
                     // out null and Read had to create the object.
@@ -281,8 +280,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 13:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserCommand tmpUserFlags = instance;
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserCommand tmpUserFlags = instance;
                     // Map fields merge. Entries are added to the dictionary already on the
                     // instance, and a new dictionary is created only if there was none.
                     Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
@@ -318,24 +317,24 @@ public sealed class CommandsSerializer : TypeModel
                 // breaking this reader. The instance is still created, so a message holding only
                 // unknown fields yields a non-null object.
                 default:
-                    if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
         // An empty message, or one of zero length, still returns a fresh instance, never null.
-        if (instance == null) { instance = new Readers.SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a SaveCampaignsCommand: email, username, then one field-3 map entry per campaign,
     /// keyed by string.
     /// </summary>
-    private static void Write(Writers.SaveCampaignsCommand writer, ProtoWriter dest)
+    private static void Write(SaveCampaignsCommand writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveCampaignsCommand))
+        if (writer.GetType() != typeof(SaveCampaignsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCampaignsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsCommand), writer.GetType());
         }
         string tmpEmail;
         tmpEmail = writer.Email;
@@ -351,15 +350,15 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpUsername, dest);
         }
-        Dictionary<string, Readers.CampaignProto> tmpCampaigns;
+        Dictionary<string, CampaignProto> tmpCampaigns;
         tmpCampaigns = writer.Campaigns;
         if (tmpCampaigns != null)
         {
-            using (Dictionary<string, Readers.CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
+            using (Dictionary<string, CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
             {
                 while (en.MoveNext())
                 {
-                    KeyValuePair<string, Readers.CampaignProto> tmpCampaigns_item = en.Current;
+                    KeyValuePair<string, CampaignProto> tmpCampaigns_item = en.Current;
                     // Each campaign entry is written as a sub-message, and that entry in turn
                     // nests the CampaignProto as its own sub-message. The campaign data therefore
                     // sits two length prefixes deep.
@@ -375,7 +374,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a SaveCampaignsCommand. The same merge rules apply as for the core user command: the
     /// Campaigns dictionary is extended in place if it already exists.
     /// </summary>
-    private static Readers.SaveCampaignsCommand Read(Readers.SaveCampaignsCommand instance, ProtoReader source)
+    private static SaveCampaignsCommand Read(SaveCampaignsCommand instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -383,8 +382,8 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCampaignsCommand tmpEmail = instance;
+                    if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCampaignsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
@@ -392,8 +391,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCampaignsCommand tmpUsername = instance;
+                    if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCampaignsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
@@ -401,52 +400,52 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCampaignsCommand tmpCampaigns = instance;
-                    Dictionary<string, Readers.CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
-                    Dictionary<string, Readers.CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
+                    if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveCampaignsCommand tmpCampaigns = instance;
+                    Dictionary<string, CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
                     if (tmpCampaignsinstance == null)
                     {
-                        tmpCampaignsinstance = new Dictionary<string, Readers.CampaignProto>();
+                        tmpCampaignsinstance = new Dictionary<string, CampaignProto>();
                     }
                     int tmpCampaigns_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, Readers.CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, Readers.CampaignProto>);
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
+                        Dictionary<string, CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
+                        KeyValuePair<string, CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, CampaignProto>);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
                         SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
                         ProtoReader.EndSubItem(tmpCampaigns_token, source);
-                        ((ICollection<KeyValuePair<string, Readers.CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
                     } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
                     // The reference comparison tells apart the two cases, "existing dictionary
                     // filled in place" and "new dictionary created". Only the second needs the
                     // property to be assigned.
-                    Dictionary<string, Readers.CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
+                    Dictionary<string, CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
                     if (tmpCampaignsisdone != null)
                     {
                         tmpCampaigns.Campaigns = tmpCampaignsisdone;
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a SaveSkillsCommand. Abilities and Skills share the same string-to-short entry format
     /// but use field numbers 3 and 4, which keeps the two maps apart on the wire.
     /// </summary>
-    private static void Write(Writers.SaveSkillsCommand writer, ProtoWriter dest)
+    private static void Write(SaveSkillsCommand writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveSkillsCommand))
+        if (writer.GetType() != typeof(SaveSkillsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveSkillsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsCommand), writer.GetType());
         }
         string tmpEmail;
         tmpEmail = writer.Email;
@@ -499,7 +498,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a SaveSkillsCommand. If the stream interleaves Abilities and Skills entries, the loop
     /// handles each run separately and every run merges into the same dictionary.
     /// </summary>
-    private static Readers.SaveSkillsCommand Read(Readers.SaveSkillsCommand instance, ProtoReader source)
+    private static SaveSkillsCommand Read(SaveSkillsCommand instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -507,8 +506,8 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveSkillsCommand tmpEmail = instance;
+                    if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveSkillsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
@@ -516,8 +515,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveSkillsCommand tmpUsername = instance;
+                    if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveSkillsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
@@ -525,8 +524,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveSkillsCommand tmpAbilities = instance;
+                    if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveSkillsCommand tmpAbilities = instance;
                     Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
                     Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
                     if (tmpAbilitiesinstance == null)
@@ -551,8 +550,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveSkillsCommand tmpSkills = instance;
+                    if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveSkillsCommand tmpSkills = instance;
                     Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
                     Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
                     if (tmpSkillsinstance == null)
@@ -577,23 +576,23 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a SaveStoreItemsCommand: inventory items as field 3 and equipped items as field 4,
     /// both string-to-short maps.
     /// </summary>
-    private static void Write(Writers.SaveStoreItemsCommand writer, ProtoWriter dest)
+    private static void Write(SaveStoreItemsCommand writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveStoreItemsCommand))
+        if (writer.GetType() != typeof(SaveStoreItemsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveStoreItemsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsCommand), writer.GetType());
         }
         string tmpEmail;
         tmpEmail = writer.Email;
@@ -645,7 +644,7 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads a SaveStoreItemsCommand using the same in-place map merge as the other commands.
     /// </summary>
-    private static Readers.SaveStoreItemsCommand Read(Readers.SaveStoreItemsCommand instance, ProtoReader source)
+    private static SaveStoreItemsCommand Read(SaveStoreItemsCommand instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -653,8 +652,8 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveStoreItemsCommand tmpEmail = instance;
+                    if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveStoreItemsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
@@ -662,8 +661,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveStoreItemsCommand tmpUsername = instance;
+                    if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveStoreItemsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
@@ -671,8 +670,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveStoreItemsCommand tmpInventoryItems = instance;
+                    if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveStoreItemsCommand tmpInventoryItems = instance;
                     Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
                     Dictionary<string, short> tmpInventoryItems_lvalue = tmpInventoryItemsinstance;
                     if (tmpInventoryItemsinstance == null)
@@ -697,8 +696,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveStoreItemsCommand tmpEquippedItems = instance;
+                    if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    SaveStoreItemsCommand tmpEquippedItems = instance;
                     Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
                     Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
                     if (tmpEquippedItemsinstance == null)
@@ -723,22 +722,22 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a GetUserCommand, which carries only the two identifying strings.
     /// </summary>
-    private static void Write(Writers.GetUserCommand writer, ProtoWriter dest)
+    private static void Write(GetUserCommand writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.GetUserCommand))
+        if (writer.GetType() != typeof(GetUserCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GetUserCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserCommand), writer.GetType());
         }
         string tmpEmail;
         tmpEmail = writer.Email;
@@ -759,7 +758,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a GetUserCommand. An empty stream still produces an instance with both strings left at
     /// their constructor values.
     /// </summary>
-    private static Readers.GetUserCommand Read(Readers.GetUserCommand instance, ProtoReader source)
+    private static GetUserCommand Read(GetUserCommand instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -767,8 +766,8 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserCommand tmpEmail = instance;
+                    if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    GetUserCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
@@ -776,8 +775,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserCommand tmpUserId = instance;
+                    if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    GetUserCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
@@ -785,23 +784,23 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.GetUserCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a GetUserResponse. Field numbers here do not line up with SaveCoreUserCommand: for
     /// example, TeamName is 5 here but 3 there. The two messages cannot be decoded as each other.
     /// </summary>
-    private static void Write(Writers.GetUserResponse writer, ProtoWriter dest)
+    private static void Write(GetUserResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.GetUserResponse))
+        if (writer.GetType() != typeof(GetUserResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GetUserResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserResponse), writer.GetType());
         }
         ulong tmpId;
         tmpId = writer.Id;
@@ -958,15 +957,15 @@ public sealed class CommandsSerializer : TypeModel
                 }
             }
         }
-        Dictionary<string, Readers.CampaignProto> tmpCampaigns;
+        Dictionary<string, CampaignProto> tmpCampaigns;
         tmpCampaigns = writer.Campaigns;
         if (tmpCampaigns != null)
         {
-            using (Dictionary<string, Readers.CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
+            using (Dictionary<string, CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
             {
                 while (en.MoveNext())
                 {
-                    KeyValuePair<string, Readers.CampaignProto> tmpCampaigns_item = en.Current;
+                    KeyValuePair<string, CampaignProto> tmpCampaigns_item = en.Current;
                     ProtoWriter.WriteFieldHeader(17, WireType.String, dest);
                     SubItemToken tmpCampaigns_token = ProtoWriter.StartSubItem(null, dest);
                     Write(tmpCampaigns_item, dest);
@@ -981,7 +980,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(18, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserName, dest);
         }
-        Readers.UserStatsProto tmpUserStatsProto;
+        UserStatsProto tmpUserStatsProto;
         tmpUserStatsProto = writer.UserStatsProto;
         if (tmpUserStatsProto != null)
         {
@@ -1008,7 +1007,7 @@ public sealed class CommandsSerializer : TypeModel
                 }
             }
         }
-        Readers.UserAchievementsProto tmpAchievements;
+        UserAchievementsProto tmpAchievements;
         tmpAchievements = writer.Achievements;
         if (tmpAchievements != null)
         {
@@ -1036,7 +1035,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a GetUserResponse. Every map and nested message merges into what the instance already
     /// holds, so reading into a reused object accumulates entries rather than starting clean.
     /// </summary>
-    private static Readers.GetUserResponse Read(Readers.GetUserResponse instance, ProtoReader source)
+    private static GetUserResponse Read(GetUserResponse instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1044,13 +1043,13 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpId = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpId = instance;
                     tmpId.Id = source.ReadUInt64();
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpEmail = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
@@ -1058,8 +1057,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpUserId = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
@@ -1067,15 +1066,15 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpCreatedAt = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpCreatedAt = instance;
                     // DateTime is read back through the same BclHelpers sub-message format that
                     // the writer used.
                     tmpCreatedAt.CreatedAt = BclHelpers.ReadDateTime(source);
                     continue;
                 case 5:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpTeamName = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpTeamName = instance;
                     string tmpTeamNamevalue = source.ReadString();
                     if (tmpTeamNamevalue != null)
                     {
@@ -1083,8 +1082,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 6:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpTeamDescription = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpTeamDescription = instance;
                     string tmpTeamDescriptionvalue = source.ReadString();
                     if (tmpTeamDescriptionvalue != null)
                     {
@@ -1092,38 +1091,38 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 7:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpIconId = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpIconId = instance;
                     tmpIconId.IconId = source.ReadInt16();
                     continue;
                 case 8:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpIconColor = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpIconColor = instance;
                     tmpIconColor.IconColor = source.ReadInt16();
                     continue;
                 case 9:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpTokens = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpTokens = instance;
                     tmpTokens.Tokens = source.ReadUInt32();
                     continue;
                 case 10:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpXp = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpXp = instance;
                     tmpXp.Xp = source.ReadUInt32();
                     continue;
                 case 11:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpLevel = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpLevel = instance;
                     tmpLevel.Level = source.ReadUInt16();
                     continue;
                 case 12:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpFootyCount = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpFootyCount = instance;
                     tmpFootyCount.FootyCount = source.ReadUInt16();
                     continue;
                 case 13:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpInventoryItems = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpInventoryItems = instance;
                     // An existing InventoryItems dictionary is extended. If it already contains a
                     // key that arrives in the stream, Dictionary's Add throws.
                     Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
@@ -1150,8 +1149,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 14:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpEquippedItems = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpEquippedItems = instance;
                     Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
                     Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
                     if (tmpEquippedItemsinstance == null)
@@ -1176,8 +1175,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 15:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpAbilities = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpAbilities = instance;
                     Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
                     Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
                     if (tmpAbilitiesinstance == null)
@@ -1202,8 +1201,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 16:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpSkills = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpSkills = instance;
                     Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
                     Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
                     if (tmpSkillsinstance == null)
@@ -1228,34 +1227,34 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 17:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpCampaigns = instance;
-                    Dictionary<string, Readers.CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
-                    Dictionary<string, Readers.CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpCampaigns = instance;
+                    Dictionary<string, CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
                     if (tmpCampaignsinstance == null)
                     {
-                        tmpCampaignsinstance = new Dictionary<string, Readers.CampaignProto>();
+                        tmpCampaignsinstance = new Dictionary<string, CampaignProto>();
                     }
                     int tmpCampaigns_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, Readers.CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, Readers.CampaignProto>);
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
+                        Dictionary<string, CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
+                        KeyValuePair<string, CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, CampaignProto>);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
                         SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, Readers.CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
                         ProtoReader.EndSubItem(tmpCampaigns_token, source);
-                        ((ICollection<KeyValuePair<string, Readers.CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
                     } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
-                    Dictionary<string, Readers.CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
+                    Dictionary<string, CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
                     if (tmpCampaignsisdone != null)
                     {
                         tmpCampaigns.Campaigns = tmpCampaignsisdone;
                     }
                     continue;
                 case 18:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpUserName = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpUserName = instance;
                     string tmpUserNamevalue = source.ReadString();
                     if (tmpUserNamevalue != null)
                     {
@@ -1263,13 +1262,13 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 19:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpUserStatsProto = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpUserStatsProto = instance;
                     // The stats object already on the instance, if any, is merged into rather than
                     // replaced.
-                    Readers.UserStatsProto tmpUserStatsProtoinstance = instance.UserStatsProto;
+                    UserStatsProto tmpUserStatsProtoinstance = instance.UserStatsProto;
                     SubItemToken tmpUserStatsProto_token = ProtoReader.StartSubItem(source);
-                    Readers.UserStatsProto tmpUserStatsProtoisdone = Read(tmpUserStatsProtoinstance, source);
+                    UserStatsProto tmpUserStatsProtoisdone = Read(tmpUserStatsProtoinstance, source);
                     ProtoReader.EndSubItem(tmpUserStatsProto_token, source);
                     if (tmpUserStatsProtoisdone != null)
                     {
@@ -1277,8 +1276,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 20:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpUserFlags = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpUserFlags = instance;
                     Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
                     Dictionary<string, bool> tmpUserFlags_lvalue = tmpUserFlagsinstance;
                     if (tmpUserFlagsinstance == null)
@@ -1303,12 +1302,12 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 21:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpAchievements = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpAchievements = instance;
                     // The same merge rule applies to the achievements sub-message.
-                    Readers.UserAchievementsProto tmpAchievementsinstance = instance.Achievements;
+                    UserAchievementsProto tmpAchievementsinstance = instance.Achievements;
                     SubItemToken tmpAchievements_token = ProtoReader.StartSubItem(source);
-                    Readers.UserAchievementsProto tmpAchievementsisdone = Read(tmpAchievementsinstance, source);
+                    UserAchievementsProto tmpAchievementsisdone = Read(tmpAchievementsinstance, source);
                     ProtoReader.EndSubItem(tmpAchievements_token, source);
                     if (tmpAchievementsisdone != null)
                     {
@@ -1316,33 +1315,33 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 22:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpTotalPlayTime = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpTotalPlayTime = instance;
                     tmpTotalPlayTime.TotalPlayTime = source.ReadUInt32();
                     continue;
                 case 23:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GetUserResponse tmpPremiumTokens = instance;
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    GetUserResponse tmpPremiumTokens = instance;
                     tmpPremiumTokens.PremiumTokens = source.ReadUInt32();
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.GetUserResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// The four Save*Response types each carry only a SyncTime in field 1. That field is always
     /// written, even at its default.
     /// </summary>
-    private static void Write(Writers.SaveStoreItemsResponse writer, ProtoWriter dest)
+    private static void Write(SaveStoreItemsResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveStoreItemsResponse))
+        if (writer.GetType() != typeof(SaveStoreItemsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveStoreItemsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsResponse), writer.GetType());
         }
         System.DateTime tmpSyncTime;
         tmpSyncTime = writer.SyncTime;
@@ -1352,7 +1351,7 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads a SaveStoreItemsResponse. If field 1 is missing, SyncTime keeps its constructor value.
     /// </summary>
-    private static Readers.SaveStoreItemsResponse Read(Readers.SaveStoreItemsResponse instance, ProtoReader source)
+    private static SaveStoreItemsResponse Read(SaveStoreItemsResponse instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1360,31 +1359,31 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveStoreItemsResponse tmpSyncTime = instance;
+                    if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+                    SaveStoreItemsResponse tmpSyncTime = instance;
                     tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(Writers.SaveSkillsResponse writer, ProtoWriter dest)
+    private static void Write(SaveSkillsResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveSkillsResponse))
+        if (writer.GetType() != typeof(SaveSkillsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveSkillsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsResponse), writer.GetType());
         }
         System.DateTime tmpSyncTime;
         tmpSyncTime = writer.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
-    private static Readers.SaveSkillsResponse Read(Readers.SaveSkillsResponse instance, ProtoReader source)
+    private static SaveSkillsResponse Read(SaveSkillsResponse instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1392,31 +1391,31 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveSkillsResponse tmpSyncTime = instance;
+                    if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+                    SaveSkillsResponse tmpSyncTime = instance;
                     tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(Writers.SaveCoreUserResponse writer, ProtoWriter dest)
+    private static void Write(SaveCoreUserResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveCoreUserResponse))
+        if (writer.GetType() != typeof(SaveCoreUserResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCoreUserResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserResponse), writer.GetType());
         }
         System.DateTime tmpSyncTime;
         tmpSyncTime = writer.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
-    private static Readers.SaveCoreUserResponse Read(Readers.SaveCoreUserResponse instance, ProtoReader source)
+    private static SaveCoreUserResponse Read(SaveCoreUserResponse instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1424,31 +1423,31 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCoreUserResponse tmpSyncTime = instance;
+                    if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    SaveCoreUserResponse tmpSyncTime = instance;
                     tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(Writers.SaveCampaignsResponse writer, ProtoWriter dest)
+    private static void Write(SaveCampaignsResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveCampaignsResponse))
+        if (writer.GetType() != typeof(SaveCampaignsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveCampaignsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsResponse), writer.GetType());
         }
         System.DateTime tmpSyncTime;
         tmpSyncTime = writer.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
-    private static Readers.SaveCampaignsResponse Read(Readers.SaveCampaignsResponse instance, ProtoReader source)
+    private static SaveCampaignsResponse Read(SaveCampaignsResponse instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1456,28 +1455,28 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveCampaignsResponse tmpSyncTime = instance;
+                    if (instance == null) { instance = new SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+                    SaveCampaignsResponse tmpSyncTime = instance;
                     tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes a GameStatsEntryCommand: the user id, the campaign Guid and up to two per-player stat
     /// blocks.
     /// </summary>
-    private static void Write(Writers.GameStatsEntryCommand writer, ProtoWriter dest)
+    private static void Write(GameStatsEntryCommand writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.GameStatsEntryCommand))
+        if (writer.GetType() != typeof(GameStatsEntryCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GameStatsEntryCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryCommand), writer.GetType());
         }
         string tmpUserId;
         tmpUserId = writer.UserId;
@@ -1497,7 +1496,7 @@ public sealed class CommandsSerializer : TypeModel
             // in the header.
             BclHelpers.WriteGuid(tmpCampaignId, dest);
         }
-        Readers.SaveGameStats tmpPlayerOneStats;
+        SaveGameStats tmpPlayerOneStats;
         tmpPlayerOneStats = writer.PlayerOneStats;
         if (tmpPlayerOneStats != null)
         {
@@ -1508,7 +1507,7 @@ public sealed class CommandsSerializer : TypeModel
             Write(tmpPlayerOneStats, dest);
             ProtoWriter.EndSubItem(tmpPlayerOneStats_token, dest);
         }
-        Readers.SaveGameStats tmpPlayerTwoStats;
+        SaveGameStats tmpPlayerTwoStats;
         tmpPlayerTwoStats = writer.PlayerTwoStats;
         if (tmpPlayerTwoStats != null)
         {
@@ -1522,7 +1521,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads a GameStatsEntryCommand. A missing player block leaves that property as it was, which
     /// is null on a freshly created instance only if the constructor leaves it null.
     /// </summary>
-    private static Readers.GameStatsEntryCommand Read(Readers.GameStatsEntryCommand instance, ProtoReader source)
+    private static GameStatsEntryCommand Read(GameStatsEntryCommand instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1530,8 +1529,8 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GameStatsEntryCommand tmpUserId = instance;
+                    if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    GameStatsEntryCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
@@ -1539,17 +1538,17 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GameStatsEntryCommand tmpCampaignId = instance;
+                    if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    GameStatsEntryCommand tmpCampaignId = instance;
                     // The Guid is read back through BclHelpers in the same format the writer used.
                     tmpCampaignId.CampaignId = BclHelpers.ReadGuid(source);
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GameStatsEntryCommand tmpPlayerOneStats = instance;
-                    Readers.SaveGameStats tmpPlayerOneStatsinstance = instance.PlayerOneStats;
+                    if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    GameStatsEntryCommand tmpPlayerOneStats = instance;
+                    SaveGameStats tmpPlayerOneStatsinstance = instance.PlayerOneStats;
                     SubItemToken tmpPlayerOneStats_token = ProtoReader.StartSubItem(source);
-                    Readers.SaveGameStats tmpPlayerOneStatsisdone = Read(tmpPlayerOneStatsinstance, source);
+                    SaveGameStats tmpPlayerOneStatsisdone = Read(tmpPlayerOneStatsinstance, source);
                     ProtoReader.EndSubItem(tmpPlayerOneStats_token, source);
                     if (tmpPlayerOneStatsisdone != null)
                     {
@@ -1557,11 +1556,11 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    Readers.GameStatsEntryCommand tmpPlayerTwoStats = instance;
-                    Readers.SaveGameStats tmpPlayerTwoStatsinstance = instance.PlayerTwoStats;
+                    if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    GameStatsEntryCommand tmpPlayerTwoStats = instance;
+                    SaveGameStats tmpPlayerTwoStatsinstance = instance.PlayerTwoStats;
                     SubItemToken tmpPlayerTwoStats_token = ProtoReader.StartSubItem(source);
-                    Readers.SaveGameStats tmpPlayerTwoStatsisdone = Read(tmpPlayerTwoStatsinstance, source);
+                    SaveGameStats tmpPlayerTwoStatsisdone = Read(tmpPlayerTwoStatsinstance, source);
                     ProtoReader.EndSubItem(tmpPlayerTwoStats_token, source);
                     if (tmpPlayerTwoStatsisdone != null)
                     {
@@ -1569,30 +1568,30 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// GameStatsEntryResponse has no fields, so after the type check nothing is written and the
     /// message is empty on the wire.
     /// </summary>
-    private static void Write(Writers.GameStatsEntryResponse writer, ProtoWriter dest)
+    private static void Write(GameStatsEntryResponse writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.GameStatsEntryResponse))
+        if (writer.GetType() != typeof(GameStatsEntryResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.GameStatsEntryResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryResponse), writer.GetType());
         }
     }
     /// <summary>
     /// With no known fields, every incoming field is skipped. The result is always a fresh or
     /// untouched instance.
     /// </summary>
-    private static Readers.GameStatsEntryResponse Read(Readers.GameStatsEntryResponse instance, ProtoReader source)
+    private static GameStatsEntryResponse Read(GameStatsEntryResponse instance, ProtoReader source)
     {
         int fieldNumber;
         // Even with no known fields, the loop must still run to the end so the reader's position
@@ -1602,23 +1601,23 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 default:
-                    if (instance == null) { instance = new Readers.GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new GameStatsEntryResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes UserStatsProto. Each float is a fixed 4-byte value, so a present field always costs 5
     /// bytes including its one-byte header.
     /// </summary>
-    private static void Write(Writers.UserStatsProto writer, ProtoWriter dest)
+    private static void Write(UserStatsProto writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.UserStatsProto))
+        if (writer.GetType() != typeof(UserStatsProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.UserStatsProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(UserStatsProto), writer.GetType());
         }
         float tmpDefence;
         tmpDefence = writer.Defence;
@@ -1753,7 +1752,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Reads UserStatsProto. Fields arrive as fixed32 singles, and absent ones keep their current
     /// values.
     /// </summary>
-    private static Readers.UserStatsProto Read(Readers.UserStatsProto instance, ProtoReader source)
+    private static UserStatsProto Read(UserStatsProto instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1761,102 +1760,102 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpDefence = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpDefence = instance;
                     tmpDefence.Defence = source.ReadSingle();
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpMovement = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpMovement = instance;
                     tmpMovement.Movement = source.ReadSingle();
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpAttack = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpAttack = instance;
                     tmpAttack.Attack = source.ReadSingle();
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpPassing = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpPassing = instance;
                     tmpPassing.Passing = source.ReadSingle();
                     continue;
                 case 5:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpDefenceCalculated = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpDefenceCalculated = instance;
                     tmpDefenceCalculated.DefenceCalculated = source.ReadSingle();
                     continue;
                 case 6:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpMovementCalculated = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpMovementCalculated = instance;
                     tmpMovementCalculated.MovementCalculated = source.ReadSingle();
                     continue;
                 case 7:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpAttackCalculated = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpAttackCalculated = instance;
                     tmpAttackCalculated.AttackCalculated = source.ReadSingle();
                     continue;
                 case 8:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpPassingCalculated = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpPassingCalculated = instance;
                     tmpPassingCalculated.PassingCalculated = source.ReadSingle();
                     continue;
                 case 9:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpDefencePercent = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpDefencePercent = instance;
                     tmpDefencePercent.DefencePercent = source.ReadSingle();
                     continue;
                 case 10:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpMovementPercent = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpMovementPercent = instance;
                     tmpMovementPercent.MovementPercent = source.ReadSingle();
                     continue;
                 case 11:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpAttackPercent = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpAttackPercent = instance;
                     tmpAttackPercent.AttackPercent = source.ReadSingle();
                     continue;
                 case 12:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpPassingPercent = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpPassingPercent = instance;
                     tmpPassingPercent.PassingPercent = source.ReadSingle();
                     continue;
                 case 13:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatTackleAttack = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatTackleAttack = instance;
                     tmpSubStatTackleAttack.SubStatTackleAttack = source.ReadSingle();
                     continue;
                 case 14:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatTackleDefend = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatTackleDefend = instance;
                     tmpSubStatTackleDefend.SubStatTackleDefend = source.ReadSingle();
                     continue;
                 case 15:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatSaveChance = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatSaveChance = instance;
                     tmpSubStatSaveChance.SubStatSaveChance = source.ReadSingle();
                     continue;
                 case 16:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatScoreChance = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatScoreChance = instance;
                     tmpSubStatScoreChance.SubStatScoreChance = source.ReadSingle();
                     continue;
                 case 17:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatMoveSpeed = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatMoveSpeed = instance;
                     tmpSubStatMoveSpeed.SubStatMoveSpeed = source.ReadSingle();
                     continue;
                 case 18:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserStatsProto tmpSubStatPassSuccessChance = instance;
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserStatsProto tmpSubStatPassSuccessChance = instance;
                     tmpSubStatPassSuccessChance.SubStatPassSuccessChance = source.ReadSingle();
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.UserStatsProto(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
@@ -1920,7 +1919,7 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes one string-to-CampaignProto entry. The value is nested as its own sub-message, and a
     /// null value is omitted.
     /// </summary>
-    private static void Write(KeyValuePair<string, Readers.CampaignProto> item, ProtoWriter dest)
+    private static void Write(KeyValuePair<string, CampaignProto> item, ProtoWriter dest)
     {
         string tmpKey;
         tmpKey = item.Key;
@@ -1929,7 +1928,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpKey, dest);
         }
-        Readers.CampaignProto tmpValue;
+        CampaignProto tmpValue;
         tmpValue = item.Value;
         if (tmpValue != null)
         {
@@ -1942,11 +1941,11 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads one campaign entry. A missing value field leaves the value null in the resulting pair.
     /// </summary>
-    private static KeyValuePair<string, Readers.CampaignProto> Read(KeyValuePair<string, Readers.CampaignProto> orig_item, ProtoReader source)
+    private static KeyValuePair<string, CampaignProto> Read(KeyValuePair<string, CampaignProto> orig_item, ProtoReader source)
     {
         string tmpKey;
         tmpKey = orig_item.Key;
-        Readers.CampaignProto tmpValue;
+        CampaignProto tmpValue;
         tmpValue = orig_item.Value;
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -1961,11 +1960,11 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     break;
                 case 2:
-                    Readers.CampaignProto tmpValueinstance = tmpValue;
+                    CampaignProto tmpValueinstance = tmpValue;
                     SubItemToken tmpValue_token = ProtoReader.StartSubItem(source);
                     // The value read starts from the pair's current value, which is null for a
                     // fresh entry, so Read creates a new CampaignProto.
-                    Readers.CampaignProto tmpValueisdone = Read(tmpValueinstance, source);
+                    CampaignProto tmpValueisdone = Read(tmpValueinstance, source);
                     ProtoReader.EndSubItem(tmpValue_token, source);
                     if (tmpValueisdone != null)
                     {
@@ -1977,7 +1976,7 @@ public sealed class CommandsSerializer : TypeModel
                     break;
             }
         }
-        orig_item = new KeyValuePair<string, Readers.CampaignProto>(tmpKey, tmpValue);
+        orig_item = new KeyValuePair<string, CampaignProto>(tmpKey, tmpValue);
         return orig_item;
     }
     /// <summary>
@@ -2034,11 +2033,11 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes UserAchievementsProto as eight int32 varints. Zero counts are omitted, and a negative
     /// count would take ten bytes.
     /// </summary>
-    private static void Write(Writers.UserAchievementsProto writer, ProtoWriter dest)
+    private static void Write(UserAchievementsProto writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.UserAchievementsProto))
+        if (writer.GetType() != typeof(UserAchievementsProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.UserAchievementsProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(UserAchievementsProto), writer.GetType());
         }
         int tmpNumberOfGoals;
         tmpNumberOfGoals = writer.NumberOfGoals;
@@ -2100,7 +2099,7 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads UserAchievementsProto. Absent counters keep their current values.
     /// </summary>
-    private static Readers.UserAchievementsProto Read(Readers.UserAchievementsProto instance, ProtoReader source)
+    private static UserAchievementsProto Read(UserAchievementsProto instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -2108,62 +2107,62 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfGoals = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfGoals = instance;
                     tmpNumberOfGoals.NumberOfGoals = source.ReadInt32();
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfTackles = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfTackles = instance;
                     tmpNumberOfTackles.NumberOfTackles = source.ReadInt32();
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfPasses = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfPasses = instance;
                     tmpNumberOfPasses.NumberOfPasses = source.ReadInt32();
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfGamesWon = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfGamesWon = instance;
                     tmpNumberOfGamesWon.NumberOfGamesWon = source.ReadInt32();
                     continue;
                 case 5:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfBoostersUsed = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfBoostersUsed = instance;
                     tmpNumberOfBoostersUsed.NumberOfBoostersUsed = source.ReadInt32();
                     continue;
                 case 6:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpNumberOfMovesUsed = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpNumberOfMovesUsed = instance;
                     tmpNumberOfMovesUsed.NumberOfMovesUsed = source.ReadInt32();
                     continue;
                 case 7:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpAmountOfMoneySpent = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpAmountOfMoneySpent = instance;
                     tmpAmountOfMoneySpent.AmountOfMoneySpent = source.ReadInt32();
                     continue;
                 case 8:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.UserAchievementsProto tmpTotalGamesPlayed = instance;
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    UserAchievementsProto tmpTotalGamesPlayed = instance;
                     tmpTotalGamesPlayed.TotalGamesPlayed = source.ReadInt32();
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes the stats for one player in one match.
     /// </summary>
-    private static void Write(Writers.SaveGameStats writer, ProtoWriter dest)
+    private static void Write(SaveGameStats writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.SaveGameStats))
+        if (writer.GetType() != typeof(SaveGameStats))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.SaveGameStats), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveGameStats), writer.GetType());
         }
         bool tmpIsAi;
         tmpIsAi = writer.IsAi;
@@ -2294,7 +2293,7 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads one player's stats. List fields append to any list already present.
     /// </summary>
-    private static Readers.SaveGameStats Read(Readers.SaveGameStats instance, ProtoReader source)
+    private static SaveGameStats Read(SaveGameStats instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -2302,13 +2301,13 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpIsAi = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpIsAi = instance;
                     tmpIsAi.IsAi = source.ReadBoolean();
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpGoals = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpGoals = instance;
                     List<short> tmpGoalsinstance = tmpGoals.Goals;
                     List<short> tmpGoals_lvalue = tmpGoalsinstance;
                     if (tmpGoalsinstance == null)
@@ -2347,48 +2346,48 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 3:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpShots = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpShots = instance;
                     tmpShots.Shots = source.ReadInt16();
                     continue;
                 case 4:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpPasses = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpPasses = instance;
                     tmpPasses.Passes = source.ReadInt16();
                     continue;
                 case 5:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpTacklesSuccess = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpTacklesSuccess = instance;
                     tmpTacklesSuccess.TacklesSuccess = source.ReadInt16();
                     continue;
                 case 6:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpTacklesFail = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpTacklesFail = instance;
                     tmpTacklesFail.TacklesFail = source.ReadInt16();
                     continue;
                 case 7:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpTacklesLostBall = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpTacklesLostBall = instance;
                     tmpTacklesLostBall.TacklesLostBall = source.ReadInt16();
                     continue;
                 case 8:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpBallOwnedTime = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpBallOwnedTime = instance;
                     tmpBallOwnedTime.BallOwnedTime = source.ReadDouble();
                     continue;
                 case 9:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpDefenceTime = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpDefenceTime = instance;
                     tmpDefenceTime.DefenceTime = source.ReadDouble();
                     continue;
                 case 10:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpAttackTime = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpAttackTime = instance;
                     tmpAttackTime.AttackTime = source.ReadDouble();
                     continue;
                 case 11:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpSpecialMovesUsed = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpSpecialMovesUsed = instance;
                     List<string> tmpSpecialMovesUsedinstance = tmpSpecialMovesUsed.SpecialMovesUsed;
                     List<string> tmpSpecialMovesUsed_lvalue = tmpSpecialMovesUsedinstance;
                     if (tmpSpecialMovesUsedinstance == null)
@@ -2409,8 +2408,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 12:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpBoostersUsed = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpBoostersUsed = instance;
                     List<string> tmpBoostersUsedinstance = tmpBoostersUsed.BoostersUsed;
                     List<string> tmpBoostersUsed_lvalue = tmpBoostersUsedinstance;
                     if (tmpBoostersUsedinstance == null)
@@ -2429,8 +2428,8 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 case 13:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    Readers.SaveGameStats tmpSpecialShotsUsed = instance;
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    SaveGameStats tmpSpecialShotsUsed = instance;
                     List<string> tmpSpecialShotsUsedinstance = tmpSpecialShotsUsed.SpecialShotsUsed;
                     List<string> tmpSpecialShotsUsed_lvalue = tmpSpecialShotsUsedinstance;
                     if (tmpSpecialShotsUsedinstance == null)
@@ -2449,22 +2448,22 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.SaveGameStats(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
     /// Writes CampaignProto: a play count and the list of sub-objective names.
     /// </summary>
-    private static void Write(Writers.CampaignProto writer, ProtoWriter dest)
+    private static void Write(CampaignProto writer, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(Writers.CampaignProto))
+        if (writer.GetType() != typeof(CampaignProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(Writers.CampaignProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(CampaignProto), writer.GetType());
         }
         short tmpPlayCount;
         tmpPlayCount = writer.PlayCount;
@@ -2491,7 +2490,7 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Reads CampaignProto. Sub-objectives append to an existing list rather than replacing it.
     /// </summary>
-    private static Readers.CampaignProto Read(Readers.CampaignProto instance, ProtoReader source)
+    private static CampaignProto Read(CampaignProto instance, ProtoReader source)
     {
         int fieldNumber;
         while ((fieldNumber = source.ReadFieldHeader()) > 0)
@@ -2499,13 +2498,13 @@ public sealed class CommandsSerializer : TypeModel
             switch (fieldNumber)
             {
                 case 1:
-                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.CampaignProto tmpPlayCount = instance;
+                    if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    CampaignProto tmpPlayCount = instance;
                     tmpPlayCount.PlayCount = source.ReadInt16();
                     continue;
                 case 2:
-                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
-                    Readers.CampaignProto tmpSubObjectives = instance;
+                    if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    CampaignProto tmpSubObjectives = instance;
                     List<string> tmpSubObjectivesinstance = tmpSubObjectives.SubObjectives;
                     List<string> tmpSubObjectives_lvalue = tmpSubObjectivesinstance;
                     if (tmpSubObjectivesinstance == null)
@@ -2524,12 +2523,12 @@ public sealed class CommandsSerializer : TypeModel
                     }
                     continue;
                 default:
-                    if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+                    if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
                     source.SkipField();
                     continue;
             }
         }
-        if (instance == null) { instance = new Readers.CampaignProto(); ProtoReader.NoteObject(instance, source); }
+        if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
     /// <summary>
@@ -2549,62 +2548,62 @@ public sealed class CommandsSerializer : TypeModel
         switch (key)
         {
             case 0:
-                Write((Writers.SaveCoreUserCommand)value, dest);
+                Write((SaveCoreUserCommand)value, dest);
                 break;
             case 1:
-                Write((Writers.SaveCampaignsCommand)value, dest);
+                Write((SaveCampaignsCommand)value, dest);
                 break;
             case 2:
-                Write((Writers.SaveSkillsCommand)value, dest);
+                Write((SaveSkillsCommand)value, dest);
                 break;
             case 3:
-                Write((Writers.SaveStoreItemsCommand)value, dest);
+                Write((SaveStoreItemsCommand)value, dest);
                 break;
             case 4:
-                Write((Writers.GetUserCommand)value, dest);
+                Write((GetUserCommand)value, dest);
                 break;
             case 5:
-                Write((Writers.GetUserResponse)value, dest);
+                Write((GetUserResponse)value, dest);
                 break;
             case 6:
-                Write((Writers.SaveStoreItemsResponse)value, dest);
+                Write((SaveStoreItemsResponse)value, dest);
                 break;
             case 7:
-                Write((Writers.SaveSkillsResponse)value, dest);
+                Write((SaveSkillsResponse)value, dest);
                 break;
             case 8:
-                Write((Writers.SaveCoreUserResponse)value, dest);
+                Write((SaveCoreUserResponse)value, dest);
                 break;
             case 9:
-                Write((Writers.SaveCampaignsResponse)value, dest);
+                Write((SaveCampaignsResponse)value, dest);
                 break;
             case 10:
-                Write((Writers.GameStatsEntryCommand)value, dest);
+                Write((GameStatsEntryCommand)value, dest);
                 break;
             case 11:
-                Write((Writers.GameStatsEntryResponse)value, dest);
+                Write((GameStatsEntryResponse)value, dest);
                 break;
             case 12:
-                Write((Writers.UserStatsProto)value, dest);
+                Write((UserStatsProto)value, dest);
                 break;
             case 13:
                 // The map-entry structs arrive boxed and are unboxed here before writing.
                 Write((KeyValuePair<string, bool>)value, dest);
                 break;
             case 14:
-                Write((KeyValuePair<string, Writers.CampaignProto>)value, dest);
+                Write((KeyValuePair<string, CampaignProto>)value, dest);
                 break;
             case 15:
                 Write((KeyValuePair<string, short>)value, dest);
                 break;
             case 16:
-                Write((Writers.UserAchievementsProto)value, dest);
+                Write((UserAchievementsProto)value, dest);
                 break;
             case 17:
-                Write((Writers.SaveGameStats)value, dest);
+                Write((SaveGameStats)value, dest);
                 break;
             case 18:
-                Write((Writers.CampaignProto)value, dest);
+                Write((CampaignProto)value, dest);
                 break;
         }
     }
@@ -2617,31 +2616,31 @@ public sealed class CommandsSerializer : TypeModel
         switch (key)
         {
             case 0:
-                return Read((Readers.SaveCoreUserCommand)value, source);
+                return Read((SaveCoreUserCommand)value, source);
             case 1:
-                return Read((Readers.SaveCampaignsCommand)value, source);
+                return Read((SaveCampaignsCommand)value, source);
             case 2:
-                return Read((Readers.SaveSkillsCommand)value, source);
+                return Read((SaveSkillsCommand)value, source);
             case 3:
-                return Read((Readers.SaveStoreItemsCommand)value, source);
+                return Read((SaveStoreItemsCommand)value, source);
             case 4:
-                return Read((Readers.GetUserCommand)value, source);
+                return Read((GetUserCommand)value, source);
             case 5:
-                return Read((Readers.GetUserResponse)value, source);
+                return Read((GetUserResponse)value, source);
             case 6:
-                return Read((Readers.SaveStoreItemsResponse)value, source);
+                return Read((SaveStoreItemsResponse)value, source);
             case 7:
-                return Read((Readers.SaveSkillsResponse)value, source);
+                return Read((SaveSkillsResponse)value, source);
             case 8:
-                return Read((Readers.SaveCoreUserResponse)value, source);
+                return Read((SaveCoreUserResponse)value, source);
             case 9:
-                return Read((Readers.SaveCampaignsResponse)value, source);
+                return Read((SaveCampaignsResponse)value, source);
             case 10:
-                return Read((Readers.GameStatsEntryCommand)value, source);
+                return Read((GameStatsEntryCommand)value, source);
             case 11:
-                return Read((Readers.GameStatsEntryResponse)value, source);
+                return Read((GameStatsEntryResponse)value, source);
             case 12:
-                return Read((Readers.UserStatsProto)value, source);
+                return Read((UserStatsProto)value, source);
             case 13:
                 // The map-entry structs cannot be cast from a null object, so these helpers
                 // substitute a default pair instead.
@@ -2651,11 +2650,11 @@ public sealed class CommandsSerializer : TypeModel
             case 15:
                 return _15(value, source);
             case 16:
-                return Read((Readers.UserAchievementsProto)value, source);
+                return Read((UserAchievementsProto)value, source);
             case 17:
-                return Read((Readers.SaveGameStats)value, source);
+                return Read((SaveGameStats)value, source);
             case 18:
-                return Read((Readers.CampaignProto)value, source);
+                return Read((CampaignProto)value, source);
             default:
                 return null;
         }
@@ -2676,9 +2675,9 @@ public sealed class CommandsSerializer : TypeModel
     {
         if (value != null)
         {
-            return Read((KeyValuePair<string, Readers.CampaignProto>)value, source);
+            return Read((KeyValuePair<string, CampaignProto>)value, source);
         }
-        return Read(default(KeyValuePair<string, Readers.CampaignProto>), source);
+        return Read(default(KeyValuePair<string, CampaignProto>), source);
     }
     internal static object _15(object value, ProtoReader source)
     {
