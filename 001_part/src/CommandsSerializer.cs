@@ -43,44 +43,44 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a SaveCoreUserCommand. Null strings and zero numbers are left out entirely, so the
     /// reader cannot tell "absent" from "zero" or "null".
     /// </summary>
-    private static void Write(SaveCoreUserCommand writer, ProtoWriter dest)
+    private static void Write(SaveCoreUserCommand value, ProtoWriter dest)
     {
         // Only the exact type is accepted. A subclass would carry fields this method does not know
         // about, so it is rejected rather than silently truncated.
-        if (writer.GetType() != typeof(SaveCoreUserCommand))
+        if (value.GetType() != typeof(SaveCoreUserCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserCommand), value.GetType());
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUserId;
-        tmpUserId = writer.UserId;
+        tmpUserId = value.UserId;
         if (tmpUserId != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserId, dest);
         }
         string tmpTeamName;
-        tmpTeamName = writer.TeamName;
+        tmpTeamName = value.TeamName;
         if (tmpTeamName != null)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
             ProtoWriter.WriteString(tmpTeamName, dest);
         }
         string tmpTeamDescription;
-        tmpTeamDescription = writer.TeamDescription;
+        tmpTeamDescription = value.TeamDescription;
         if (tmpTeamDescription != null)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
             ProtoWriter.WriteString(tmpTeamDescription, dest);
         }
         short tmpIconId;
-        tmpIconId = writer.IconId;
+        tmpIconId = value.IconId;
         // A zero IconId is never sent. The reader then keeps whatever the constructor set, which
         // matches only if that default is also zero.
         if (tmpIconId != (short)0)
@@ -91,14 +91,14 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteInt16(tmpIconId, dest);
         }
         short tmpIconColor;
-        tmpIconColor = writer.IconColor;
+        tmpIconColor = value.IconColor;
         if (tmpIconColor != (short)0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconColor, dest);
         }
         uint tmpTokens;
-        tmpTokens = writer.Tokens;
+        tmpTokens = value.Tokens;
         // Tokens and Xp are uint, as in the reply; Level and FootyCount are ushort here, so this
         // command can carry at most 65535 for each of those two.
         if (tmpTokens != (uint)0)
@@ -107,14 +107,14 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteUInt32(tmpTokens, dest);
         }
         uint tmpXp;
-        tmpXp = writer.Xp;
+        tmpXp = value.Xp;
         if (tmpXp != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpXp, dest);
         }
         ushort tmpLevel;
-        tmpLevel = writer.Level;
+        tmpLevel = value.Level;
         if (tmpLevel != (ushort)0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
@@ -123,21 +123,21 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteUInt16(tmpLevel, dest);
         }
         ushort tmpFootyCount;
-        tmpFootyCount = writer.FootyCount;
+        tmpFootyCount = value.FootyCount;
         if (tmpFootyCount != (ushort)0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpFootyCount, dest);
         }
         string tmpUserName;
-        tmpUserName = writer.UserName;
+        tmpUserName = value.UserName;
         if (tmpUserName != null)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserName, dest);
         }
         UserStatsProto tmpUserStats;
-        tmpUserStats = writer.UserStats;
+        tmpUserStats = value.UserStats;
         if (tmpUserStats != null)
         {
             // The nested stats message is length-prefixed. StartSubItem receives the object itself
@@ -148,7 +148,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.EndSubItem(tmpUserStats_token, dest);
         }
         Dictionary<string, bool> tmpUserFlags;
-        tmpUserFlags = writer.UserFlags;
+        tmpUserFlags = value.UserFlags;
         // A null dictionary writes nothing. An empty dictionary also writes nothing, so the reader
         // sees both as absent.
         if (tmpUserFlags != null)
@@ -330,28 +330,28 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a SaveCampaignsCommand: email, username, then one field-3 map entry per campaign,
     /// keyed by string.
     /// </summary>
-    private static void Write(SaveCampaignsCommand writer, ProtoWriter dest)
+    private static void Write(SaveCampaignsCommand value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveCampaignsCommand))
+        if (value.GetType() != typeof(SaveCampaignsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsCommand), value.GetType());
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUsername;
-        tmpUsername = writer.Username;
+        tmpUsername = value.Username;
         if (tmpUsername != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpUsername, dest);
         }
         Dictionary<string, CampaignProto> tmpCampaigns;
-        tmpCampaigns = writer.Campaigns;
+        tmpCampaigns = value.Campaigns;
         if (tmpCampaigns != null)
         {
             using (Dictionary<string, CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
@@ -441,28 +441,28 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a SaveSkillsCommand. Abilities and Skills share the same string-to-short entry format
     /// but use field numbers 3 and 4, which keeps the two maps apart on the wire.
     /// </summary>
-    private static void Write(SaveSkillsCommand writer, ProtoWriter dest)
+    private static void Write(SaveSkillsCommand value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveSkillsCommand))
+        if (value.GetType() != typeof(SaveSkillsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsCommand), value.GetType());
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUsername;
-        tmpUsername = writer.Username;
+        tmpUsername = value.Username;
         if (tmpUsername != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpUsername, dest);
         }
         Dictionary<string, short> tmpAbilities;
-        tmpAbilities = writer.Abilities;
+        tmpAbilities = value.Abilities;
         if (tmpAbilities != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpAbilities.GetEnumerator())
@@ -478,7 +478,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, short> tmpSkills;
-        tmpSkills = writer.Skills;
+        tmpSkills = value.Skills;
         if (tmpSkills != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpSkills.GetEnumerator())
@@ -588,28 +588,28 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a SaveStoreItemsCommand: inventory items as field 3 and equipped items as field 4,
     /// both string-to-short maps.
     /// </summary>
-    private static void Write(SaveStoreItemsCommand writer, ProtoWriter dest)
+    private static void Write(SaveStoreItemsCommand value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveStoreItemsCommand))
+        if (value.GetType() != typeof(SaveStoreItemsCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsCommand), value.GetType());
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUsername;
-        tmpUsername = writer.Username;
+        tmpUsername = value.Username;
         if (tmpUsername != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpUsername, dest);
         }
         Dictionary<string, short> tmpInventoryItems;
-        tmpInventoryItems = writer.InventoryItems;
+        tmpInventoryItems = value.InventoryItems;
         if (tmpInventoryItems != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpInventoryItems.GetEnumerator())
@@ -625,7 +625,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, short> tmpEquippedItems;
-        tmpEquippedItems = writer.EquippedItems;
+        tmpEquippedItems = value.EquippedItems;
         if (tmpEquippedItems != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpEquippedItems.GetEnumerator())
@@ -733,21 +733,21 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Writes a GetUserCommand, which carries only the two identifying strings.
     /// </summary>
-    private static void Write(GetUserCommand writer, ProtoWriter dest)
+    private static void Write(GetUserCommand value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(GetUserCommand))
+        if (value.GetType() != typeof(GetUserCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserCommand), value.GetType());
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUserId;
-        tmpUserId = writer.UserId;
+        tmpUserId = value.UserId;
         if (tmpUserId != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
@@ -796,14 +796,14 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a GetUserResponse. Field numbers here do not line up with SaveCoreUserCommand: for
     /// example, TeamName is 5 here but 3 there. The two messages cannot be decoded as each other.
     /// </summary>
-    private static void Write(GetUserResponse writer, ProtoWriter dest)
+    private static void Write(GetUserResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(GetUserResponse))
+        if (value.GetType() != typeof(GetUserResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GetUserResponse), value.GetType());
         }
         ulong tmpId;
-        tmpId = writer.Id;
+        tmpId = value.Id;
         // An Id of zero is omitted like the other numbers, so zero cannot be distinguished from
         // "no id".
         if (tmpId != (ulong)0)
@@ -812,21 +812,21 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteUInt64(tmpId, dest);
         }
         string tmpEmail;
-        tmpEmail = writer.Email;
+        tmpEmail = value.Email;
         if (tmpEmail != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
             ProtoWriter.WriteString(tmpEmail, dest);
         }
         string tmpUserId;
-        tmpUserId = writer.UserId;
+        tmpUserId = value.UserId;
         if (tmpUserId != null)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserId, dest);
         }
         System.DateTime tmpCreatedAt;
-        tmpCreatedAt = writer.CreatedAt;
+        tmpCreatedAt = value.CreatedAt;
         // CreatedAt is written unconditionally, even when it is DateTime's default. The field is
         // therefore always present in the output.
         ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
@@ -834,28 +834,28 @@ public sealed class CommandsSerializer : TypeModel
         // the String wire type rather than a fixed-size one.
         BclHelpers.WriteDateTime(tmpCreatedAt, dest);
         string tmpTeamName;
-        tmpTeamName = writer.TeamName;
+        tmpTeamName = value.TeamName;
         if (tmpTeamName != null)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
             ProtoWriter.WriteString(tmpTeamName, dest);
         }
         string tmpTeamDescription;
-        tmpTeamDescription = writer.TeamDescription;
+        tmpTeamDescription = value.TeamDescription;
         if (tmpTeamDescription != null)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
             ProtoWriter.WriteString(tmpTeamDescription, dest);
         }
         short tmpIconId;
-        tmpIconId = writer.IconId;
+        tmpIconId = value.IconId;
         if (tmpIconId != (short)0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconId, dest);
         }
         short tmpIconColor;
-        tmpIconColor = writer.IconColor;
+        tmpIconColor = value.IconColor;
         if (tmpIconColor != (short)0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
@@ -864,35 +864,35 @@ public sealed class CommandsSerializer : TypeModel
         // Tokens and Xp are uint here as in SaveCoreUserCommand, so a fetched value saves back
         // whole.
         uint tmpTokens;
-        tmpTokens = writer.Tokens;
+        tmpTokens = value.Tokens;
         if (tmpTokens != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpTokens, dest);
         }
         uint tmpXp;
-        tmpXp = writer.Xp;
+        tmpXp = value.Xp;
         if (tmpXp != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpXp, dest);
         }
         ushort tmpLevel;
-        tmpLevel = writer.Level;
+        tmpLevel = value.Level;
         if (tmpLevel != (ushort)0)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpLevel, dest);
         }
         ushort tmpFootyCount;
-        tmpFootyCount = writer.FootyCount;
+        tmpFootyCount = value.FootyCount;
         if (tmpFootyCount != (ushort)0)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpFootyCount, dest);
         }
         Dictionary<string, short> tmpInventoryItems;
-        tmpInventoryItems = writer.InventoryItems;
+        tmpInventoryItems = value.InventoryItems;
         if (tmpInventoryItems != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpInventoryItems.GetEnumerator())
@@ -908,7 +908,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, short> tmpEquippedItems;
-        tmpEquippedItems = writer.EquippedItems;
+        tmpEquippedItems = value.EquippedItems;
         if (tmpEquippedItems != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpEquippedItems.GetEnumerator())
@@ -924,7 +924,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, short> tmpAbilities;
-        tmpAbilities = writer.Abilities;
+        tmpAbilities = value.Abilities;
         if (tmpAbilities != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpAbilities.GetEnumerator())
@@ -940,7 +940,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, short> tmpSkills;
-        tmpSkills = writer.Skills;
+        tmpSkills = value.Skills;
         if (tmpSkills != null)
         {
             using (Dictionary<string, short>.Enumerator en = tmpSkills.GetEnumerator())
@@ -958,7 +958,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         Dictionary<string, CampaignProto> tmpCampaigns;
-        tmpCampaigns = writer.Campaigns;
+        tmpCampaigns = value.Campaigns;
         if (tmpCampaigns != null)
         {
             using (Dictionary<string, CampaignProto>.Enumerator en = tmpCampaigns.GetEnumerator())
@@ -974,14 +974,14 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         string tmpUserName;
-        tmpUserName = writer.UserName;
+        tmpUserName = value.UserName;
         if (tmpUserName != null)
         {
             ProtoWriter.WriteFieldHeader(18, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserName, dest);
         }
         UserStatsProto tmpUserStatsProto;
-        tmpUserStatsProto = writer.UserStatsProto;
+        tmpUserStatsProto = value.UserStatsProto;
         if (tmpUserStatsProto != null)
         {
             ProtoWriter.WriteFieldHeader(19, WireType.String, dest);
@@ -990,7 +990,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.EndSubItem(tmpUserStatsProto_token, dest);
         }
         Dictionary<string, bool> tmpUserFlags;
-        tmpUserFlags = writer.UserFlags;
+        tmpUserFlags = value.UserFlags;
         if (tmpUserFlags != null)
         {
             using (Dictionary<string, bool>.Enumerator en = tmpUserFlags.GetEnumerator())
@@ -1008,7 +1008,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         UserAchievementsProto tmpAchievements;
-        tmpAchievements = writer.Achievements;
+        tmpAchievements = value.Achievements;
         if (tmpAchievements != null)
         {
             ProtoWriter.WriteFieldHeader(21, WireType.String, dest);
@@ -1017,14 +1017,14 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.EndSubItem(tmpAchievements_token, dest);
         }
         uint tmpTotalPlayTime;
-        tmpTotalPlayTime = writer.TotalPlayTime;
+        tmpTotalPlayTime = value.TotalPlayTime;
         if (tmpTotalPlayTime != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(22, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpTotalPlayTime, dest);
         }
         uint tmpPremiumTokens;
-        tmpPremiumTokens = writer.PremiumTokens;
+        tmpPremiumTokens = value.PremiumTokens;
         if (tmpPremiumTokens != (uint)0)
         {
             ProtoWriter.WriteFieldHeader(23, WireType.Variant, dest);
@@ -1337,14 +1337,14 @@ public sealed class CommandsSerializer : TypeModel
     /// The four Save*Response types each carry only a SyncTime in field 1. That field is always
     /// written, even at its default.
     /// </summary>
-    private static void Write(SaveStoreItemsResponse writer, ProtoWriter dest)
+    private static void Write(SaveStoreItemsResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveStoreItemsResponse))
+        if (value.GetType() != typeof(SaveStoreItemsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveStoreItemsResponse), value.GetType());
         }
         System.DateTime tmpSyncTime;
-        tmpSyncTime = writer.SyncTime;
+        tmpSyncTime = value.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
@@ -1372,14 +1372,14 @@ public sealed class CommandsSerializer : TypeModel
         if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(SaveSkillsResponse writer, ProtoWriter dest)
+    private static void Write(SaveSkillsResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveSkillsResponse))
+        if (value.GetType() != typeof(SaveSkillsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveSkillsResponse), value.GetType());
         }
         System.DateTime tmpSyncTime;
-        tmpSyncTime = writer.SyncTime;
+        tmpSyncTime = value.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
@@ -1404,14 +1404,14 @@ public sealed class CommandsSerializer : TypeModel
         if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(SaveCoreUserResponse writer, ProtoWriter dest)
+    private static void Write(SaveCoreUserResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveCoreUserResponse))
+        if (value.GetType() != typeof(SaveCoreUserResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCoreUserResponse), value.GetType());
         }
         System.DateTime tmpSyncTime;
-        tmpSyncTime = writer.SyncTime;
+        tmpSyncTime = value.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
@@ -1436,14 +1436,14 @@ public sealed class CommandsSerializer : TypeModel
         if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
         return instance;
     }
-    private static void Write(SaveCampaignsResponse writer, ProtoWriter dest)
+    private static void Write(SaveCampaignsResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveCampaignsResponse))
+        if (value.GetType() != typeof(SaveCampaignsResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveCampaignsResponse), value.GetType());
         }
         System.DateTime tmpSyncTime;
-        tmpSyncTime = writer.SyncTime;
+        tmpSyncTime = value.SyncTime;
         ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
         BclHelpers.WriteDateTime(tmpSyncTime, dest);
     }
@@ -1472,21 +1472,21 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes a GameStatsEntryCommand: the user id, the campaign Guid and up to two per-player stat
     /// blocks.
     /// </summary>
-    private static void Write(GameStatsEntryCommand writer, ProtoWriter dest)
+    private static void Write(GameStatsEntryCommand value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(GameStatsEntryCommand))
+        if (value.GetType() != typeof(GameStatsEntryCommand))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryCommand), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryCommand), value.GetType());
         }
         string tmpUserId;
-        tmpUserId = writer.UserId;
+        tmpUserId = value.UserId;
         if (tmpUserId != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
             ProtoWriter.WriteString(tmpUserId, dest);
         }
         System.Guid tmpCampaignId;
-        tmpCampaignId = writer.CampaignId;
+        tmpCampaignId = value.CampaignId;
         // An empty Guid is treated as "no campaign" and omitted, in line with how zero is handled
         // for the numeric fields.
         if (!tmpCampaignId.Equals(System.Guid.Empty))
@@ -1497,7 +1497,7 @@ public sealed class CommandsSerializer : TypeModel
             BclHelpers.WriteGuid(tmpCampaignId, dest);
         }
         SaveGameStats tmpPlayerOneStats;
-        tmpPlayerOneStats = writer.PlayerOneStats;
+        tmpPlayerOneStats = value.PlayerOneStats;
         if (tmpPlayerOneStats != null)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
@@ -1508,7 +1508,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.EndSubItem(tmpPlayerOneStats_token, dest);
         }
         SaveGameStats tmpPlayerTwoStats;
-        tmpPlayerTwoStats = writer.PlayerTwoStats;
+        tmpPlayerTwoStats = value.PlayerTwoStats;
         if (tmpPlayerTwoStats != null)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
@@ -1580,11 +1580,11 @@ public sealed class CommandsSerializer : TypeModel
     /// GameStatsEntryResponse has no fields, so after the type check nothing is written and the
     /// message is empty on the wire.
     /// </summary>
-    private static void Write(GameStatsEntryResponse writer, ProtoWriter dest)
+    private static void Write(GameStatsEntryResponse value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(GameStatsEntryResponse))
+        if (value.GetType() != typeof(GameStatsEntryResponse))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryResponse), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(GameStatsEntryResponse), value.GetType());
         }
     }
     /// <summary>
@@ -1613,14 +1613,14 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes UserStatsProto. Each float is a fixed 4-byte value, so a present field always costs 5
     /// bytes including its one-byte header.
     /// </summary>
-    private static void Write(UserStatsProto writer, ProtoWriter dest)
+    private static void Write(UserStatsProto value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(UserStatsProto))
+        if (value.GetType() != typeof(UserStatsProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(UserStatsProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(UserStatsProto), value.GetType());
         }
         float tmpDefence;
-        tmpDefence = writer.Defence;
+        tmpDefence = value.Defence;
         // A comparison with zero also treats -0.0 as zero and omits it. NaN compares unequal to
         // zero, so NaN is written.
         if (tmpDefence != (float)0)
@@ -1629,119 +1629,119 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteSingle(tmpDefence, dest);
         }
         float tmpMovement;
-        tmpMovement = writer.Movement;
+        tmpMovement = value.Movement;
         if (tmpMovement != (float)0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovement, dest);
         }
         float tmpAttack;
-        tmpAttack = writer.Attack;
+        tmpAttack = value.Attack;
         if (tmpAttack != (float)0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttack, dest);
         }
         float tmpPassing;
-        tmpPassing = writer.Passing;
+        tmpPassing = value.Passing;
         if (tmpPassing != (float)0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassing, dest);
         }
         float tmpDefenceCalculated;
-        tmpDefenceCalculated = writer.DefenceCalculated;
+        tmpDefenceCalculated = value.DefenceCalculated;
         if (tmpDefenceCalculated != (float)0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpDefenceCalculated, dest);
         }
         float tmpMovementCalculated;
-        tmpMovementCalculated = writer.MovementCalculated;
+        tmpMovementCalculated = value.MovementCalculated;
         if (tmpMovementCalculated != (float)0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovementCalculated, dest);
         }
         float tmpAttackCalculated;
-        tmpAttackCalculated = writer.AttackCalculated;
+        tmpAttackCalculated = value.AttackCalculated;
         if (tmpAttackCalculated != (float)0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttackCalculated, dest);
         }
         float tmpPassingCalculated;
-        tmpPassingCalculated = writer.PassingCalculated;
+        tmpPassingCalculated = value.PassingCalculated;
         if (tmpPassingCalculated != (float)0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassingCalculated, dest);
         }
         float tmpDefencePercent;
-        tmpDefencePercent = writer.DefencePercent;
+        tmpDefencePercent = value.DefencePercent;
         if (tmpDefencePercent != (float)0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpDefencePercent, dest);
         }
         float tmpMovementPercent;
-        tmpMovementPercent = writer.MovementPercent;
+        tmpMovementPercent = value.MovementPercent;
         if (tmpMovementPercent != (float)0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovementPercent, dest);
         }
         float tmpAttackPercent;
-        tmpAttackPercent = writer.AttackPercent;
+        tmpAttackPercent = value.AttackPercent;
         if (tmpAttackPercent != (float)0)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttackPercent, dest);
         }
         float tmpPassingPercent;
-        tmpPassingPercent = writer.PassingPercent;
+        tmpPassingPercent = value.PassingPercent;
         if (tmpPassingPercent != (float)0)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassingPercent, dest);
         }
         float tmpSubStatTackleAttack;
-        tmpSubStatTackleAttack = writer.SubStatTackleAttack;
+        tmpSubStatTackleAttack = value.SubStatTackleAttack;
         if (tmpSubStatTackleAttack != (float)0)
         {
             ProtoWriter.WriteFieldHeader(13, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatTackleAttack, dest);
         }
         float tmpSubStatTackleDefend;
-        tmpSubStatTackleDefend = writer.SubStatTackleDefend;
+        tmpSubStatTackleDefend = value.SubStatTackleDefend;
         if (tmpSubStatTackleDefend != (float)0)
         {
             ProtoWriter.WriteFieldHeader(14, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatTackleDefend, dest);
         }
         float tmpSubStatSaveChance;
-        tmpSubStatSaveChance = writer.SubStatSaveChance;
+        tmpSubStatSaveChance = value.SubStatSaveChance;
         if (tmpSubStatSaveChance != (float)0)
         {
             ProtoWriter.WriteFieldHeader(15, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatSaveChance, dest);
         }
         float tmpSubStatScoreChance;
-        tmpSubStatScoreChance = writer.SubStatScoreChance;
+        tmpSubStatScoreChance = value.SubStatScoreChance;
         if (tmpSubStatScoreChance != (float)0)
         {
             ProtoWriter.WriteFieldHeader(16, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatScoreChance, dest);
         }
         float tmpSubStatMoveSpeed;
-        tmpSubStatMoveSpeed = writer.SubStatMoveSpeed;
+        tmpSubStatMoveSpeed = value.SubStatMoveSpeed;
         if (tmpSubStatMoveSpeed != (float)0)
         {
             ProtoWriter.WriteFieldHeader(17, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatMoveSpeed, dest);
         }
         float tmpSubStatPassSuccessChance;
-        tmpSubStatPassSuccessChance = writer.SubStatPassSuccessChance;
+        tmpSubStatPassSuccessChance = value.SubStatPassSuccessChance;
         if (tmpSubStatPassSuccessChance != (float)0)
         {
             ProtoWriter.WriteFieldHeader(18, WireType.Fixed32, dest);
@@ -2033,63 +2033,63 @@ public sealed class CommandsSerializer : TypeModel
     /// Writes UserAchievementsProto as eight int32 varints. Zero counts are omitted, and a negative
     /// count would take ten bytes.
     /// </summary>
-    private static void Write(UserAchievementsProto writer, ProtoWriter dest)
+    private static void Write(UserAchievementsProto value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(UserAchievementsProto))
+        if (value.GetType() != typeof(UserAchievementsProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(UserAchievementsProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(UserAchievementsProto), value.GetType());
         }
         int tmpNumberOfGoals;
-        tmpNumberOfGoals = writer.NumberOfGoals;
+        tmpNumberOfGoals = value.NumberOfGoals;
         if (tmpNumberOfGoals != (int)0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfGoals, dest);
         }
         int tmpNumberOfTackles;
-        tmpNumberOfTackles = writer.NumberOfTackles;
+        tmpNumberOfTackles = value.NumberOfTackles;
         if (tmpNumberOfTackles != (int)0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfTackles, dest);
         }
         int tmpNumberOfPasses;
-        tmpNumberOfPasses = writer.NumberOfPasses;
+        tmpNumberOfPasses = value.NumberOfPasses;
         if (tmpNumberOfPasses != (int)0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfPasses, dest);
         }
         int tmpNumberOfGamesWon;
-        tmpNumberOfGamesWon = writer.NumberOfGamesWon;
+        tmpNumberOfGamesWon = value.NumberOfGamesWon;
         if (tmpNumberOfGamesWon != (int)0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfGamesWon, dest);
         }
         int tmpNumberOfBoostersUsed;
-        tmpNumberOfBoostersUsed = writer.NumberOfBoostersUsed;
+        tmpNumberOfBoostersUsed = value.NumberOfBoostersUsed;
         if (tmpNumberOfBoostersUsed != (int)0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfBoostersUsed, dest);
         }
         int tmpNumberOfMovesUsed;
-        tmpNumberOfMovesUsed = writer.NumberOfMovesUsed;
+        tmpNumberOfMovesUsed = value.NumberOfMovesUsed;
         if (tmpNumberOfMovesUsed != (int)0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfMovesUsed, dest);
         }
         int tmpAmountOfMoneySpent;
-        tmpAmountOfMoneySpent = writer.AmountOfMoneySpent;
+        tmpAmountOfMoneySpent = value.AmountOfMoneySpent;
         if (tmpAmountOfMoneySpent != (int)0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpAmountOfMoneySpent, dest);
         }
         int tmpTotalGamesPlayed;
-        tmpTotalGamesPlayed = writer.TotalGamesPlayed;
+        tmpTotalGamesPlayed = value.TotalGamesPlayed;
         if (tmpTotalGamesPlayed != (int)0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
@@ -2158,14 +2158,14 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Writes the stats for one player in one match.
     /// </summary>
-    private static void Write(SaveGameStats writer, ProtoWriter dest)
+    private static void Write(SaveGameStats value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(SaveGameStats))
+        if (value.GetType() != typeof(SaveGameStats))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(SaveGameStats), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveGameStats), value.GetType());
         }
         bool tmpIsAi;
-        tmpIsAi = writer.IsAi;
+        tmpIsAi = value.IsAi;
         // IsAi is written only when true. A false value is indistinguishable from "not sent".
         if (tmpIsAi)
         {
@@ -2173,7 +2173,7 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteBoolean(tmpIsAi, dest);
         }
         List<short> tmpGoals;
-        tmpGoals = writer.Goals;
+        tmpGoals = value.Goals;
         // Goals are written unpacked, one field-2 varint per element, in list order. Duplicate
         // values are kept.
         if (tmpGoals != null)
@@ -2189,42 +2189,42 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         short tmpShots;
-        tmpShots = writer.Shots;
+        tmpShots = value.Shots;
         if (tmpShots != (short)0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpShots, dest);
         }
         short tmpPasses;
-        tmpPasses = writer.Passes;
+        tmpPasses = value.Passes;
         if (tmpPasses != (short)0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpPasses, dest);
         }
         short tmpTacklesSuccess;
-        tmpTacklesSuccess = writer.TacklesSuccess;
+        tmpTacklesSuccess = value.TacklesSuccess;
         if (tmpTacklesSuccess != (short)0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesSuccess, dest);
         }
         short tmpTacklesFail;
-        tmpTacklesFail = writer.TacklesFail;
+        tmpTacklesFail = value.TacklesFail;
         if (tmpTacklesFail != (short)0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesFail, dest);
         }
         short tmpTacklesLostBall;
-        tmpTacklesLostBall = writer.TacklesLostBall;
+        tmpTacklesLostBall = value.TacklesLostBall;
         if (tmpTacklesLostBall != (short)0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesLostBall, dest);
         }
         double tmpBallOwnedTime;
-        tmpBallOwnedTime = writer.BallOwnedTime;
+        tmpBallOwnedTime = value.BallOwnedTime;
         // Durations are fixed 8-byte doubles. A zero duration is omitted.
         if (tmpBallOwnedTime != (double)0)
         {
@@ -2232,21 +2232,21 @@ public sealed class CommandsSerializer : TypeModel
             ProtoWriter.WriteDouble(tmpBallOwnedTime, dest);
         }
         double tmpDefenceTime;
-        tmpDefenceTime = writer.DefenceTime;
+        tmpDefenceTime = value.DefenceTime;
         if (tmpDefenceTime != (double)0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Fixed64, dest);
             ProtoWriter.WriteDouble(tmpDefenceTime, dest);
         }
         double tmpAttackTime;
-        tmpAttackTime = writer.AttackTime;
+        tmpAttackTime = value.AttackTime;
         if (tmpAttackTime != (double)0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Fixed64, dest);
             ProtoWriter.WriteDouble(tmpAttackTime, dest);
         }
         List<string> tmpSpecialMovesUsed;
-        tmpSpecialMovesUsed = writer.SpecialMovesUsed;
+        tmpSpecialMovesUsed = value.SpecialMovesUsed;
         // Each string in the list becomes its own field-11 record. Their order on the wire follows
         // the list.
         if (tmpSpecialMovesUsed != null)
@@ -2262,7 +2262,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         List<string> tmpBoostersUsed;
-        tmpBoostersUsed = writer.BoostersUsed;
+        tmpBoostersUsed = value.BoostersUsed;
         if (tmpBoostersUsed != null)
         {
             using (List<string>.Enumerator en = tmpBoostersUsed.GetEnumerator())
@@ -2276,7 +2276,7 @@ public sealed class CommandsSerializer : TypeModel
             }
         }
         List<string> tmpSpecialShotsUsed;
-        tmpSpecialShotsUsed = writer.SpecialShotsUsed;
+        tmpSpecialShotsUsed = value.SpecialShotsUsed;
         if (tmpSpecialShotsUsed != null)
         {
             using (List<string>.Enumerator en = tmpSpecialShotsUsed.GetEnumerator())
@@ -2459,21 +2459,21 @@ public sealed class CommandsSerializer : TypeModel
     /// <summary>
     /// Writes CampaignProto: a play count and the list of sub-objective names.
     /// </summary>
-    private static void Write(CampaignProto writer, ProtoWriter dest)
+    private static void Write(CampaignProto value, ProtoWriter dest)
     {
-        if (writer.GetType() != typeof(CampaignProto))
+        if (value.GetType() != typeof(CampaignProto))
         {
-            TypeModel.ThrowUnexpectedSubtype(typeof(CampaignProto), writer.GetType());
+            TypeModel.ThrowUnexpectedSubtype(typeof(CampaignProto), value.GetType());
         }
         short tmpPlayCount;
-        tmpPlayCount = writer.PlayCount;
+        tmpPlayCount = value.PlayCount;
         if (tmpPlayCount != (short)0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpPlayCount, dest);
         }
         List<string> tmpSubObjectives;
-        tmpSubObjectives = writer.SubObjectives;
+        tmpSubObjectives = value.SubObjectives;
         if (tmpSubObjectives != null)
         {
             using (List<string>.Enumerator en = tmpSubObjectives.GetEnumerator())
