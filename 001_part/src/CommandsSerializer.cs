@@ -83,7 +83,7 @@ public sealed class CommandsSerializer : TypeModel
         tmpIconId = value.IconId;
         // A zero IconId is never sent. The reader then keeps whatever the constructor set, which
         // matches only if that default is also zero.
-        if (tmpIconId != (short)0)
+        if (tmpIconId != 0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
             // Int16 values go out as varints. Small positive values take one or two bytes, but a
@@ -92,7 +92,7 @@ public sealed class CommandsSerializer : TypeModel
         }
         short tmpIconColor;
         tmpIconColor = value.IconColor;
-        if (tmpIconColor != (short)0)
+        if (tmpIconColor != 0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconColor, dest);
@@ -101,21 +101,21 @@ public sealed class CommandsSerializer : TypeModel
         tmpTokens = value.Tokens;
         // Tokens and Xp are uint, as in the reply; Level and FootyCount are ushort here, so this
         // command can carry at most 65535 for each of those two.
-        if (tmpTokens != (uint)0)
+        if (tmpTokens != 0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpTokens, dest);
         }
         uint tmpXp;
         tmpXp = value.Xp;
-        if (tmpXp != (uint)0)
+        if (tmpXp != 0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpXp, dest);
         }
         ushort tmpLevel;
         tmpLevel = value.Level;
-        if (tmpLevel != (ushort)0)
+        if (tmpLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
             // Worked number: a Level of 300 encodes as the two varint bytes 0xAC 0x02, after a
@@ -124,7 +124,7 @@ public sealed class CommandsSerializer : TypeModel
         }
         ushort tmpFootyCount;
         tmpFootyCount = value.FootyCount;
-        if (tmpFootyCount != (ushort)0)
+        if (tmpFootyCount != 0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpFootyCount, dest);
@@ -806,7 +806,7 @@ public sealed class CommandsSerializer : TypeModel
         tmpId = value.Id;
         // An Id of zero is omitted like the other numbers, so zero cannot be distinguished from
         // "no id".
-        if (tmpId != (ulong)0)
+        if (tmpId != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(tmpId, dest);
@@ -849,14 +849,14 @@ public sealed class CommandsSerializer : TypeModel
         }
         short tmpIconId;
         tmpIconId = value.IconId;
-        if (tmpIconId != (short)0)
+        if (tmpIconId != 0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconId, dest);
         }
         short tmpIconColor;
         tmpIconColor = value.IconColor;
-        if (tmpIconColor != (short)0)
+        if (tmpIconColor != 0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpIconColor, dest);
@@ -865,28 +865,28 @@ public sealed class CommandsSerializer : TypeModel
         // whole.
         uint tmpTokens;
         tmpTokens = value.Tokens;
-        if (tmpTokens != (uint)0)
+        if (tmpTokens != 0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpTokens, dest);
         }
         uint tmpXp;
         tmpXp = value.Xp;
-        if (tmpXp != (uint)0)
+        if (tmpXp != 0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpXp, dest);
         }
         ushort tmpLevel;
         tmpLevel = value.Level;
-        if (tmpLevel != (ushort)0)
+        if (tmpLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpLevel, dest);
         }
         ushort tmpFootyCount;
         tmpFootyCount = value.FootyCount;
-        if (tmpFootyCount != (ushort)0)
+        if (tmpFootyCount != 0)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Variant, dest);
             ProtoWriter.WriteUInt16(tmpFootyCount, dest);
@@ -1018,14 +1018,14 @@ public sealed class CommandsSerializer : TypeModel
         }
         uint tmpTotalPlayTime;
         tmpTotalPlayTime = value.TotalPlayTime;
-        if (tmpTotalPlayTime != (uint)0)
+        if (tmpTotalPlayTime != 0)
         {
             ProtoWriter.WriteFieldHeader(22, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpTotalPlayTime, dest);
         }
         uint tmpPremiumTokens;
         tmpPremiumTokens = value.PremiumTokens;
-        if (tmpPremiumTokens != (uint)0)
+        if (tmpPremiumTokens != 0)
         {
             ProtoWriter.WriteFieldHeader(23, WireType.Variant, dest);
             ProtoWriter.WriteUInt32(tmpPremiumTokens, dest);
@@ -1623,126 +1623,126 @@ public sealed class CommandsSerializer : TypeModel
         tmpDefence = value.Defence;
         // A comparison with zero also treats -0.0 as zero and omits it. NaN compares unequal to
         // zero, so NaN is written.
-        if (tmpDefence != (float)0)
+        if (tmpDefence != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpDefence, dest);
         }
         float tmpMovement;
         tmpMovement = value.Movement;
-        if (tmpMovement != (float)0)
+        if (tmpMovement != 0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovement, dest);
         }
         float tmpAttack;
         tmpAttack = value.Attack;
-        if (tmpAttack != (float)0)
+        if (tmpAttack != 0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttack, dest);
         }
         float tmpPassing;
         tmpPassing = value.Passing;
-        if (tmpPassing != (float)0)
+        if (tmpPassing != 0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassing, dest);
         }
         float tmpDefenceCalculated;
         tmpDefenceCalculated = value.DefenceCalculated;
-        if (tmpDefenceCalculated != (float)0)
+        if (tmpDefenceCalculated != 0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpDefenceCalculated, dest);
         }
         float tmpMovementCalculated;
         tmpMovementCalculated = value.MovementCalculated;
-        if (tmpMovementCalculated != (float)0)
+        if (tmpMovementCalculated != 0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovementCalculated, dest);
         }
         float tmpAttackCalculated;
         tmpAttackCalculated = value.AttackCalculated;
-        if (tmpAttackCalculated != (float)0)
+        if (tmpAttackCalculated != 0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttackCalculated, dest);
         }
         float tmpPassingCalculated;
         tmpPassingCalculated = value.PassingCalculated;
-        if (tmpPassingCalculated != (float)0)
+        if (tmpPassingCalculated != 0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassingCalculated, dest);
         }
         float tmpDefencePercent;
         tmpDefencePercent = value.DefencePercent;
-        if (tmpDefencePercent != (float)0)
+        if (tmpDefencePercent != 0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpDefencePercent, dest);
         }
         float tmpMovementPercent;
         tmpMovementPercent = value.MovementPercent;
-        if (tmpMovementPercent != (float)0)
+        if (tmpMovementPercent != 0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpMovementPercent, dest);
         }
         float tmpAttackPercent;
         tmpAttackPercent = value.AttackPercent;
-        if (tmpAttackPercent != (float)0)
+        if (tmpAttackPercent != 0)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpAttackPercent, dest);
         }
         float tmpPassingPercent;
         tmpPassingPercent = value.PassingPercent;
-        if (tmpPassingPercent != (float)0)
+        if (tmpPassingPercent != 0)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpPassingPercent, dest);
         }
         float tmpSubStatTackleAttack;
         tmpSubStatTackleAttack = value.SubStatTackleAttack;
-        if (tmpSubStatTackleAttack != (float)0)
+        if (tmpSubStatTackleAttack != 0)
         {
             ProtoWriter.WriteFieldHeader(13, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatTackleAttack, dest);
         }
         float tmpSubStatTackleDefend;
         tmpSubStatTackleDefend = value.SubStatTackleDefend;
-        if (tmpSubStatTackleDefend != (float)0)
+        if (tmpSubStatTackleDefend != 0)
         {
             ProtoWriter.WriteFieldHeader(14, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatTackleDefend, dest);
         }
         float tmpSubStatSaveChance;
         tmpSubStatSaveChance = value.SubStatSaveChance;
-        if (tmpSubStatSaveChance != (float)0)
+        if (tmpSubStatSaveChance != 0)
         {
             ProtoWriter.WriteFieldHeader(15, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatSaveChance, dest);
         }
         float tmpSubStatScoreChance;
         tmpSubStatScoreChance = value.SubStatScoreChance;
-        if (tmpSubStatScoreChance != (float)0)
+        if (tmpSubStatScoreChance != 0)
         {
             ProtoWriter.WriteFieldHeader(16, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatScoreChance, dest);
         }
         float tmpSubStatMoveSpeed;
         tmpSubStatMoveSpeed = value.SubStatMoveSpeed;
-        if (tmpSubStatMoveSpeed != (float)0)
+        if (tmpSubStatMoveSpeed != 0)
         {
             ProtoWriter.WriteFieldHeader(17, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatMoveSpeed, dest);
         }
         float tmpSubStatPassSuccessChance;
         tmpSubStatPassSuccessChance = value.SubStatPassSuccessChance;
-        if (tmpSubStatPassSuccessChance != (float)0)
+        if (tmpSubStatPassSuccessChance != 0)
         {
             ProtoWriter.WriteFieldHeader(18, WireType.Fixed32, dest);
             ProtoWriter.WriteSingle(tmpSubStatPassSuccessChance, dest);
@@ -2041,56 +2041,56 @@ public sealed class CommandsSerializer : TypeModel
         }
         int tmpNumberOfGoals;
         tmpNumberOfGoals = value.NumberOfGoals;
-        if (tmpNumberOfGoals != (int)0)
+        if (tmpNumberOfGoals != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfGoals, dest);
         }
         int tmpNumberOfTackles;
         tmpNumberOfTackles = value.NumberOfTackles;
-        if (tmpNumberOfTackles != (int)0)
+        if (tmpNumberOfTackles != 0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfTackles, dest);
         }
         int tmpNumberOfPasses;
         tmpNumberOfPasses = value.NumberOfPasses;
-        if (tmpNumberOfPasses != (int)0)
+        if (tmpNumberOfPasses != 0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfPasses, dest);
         }
         int tmpNumberOfGamesWon;
         tmpNumberOfGamesWon = value.NumberOfGamesWon;
-        if (tmpNumberOfGamesWon != (int)0)
+        if (tmpNumberOfGamesWon != 0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfGamesWon, dest);
         }
         int tmpNumberOfBoostersUsed;
         tmpNumberOfBoostersUsed = value.NumberOfBoostersUsed;
-        if (tmpNumberOfBoostersUsed != (int)0)
+        if (tmpNumberOfBoostersUsed != 0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfBoostersUsed, dest);
         }
         int tmpNumberOfMovesUsed;
         tmpNumberOfMovesUsed = value.NumberOfMovesUsed;
-        if (tmpNumberOfMovesUsed != (int)0)
+        if (tmpNumberOfMovesUsed != 0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpNumberOfMovesUsed, dest);
         }
         int tmpAmountOfMoneySpent;
         tmpAmountOfMoneySpent = value.AmountOfMoneySpent;
-        if (tmpAmountOfMoneySpent != (int)0)
+        if (tmpAmountOfMoneySpent != 0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpAmountOfMoneySpent, dest);
         }
         int tmpTotalGamesPlayed;
         tmpTotalGamesPlayed = value.TotalGamesPlayed;
-        if (tmpTotalGamesPlayed != (int)0)
+        if (tmpTotalGamesPlayed != 0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
             ProtoWriter.WriteInt32(tmpTotalGamesPlayed, dest);
@@ -2190,35 +2190,35 @@ public sealed class CommandsSerializer : TypeModel
         }
         short tmpShots;
         tmpShots = value.Shots;
-        if (tmpShots != (short)0)
+        if (tmpShots != 0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpShots, dest);
         }
         short tmpPasses;
         tmpPasses = value.Passes;
-        if (tmpPasses != (short)0)
+        if (tmpPasses != 0)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpPasses, dest);
         }
         short tmpTacklesSuccess;
         tmpTacklesSuccess = value.TacklesSuccess;
-        if (tmpTacklesSuccess != (short)0)
+        if (tmpTacklesSuccess != 0)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesSuccess, dest);
         }
         short tmpTacklesFail;
         tmpTacklesFail = value.TacklesFail;
-        if (tmpTacklesFail != (short)0)
+        if (tmpTacklesFail != 0)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesFail, dest);
         }
         short tmpTacklesLostBall;
         tmpTacklesLostBall = value.TacklesLostBall;
-        if (tmpTacklesLostBall != (short)0)
+        if (tmpTacklesLostBall != 0)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpTacklesLostBall, dest);
@@ -2226,21 +2226,21 @@ public sealed class CommandsSerializer : TypeModel
         double tmpBallOwnedTime;
         tmpBallOwnedTime = value.BallOwnedTime;
         // Durations are fixed 8-byte doubles. A zero duration is omitted.
-        if (tmpBallOwnedTime != (double)0)
+        if (tmpBallOwnedTime != 0)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Fixed64, dest);
             ProtoWriter.WriteDouble(tmpBallOwnedTime, dest);
         }
         double tmpDefenceTime;
         tmpDefenceTime = value.DefenceTime;
-        if (tmpDefenceTime != (double)0)
+        if (tmpDefenceTime != 0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Fixed64, dest);
             ProtoWriter.WriteDouble(tmpDefenceTime, dest);
         }
         double tmpAttackTime;
         tmpAttackTime = value.AttackTime;
-        if (tmpAttackTime != (double)0)
+        if (tmpAttackTime != 0)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Fixed64, dest);
             ProtoWriter.WriteDouble(tmpAttackTime, dest);
@@ -2467,7 +2467,7 @@ public sealed class CommandsSerializer : TypeModel
         }
         short tmpPlayCount;
         tmpPlayCount = value.PlayCount;
-        if (tmpPlayCount != (short)0)
+        if (tmpPlayCount != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt16(tmpPlayCount, dest);
