@@ -188,84 +188,72 @@ public sealed class CommandsSerializer : TypeModel
                     // NoteObject before any of its contents are read. This way, reference tracking
                     // sees it as soon as it exists.
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     // ReadString is not expected to return null. The check only keeps a null from
                     // replacing an existing value.
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
-                        tmpUserId.UserId = tmpUserIdvalue;
+                        instance.UserId = tmpUserIdvalue;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpTeamName = instance;
                     string tmpTeamNamevalue = source.ReadString();
                     if (tmpTeamNamevalue != null)
                     {
-                        tmpTeamName.TeamName = tmpTeamNamevalue;
+                        instance.TeamName = tmpTeamNamevalue;
                     }
                     continue;
                 case 4:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpTeamDescription = instance;
                     string tmpTeamDescriptionvalue = source.ReadString();
                     if (tmpTeamDescriptionvalue != null)
                     {
-                        tmpTeamDescription.TeamDescription = tmpTeamDescriptionvalue;
+                        instance.TeamDescription = tmpTeamDescriptionvalue;
                     }
                     continue;
                 case 5:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpIconId = instance;
-                    tmpIconId.IconId = source.ReadInt16();
+                    instance.IconId = source.ReadInt16();
                     continue;
                 case 6:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpIconColor = instance;
-                    tmpIconColor.IconColor = source.ReadInt16();
+                    instance.IconColor = source.ReadInt16();
                     continue;
                 case 7:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpTokens = instance;
-                    tmpTokens.Tokens = source.ReadUInt32();
+                    instance.Tokens = source.ReadUInt32();
                     continue;
                 case 8:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpXp = instance;
-                    tmpXp.Xp = source.ReadUInt32();
+                    instance.Xp = source.ReadUInt32();
                     continue;
                 case 9:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpLevel = instance;
-                    tmpLevel.Level = source.ReadUInt16();
+                    instance.Level = source.ReadUInt16();
                     continue;
                 case 10:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpFootyCount = instance;
-                    tmpFootyCount.FootyCount = source.ReadUInt16();
+                    instance.FootyCount = source.ReadUInt16();
                     continue;
                 case 11:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpUserName = instance;
                     string tmpUserNamevalue = source.ReadString();
                     if (tmpUserNamevalue != null)
                     {
-                        tmpUserName.UserName = tmpUserNamevalue;
+                        instance.UserName = tmpUserNamevalue;
                     }
                     continue;
                 case 12:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpUserStats = instance;
                     // The existing nested stats object, if any, is passed in so that fields read
                     // from the stream merge into it instead of replacing it.
                     UserStatsProto tmpUserStatsinstance = instance.UserStats;
@@ -276,15 +264,14 @@ public sealed class CommandsSerializer : TypeModel
                     // out null and Read had to create the object.
                     if (tmpUserStatsisdone != null)
                     {
-                        tmpUserStats.UserStats = tmpUserStatsisdone;
+                        instance.UserStats = tmpUserStatsisdone;
                     }
                     continue;
                 case 13:
                     if (instance == null) { instance = new SaveCoreUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserCommand tmpUserFlags = instance;
                     // Map fields merge. Entries are added to the dictionary already on the
                     // instance, and a new dictionary is created only if there was none.
-                    Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
+                    Dictionary<string, bool> tmpUserFlagsinstance = instance.UserFlags;
                     Dictionary<string, bool> tmpUserFlags_lvalue = tmpUserFlagsinstance;
                     if (tmpUserFlagsinstance == null)
                     {
@@ -310,7 +297,7 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, bool> tmpUserFlagsisdone = (object)tmpUserFlags_lvalue == (object)tmpUserFlagsinstance ? null : tmpUserFlagsinstance;
                     if (tmpUserFlagsisdone != null)
                     {
-                        tmpUserFlags.UserFlags = tmpUserFlagsisdone;
+                        instance.UserFlags = tmpUserFlagsisdone;
                     }
                     continue;
                 // Unknown field numbers are skipped, so a newer sender can add fields without
@@ -383,26 +370,23 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCampaignsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCampaignsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
-                        tmpUsername.Username = tmpUsernamevalue;
+                        instance.Username = tmpUsernamevalue;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new SaveCampaignsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveCampaignsCommand tmpCampaigns = instance;
-                    Dictionary<string, CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, CampaignProto> tmpCampaignsinstance = instance.Campaigns;
                     Dictionary<string, CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
                     if (tmpCampaignsinstance == null)
                     {
@@ -425,7 +409,7 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
                     if (tmpCampaignsisdone != null)
                     {
-                        tmpCampaigns.Campaigns = tmpCampaignsisdone;
+                        instance.Campaigns = tmpCampaignsisdone;
                     }
                     continue;
                 default:
@@ -507,26 +491,23 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveSkillsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveSkillsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
-                        tmpUsername.Username = tmpUsernamevalue;
+                        instance.Username = tmpUsernamevalue;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveSkillsCommand tmpAbilities = instance;
-                    Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
+                    Dictionary<string, short> tmpAbilitiesinstance = instance.Abilities;
                     Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
                     if (tmpAbilitiesinstance == null)
                     {
@@ -546,13 +527,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
                     if (tmpAbilitiesisdone != null)
                     {
-                        tmpAbilities.Abilities = tmpAbilitiesisdone;
+                        instance.Abilities = tmpAbilitiesisdone;
                     }
                     continue;
                 case 4:
                     if (instance == null) { instance = new SaveSkillsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveSkillsCommand tmpSkills = instance;
-                    Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
+                    Dictionary<string, short> tmpSkillsinstance = instance.Skills;
                     Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
                     if (tmpSkillsinstance == null)
                     {
@@ -572,7 +552,7 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
                     if (tmpSkillsisdone != null)
                     {
-                        tmpSkills.Skills = tmpSkillsisdone;
+                        instance.Skills = tmpSkillsisdone;
                     }
                     continue;
                 default:
@@ -653,26 +633,23 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveStoreItemsCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveStoreItemsCommand tmpUsername = instance;
                     string tmpUsernamevalue = source.ReadString();
                     if (tmpUsernamevalue != null)
                     {
-                        tmpUsername.Username = tmpUsernamevalue;
+                        instance.Username = tmpUsernamevalue;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveStoreItemsCommand tmpInventoryItems = instance;
-                    Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
+                    Dictionary<string, short> tmpInventoryItemsinstance = instance.InventoryItems;
                     Dictionary<string, short> tmpInventoryItems_lvalue = tmpInventoryItemsinstance;
                     if (tmpInventoryItemsinstance == null)
                     {
@@ -692,13 +669,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
                     if (tmpInventoryItemsisdone != null)
                     {
-                        tmpInventoryItems.InventoryItems = tmpInventoryItemsisdone;
+                        instance.InventoryItems = tmpInventoryItemsisdone;
                     }
                     continue;
                 case 4:
                     if (instance == null) { instance = new SaveStoreItemsCommand(); ProtoReader.NoteObject(instance, source); }
-                    SaveStoreItemsCommand tmpEquippedItems = instance;
-                    Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
+                    Dictionary<string, short> tmpEquippedItemsinstance = instance.EquippedItems;
                     Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
                     if (tmpEquippedItemsinstance == null)
                     {
@@ -718,7 +694,7 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
                     if (tmpEquippedItemsisdone != null)
                     {
-                        tmpEquippedItems.EquippedItems = tmpEquippedItemsisdone;
+                        instance.EquippedItems = tmpEquippedItemsisdone;
                     }
                     continue;
                 default:
@@ -767,20 +743,18 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    GetUserCommand tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new GetUserCommand(); ProtoReader.NoteObject(instance, source); }
-                    GetUserCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
-                        tmpUserId.UserId = tmpUserIdvalue;
+                        instance.UserId = tmpUserIdvalue;
                     }
                     continue;
                 default:
@@ -1044,88 +1018,75 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpId = instance;
-                    tmpId.Id = source.ReadUInt64();
+                    instance.Id = source.ReadUInt64();
                     continue;
                 case 2:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpEmail = instance;
                     string tmpEmailvalue = source.ReadString();
                     if (tmpEmailvalue != null)
                     {
-                        tmpEmail.Email = tmpEmailvalue;
+                        instance.Email = tmpEmailvalue;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
-                        tmpUserId.UserId = tmpUserIdvalue;
+                        instance.UserId = tmpUserIdvalue;
                     }
                     continue;
                 case 4:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpCreatedAt = instance;
                     // DateTime is read back through the same BclHelpers sub-message format that
                     // the writer used.
-                    tmpCreatedAt.CreatedAt = BclHelpers.ReadDateTime(source);
+                    instance.CreatedAt = BclHelpers.ReadDateTime(source);
                     continue;
                 case 5:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpTeamName = instance;
                     string tmpTeamNamevalue = source.ReadString();
                     if (tmpTeamNamevalue != null)
                     {
-                        tmpTeamName.TeamName = tmpTeamNamevalue;
+                        instance.TeamName = tmpTeamNamevalue;
                     }
                     continue;
                 case 6:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpTeamDescription = instance;
                     string tmpTeamDescriptionvalue = source.ReadString();
                     if (tmpTeamDescriptionvalue != null)
                     {
-                        tmpTeamDescription.TeamDescription = tmpTeamDescriptionvalue;
+                        instance.TeamDescription = tmpTeamDescriptionvalue;
                     }
                     continue;
                 case 7:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpIconId = instance;
-                    tmpIconId.IconId = source.ReadInt16();
+                    instance.IconId = source.ReadInt16();
                     continue;
                 case 8:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpIconColor = instance;
-                    tmpIconColor.IconColor = source.ReadInt16();
+                    instance.IconColor = source.ReadInt16();
                     continue;
                 case 9:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpTokens = instance;
-                    tmpTokens.Tokens = source.ReadUInt32();
+                    instance.Tokens = source.ReadUInt32();
                     continue;
                 case 10:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpXp = instance;
-                    tmpXp.Xp = source.ReadUInt32();
+                    instance.Xp = source.ReadUInt32();
                     continue;
                 case 11:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpLevel = instance;
-                    tmpLevel.Level = source.ReadUInt16();
+                    instance.Level = source.ReadUInt16();
                     continue;
                 case 12:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpFootyCount = instance;
-                    tmpFootyCount.FootyCount = source.ReadUInt16();
+                    instance.FootyCount = source.ReadUInt16();
                     continue;
                 case 13:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpInventoryItems = instance;
                     // An existing InventoryItems dictionary is extended. If it already contains a
                     // key that arrives in the stream, Dictionary's Add throws.
-                    Dictionary<string, short> tmpInventoryItemsinstance = tmpInventoryItems.InventoryItems;
+                    Dictionary<string, short> tmpInventoryItemsinstance = instance.InventoryItems;
                     Dictionary<string, short> tmpInventoryItems_lvalue = tmpInventoryItemsinstance;
                     if (tmpInventoryItemsinstance == null)
                     {
@@ -1145,13 +1106,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
                     if (tmpInventoryItemsisdone != null)
                     {
-                        tmpInventoryItems.InventoryItems = tmpInventoryItemsisdone;
+                        instance.InventoryItems = tmpInventoryItemsisdone;
                     }
                     continue;
                 case 14:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpEquippedItems = instance;
-                    Dictionary<string, short> tmpEquippedItemsinstance = tmpEquippedItems.EquippedItems;
+                    Dictionary<string, short> tmpEquippedItemsinstance = instance.EquippedItems;
                     Dictionary<string, short> tmpEquippedItems_lvalue = tmpEquippedItemsinstance;
                     if (tmpEquippedItemsinstance == null)
                     {
@@ -1171,13 +1131,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
                     if (tmpEquippedItemsisdone != null)
                     {
-                        tmpEquippedItems.EquippedItems = tmpEquippedItemsisdone;
+                        instance.EquippedItems = tmpEquippedItemsisdone;
                     }
                     continue;
                 case 15:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpAbilities = instance;
-                    Dictionary<string, short> tmpAbilitiesinstance = tmpAbilities.Abilities;
+                    Dictionary<string, short> tmpAbilitiesinstance = instance.Abilities;
                     Dictionary<string, short> tmpAbilities_lvalue = tmpAbilitiesinstance;
                     if (tmpAbilitiesinstance == null)
                     {
@@ -1197,13 +1156,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
                     if (tmpAbilitiesisdone != null)
                     {
-                        tmpAbilities.Abilities = tmpAbilitiesisdone;
+                        instance.Abilities = tmpAbilitiesisdone;
                     }
                     continue;
                 case 16:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpSkills = instance;
-                    Dictionary<string, short> tmpSkillsinstance = tmpSkills.Skills;
+                    Dictionary<string, short> tmpSkillsinstance = instance.Skills;
                     Dictionary<string, short> tmpSkills_lvalue = tmpSkillsinstance;
                     if (tmpSkillsinstance == null)
                     {
@@ -1223,13 +1181,12 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
                     if (tmpSkillsisdone != null)
                     {
-                        tmpSkills.Skills = tmpSkillsisdone;
+                        instance.Skills = tmpSkillsisdone;
                     }
                     continue;
                 case 17:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpCampaigns = instance;
-                    Dictionary<string, CampaignProto> tmpCampaignsinstance = tmpCampaigns.Campaigns;
+                    Dictionary<string, CampaignProto> tmpCampaignsinstance = instance.Campaigns;
                     Dictionary<string, CampaignProto> tmpCampaigns_lvalue = tmpCampaignsinstance;
                     if (tmpCampaignsinstance == null)
                     {
@@ -1249,21 +1206,19 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
                     if (tmpCampaignsisdone != null)
                     {
-                        tmpCampaigns.Campaigns = tmpCampaignsisdone;
+                        instance.Campaigns = tmpCampaignsisdone;
                     }
                     continue;
                 case 18:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpUserName = instance;
                     string tmpUserNamevalue = source.ReadString();
                     if (tmpUserNamevalue != null)
                     {
-                        tmpUserName.UserName = tmpUserNamevalue;
+                        instance.UserName = tmpUserNamevalue;
                     }
                     continue;
                 case 19:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpUserStatsProto = instance;
                     // The stats object already on the instance, if any, is merged into rather than
                     // replaced.
                     UserStatsProto tmpUserStatsProtoinstance = instance.UserStatsProto;
@@ -1272,13 +1227,12 @@ public sealed class CommandsSerializer : TypeModel
                     ProtoReader.EndSubItem(tmpUserStatsProto_token, source);
                     if (tmpUserStatsProtoisdone != null)
                     {
-                        tmpUserStatsProto.UserStatsProto = tmpUserStatsProtoisdone;
+                        instance.UserStatsProto = tmpUserStatsProtoisdone;
                     }
                     continue;
                 case 20:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpUserFlags = instance;
-                    Dictionary<string, bool> tmpUserFlagsinstance = tmpUserFlags.UserFlags;
+                    Dictionary<string, bool> tmpUserFlagsinstance = instance.UserFlags;
                     Dictionary<string, bool> tmpUserFlags_lvalue = tmpUserFlagsinstance;
                     if (tmpUserFlagsinstance == null)
                     {
@@ -1298,12 +1252,11 @@ public sealed class CommandsSerializer : TypeModel
                     Dictionary<string, bool> tmpUserFlagsisdone = (object)tmpUserFlags_lvalue == (object)tmpUserFlagsinstance ? null : tmpUserFlagsinstance;
                     if (tmpUserFlagsisdone != null)
                     {
-                        tmpUserFlags.UserFlags = tmpUserFlagsisdone;
+                        instance.UserFlags = tmpUserFlagsisdone;
                     }
                     continue;
                 case 21:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpAchievements = instance;
                     // The same merge rule applies to the achievements sub-message.
                     UserAchievementsProto tmpAchievementsinstance = instance.Achievements;
                     SubItemToken tmpAchievements_token = ProtoReader.StartSubItem(source);
@@ -1311,18 +1264,16 @@ public sealed class CommandsSerializer : TypeModel
                     ProtoReader.EndSubItem(tmpAchievements_token, source);
                     if (tmpAchievementsisdone != null)
                     {
-                        tmpAchievements.Achievements = tmpAchievementsisdone;
+                        instance.Achievements = tmpAchievementsisdone;
                     }
                     continue;
                 case 22:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpTotalPlayTime = instance;
-                    tmpTotalPlayTime.TotalPlayTime = source.ReadUInt32();
+                    instance.TotalPlayTime = source.ReadUInt32();
                     continue;
                 case 23:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    GetUserResponse tmpPremiumTokens = instance;
-                    tmpPremiumTokens.PremiumTokens = source.ReadUInt32();
+                    instance.PremiumTokens = source.ReadUInt32();
                     continue;
                 default:
                     if (instance == null) { instance = new GetUserResponse(); ProtoReader.NoteObject(instance, source); }
@@ -1360,8 +1311,7 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
-                    SaveStoreItemsResponse tmpSyncTime = instance;
-                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    instance.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
                     if (instance == null) { instance = new SaveStoreItemsResponse(); ProtoReader.NoteObject(instance, source); }
@@ -1392,8 +1342,7 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
-                    SaveSkillsResponse tmpSyncTime = instance;
-                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    instance.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
                     if (instance == null) { instance = new SaveSkillsResponse(); ProtoReader.NoteObject(instance, source); }
@@ -1424,8 +1373,7 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
-                    SaveCoreUserResponse tmpSyncTime = instance;
-                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    instance.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
                     if (instance == null) { instance = new SaveCoreUserResponse(); ProtoReader.NoteObject(instance, source); }
@@ -1456,8 +1404,7 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
-                    SaveCampaignsResponse tmpSyncTime = instance;
-                    tmpSyncTime.SyncTime = BclHelpers.ReadDateTime(source);
+                    instance.SyncTime = BclHelpers.ReadDateTime(source);
                     continue;
                 default:
                     if (instance == null) { instance = new SaveCampaignsResponse(); ProtoReader.NoteObject(instance, source); }
@@ -1530,41 +1477,37 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    GameStatsEntryCommand tmpUserId = instance;
                     string tmpUserIdvalue = source.ReadString();
                     if (tmpUserIdvalue != null)
                     {
-                        tmpUserId.UserId = tmpUserIdvalue;
+                        instance.UserId = tmpUserIdvalue;
                     }
                     continue;
                 case 2:
                     if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    GameStatsEntryCommand tmpCampaignId = instance;
                     // The Guid is read back through BclHelpers in the same format the writer used.
-                    tmpCampaignId.CampaignId = BclHelpers.ReadGuid(source);
+                    instance.CampaignId = BclHelpers.ReadGuid(source);
                     continue;
                 case 3:
                     if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    GameStatsEntryCommand tmpPlayerOneStats = instance;
                     SaveGameStats tmpPlayerOneStatsinstance = instance.PlayerOneStats;
                     SubItemToken tmpPlayerOneStats_token = ProtoReader.StartSubItem(source);
                     SaveGameStats tmpPlayerOneStatsisdone = Read(tmpPlayerOneStatsinstance, source);
                     ProtoReader.EndSubItem(tmpPlayerOneStats_token, source);
                     if (tmpPlayerOneStatsisdone != null)
                     {
-                        tmpPlayerOneStats.PlayerOneStats = tmpPlayerOneStatsisdone;
+                        instance.PlayerOneStats = tmpPlayerOneStatsisdone;
                     }
                     continue;
                 case 4:
                     if (instance == null) { instance = new GameStatsEntryCommand(); ProtoReader.NoteObject(instance, source); }
-                    GameStatsEntryCommand tmpPlayerTwoStats = instance;
                     SaveGameStats tmpPlayerTwoStatsinstance = instance.PlayerTwoStats;
                     SubItemToken tmpPlayerTwoStats_token = ProtoReader.StartSubItem(source);
                     SaveGameStats tmpPlayerTwoStatsisdone = Read(tmpPlayerTwoStatsinstance, source);
                     ProtoReader.EndSubItem(tmpPlayerTwoStats_token, source);
                     if (tmpPlayerTwoStatsisdone != null)
                     {
-                        tmpPlayerTwoStats.PlayerTwoStats = tmpPlayerTwoStatsisdone;
+                        instance.PlayerTwoStats = tmpPlayerTwoStatsisdone;
                     }
                     continue;
                 default:
@@ -1761,93 +1704,75 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpDefence = instance;
-                    tmpDefence.Defence = source.ReadSingle();
+                    instance.Defence = source.ReadSingle();
                     continue;
                 case 2:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpMovement = instance;
-                    tmpMovement.Movement = source.ReadSingle();
+                    instance.Movement = source.ReadSingle();
                     continue;
                 case 3:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpAttack = instance;
-                    tmpAttack.Attack = source.ReadSingle();
+                    instance.Attack = source.ReadSingle();
                     continue;
                 case 4:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpPassing = instance;
-                    tmpPassing.Passing = source.ReadSingle();
+                    instance.Passing = source.ReadSingle();
                     continue;
                 case 5:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpDefenceCalculated = instance;
-                    tmpDefenceCalculated.DefenceCalculated = source.ReadSingle();
+                    instance.DefenceCalculated = source.ReadSingle();
                     continue;
                 case 6:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpMovementCalculated = instance;
-                    tmpMovementCalculated.MovementCalculated = source.ReadSingle();
+                    instance.MovementCalculated = source.ReadSingle();
                     continue;
                 case 7:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpAttackCalculated = instance;
-                    tmpAttackCalculated.AttackCalculated = source.ReadSingle();
+                    instance.AttackCalculated = source.ReadSingle();
                     continue;
                 case 8:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpPassingCalculated = instance;
-                    tmpPassingCalculated.PassingCalculated = source.ReadSingle();
+                    instance.PassingCalculated = source.ReadSingle();
                     continue;
                 case 9:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpDefencePercent = instance;
-                    tmpDefencePercent.DefencePercent = source.ReadSingle();
+                    instance.DefencePercent = source.ReadSingle();
                     continue;
                 case 10:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpMovementPercent = instance;
-                    tmpMovementPercent.MovementPercent = source.ReadSingle();
+                    instance.MovementPercent = source.ReadSingle();
                     continue;
                 case 11:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpAttackPercent = instance;
-                    tmpAttackPercent.AttackPercent = source.ReadSingle();
+                    instance.AttackPercent = source.ReadSingle();
                     continue;
                 case 12:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpPassingPercent = instance;
-                    tmpPassingPercent.PassingPercent = source.ReadSingle();
+                    instance.PassingPercent = source.ReadSingle();
                     continue;
                 case 13:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatTackleAttack = instance;
-                    tmpSubStatTackleAttack.SubStatTackleAttack = source.ReadSingle();
+                    instance.SubStatTackleAttack = source.ReadSingle();
                     continue;
                 case 14:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatTackleDefend = instance;
-                    tmpSubStatTackleDefend.SubStatTackleDefend = source.ReadSingle();
+                    instance.SubStatTackleDefend = source.ReadSingle();
                     continue;
                 case 15:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatSaveChance = instance;
-                    tmpSubStatSaveChance.SubStatSaveChance = source.ReadSingle();
+                    instance.SubStatSaveChance = source.ReadSingle();
                     continue;
                 case 16:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatScoreChance = instance;
-                    tmpSubStatScoreChance.SubStatScoreChance = source.ReadSingle();
+                    instance.SubStatScoreChance = source.ReadSingle();
                     continue;
                 case 17:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatMoveSpeed = instance;
-                    tmpSubStatMoveSpeed.SubStatMoveSpeed = source.ReadSingle();
+                    instance.SubStatMoveSpeed = source.ReadSingle();
                     continue;
                 case 18:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserStatsProto tmpSubStatPassSuccessChance = instance;
-                    tmpSubStatPassSuccessChance.SubStatPassSuccessChance = source.ReadSingle();
+                    instance.SubStatPassSuccessChance = source.ReadSingle();
                     continue;
                 default:
                     if (instance == null) { instance = new UserStatsProto(); ProtoReader.NoteObject(instance, source); }
@@ -2108,43 +2033,35 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfGoals = instance;
-                    tmpNumberOfGoals.NumberOfGoals = source.ReadInt32();
+                    instance.NumberOfGoals = source.ReadInt32();
                     continue;
                 case 2:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfTackles = instance;
-                    tmpNumberOfTackles.NumberOfTackles = source.ReadInt32();
+                    instance.NumberOfTackles = source.ReadInt32();
                     continue;
                 case 3:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfPasses = instance;
-                    tmpNumberOfPasses.NumberOfPasses = source.ReadInt32();
+                    instance.NumberOfPasses = source.ReadInt32();
                     continue;
                 case 4:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfGamesWon = instance;
-                    tmpNumberOfGamesWon.NumberOfGamesWon = source.ReadInt32();
+                    instance.NumberOfGamesWon = source.ReadInt32();
                     continue;
                 case 5:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfBoostersUsed = instance;
-                    tmpNumberOfBoostersUsed.NumberOfBoostersUsed = source.ReadInt32();
+                    instance.NumberOfBoostersUsed = source.ReadInt32();
                     continue;
                 case 6:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpNumberOfMovesUsed = instance;
-                    tmpNumberOfMovesUsed.NumberOfMovesUsed = source.ReadInt32();
+                    instance.NumberOfMovesUsed = source.ReadInt32();
                     continue;
                 case 7:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpAmountOfMoneySpent = instance;
-                    tmpAmountOfMoneySpent.AmountOfMoneySpent = source.ReadInt32();
+                    instance.AmountOfMoneySpent = source.ReadInt32();
                     continue;
                 case 8:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
-                    UserAchievementsProto tmpTotalGamesPlayed = instance;
-                    tmpTotalGamesPlayed.TotalGamesPlayed = source.ReadInt32();
+                    instance.TotalGamesPlayed = source.ReadInt32();
                     continue;
                 default:
                     if (instance == null) { instance = new UserAchievementsProto(); ProtoReader.NoteObject(instance, source); }
@@ -2302,13 +2219,11 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpIsAi = instance;
-                    tmpIsAi.IsAi = source.ReadBoolean();
+                    instance.IsAi = source.ReadBoolean();
                     continue;
                 case 2:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpGoals = instance;
-                    List<short> tmpGoalsinstance = tmpGoals.Goals;
+                    List<short> tmpGoalsinstance = instance.Goals;
                     List<short> tmpGoals_lvalue = tmpGoalsinstance;
                     if (tmpGoalsinstance == null)
                     {
@@ -2342,53 +2257,44 @@ public sealed class CommandsSerializer : TypeModel
                     List<short> tmpGoalsisdone = (object)tmpGoals_lvalue == (object)tmpGoalsinstance ? null : tmpGoalsinstance;
                     if (tmpGoalsisdone != null)
                     {
-                        tmpGoals.Goals = tmpGoalsisdone;
+                        instance.Goals = tmpGoalsisdone;
                     }
                     continue;
                 case 3:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpShots = instance;
-                    tmpShots.Shots = source.ReadInt16();
+                    instance.Shots = source.ReadInt16();
                     continue;
                 case 4:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpPasses = instance;
-                    tmpPasses.Passes = source.ReadInt16();
+                    instance.Passes = source.ReadInt16();
                     continue;
                 case 5:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpTacklesSuccess = instance;
-                    tmpTacklesSuccess.TacklesSuccess = source.ReadInt16();
+                    instance.TacklesSuccess = source.ReadInt16();
                     continue;
                 case 6:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpTacklesFail = instance;
-                    tmpTacklesFail.TacklesFail = source.ReadInt16();
+                    instance.TacklesFail = source.ReadInt16();
                     continue;
                 case 7:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpTacklesLostBall = instance;
-                    tmpTacklesLostBall.TacklesLostBall = source.ReadInt16();
+                    instance.TacklesLostBall = source.ReadInt16();
                     continue;
                 case 8:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpBallOwnedTime = instance;
-                    tmpBallOwnedTime.BallOwnedTime = source.ReadDouble();
+                    instance.BallOwnedTime = source.ReadDouble();
                     continue;
                 case 9:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpDefenceTime = instance;
-                    tmpDefenceTime.DefenceTime = source.ReadDouble();
+                    instance.DefenceTime = source.ReadDouble();
                     continue;
                 case 10:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpAttackTime = instance;
-                    tmpAttackTime.AttackTime = source.ReadDouble();
+                    instance.AttackTime = source.ReadDouble();
                     continue;
                 case 11:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpSpecialMovesUsed = instance;
-                    List<string> tmpSpecialMovesUsedinstance = tmpSpecialMovesUsed.SpecialMovesUsed;
+                    List<string> tmpSpecialMovesUsedinstance = instance.SpecialMovesUsed;
                     List<string> tmpSpecialMovesUsed_lvalue = tmpSpecialMovesUsedinstance;
                     if (tmpSpecialMovesUsedinstance == null)
                     {
@@ -2404,13 +2310,12 @@ public sealed class CommandsSerializer : TypeModel
                     List<string> tmpSpecialMovesUsedisdone = (object)tmpSpecialMovesUsed_lvalue == (object)tmpSpecialMovesUsedinstance ? null : tmpSpecialMovesUsedinstance;
                     if (tmpSpecialMovesUsedisdone != null)
                     {
-                        tmpSpecialMovesUsed.SpecialMovesUsed = tmpSpecialMovesUsedisdone;
+                        instance.SpecialMovesUsed = tmpSpecialMovesUsedisdone;
                     }
                     continue;
                 case 12:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpBoostersUsed = instance;
-                    List<string> tmpBoostersUsedinstance = tmpBoostersUsed.BoostersUsed;
+                    List<string> tmpBoostersUsedinstance = instance.BoostersUsed;
                     List<string> tmpBoostersUsed_lvalue = tmpBoostersUsedinstance;
                     if (tmpBoostersUsedinstance == null)
                     {
@@ -2424,13 +2329,12 @@ public sealed class CommandsSerializer : TypeModel
                     List<string> tmpBoostersUsedisdone = (object)tmpBoostersUsed_lvalue == (object)tmpBoostersUsedinstance ? null : tmpBoostersUsedinstance;
                     if (tmpBoostersUsedisdone != null)
                     {
-                        tmpBoostersUsed.BoostersUsed = tmpBoostersUsedisdone;
+                        instance.BoostersUsed = tmpBoostersUsedisdone;
                     }
                     continue;
                 case 13:
                     if (instance == null) { instance = new SaveGameStats(); ProtoReader.NoteObject(instance, source); }
-                    SaveGameStats tmpSpecialShotsUsed = instance;
-                    List<string> tmpSpecialShotsUsedinstance = tmpSpecialShotsUsed.SpecialShotsUsed;
+                    List<string> tmpSpecialShotsUsedinstance = instance.SpecialShotsUsed;
                     List<string> tmpSpecialShotsUsed_lvalue = tmpSpecialShotsUsedinstance;
                     if (tmpSpecialShotsUsedinstance == null)
                     {
@@ -2444,7 +2348,7 @@ public sealed class CommandsSerializer : TypeModel
                     List<string> tmpSpecialShotsUsedisdone = (object)tmpSpecialShotsUsed_lvalue == (object)tmpSpecialShotsUsedinstance ? null : tmpSpecialShotsUsedinstance;
                     if (tmpSpecialShotsUsedisdone != null)
                     {
-                        tmpSpecialShotsUsed.SpecialShotsUsed = tmpSpecialShotsUsedisdone;
+                        instance.SpecialShotsUsed = tmpSpecialShotsUsedisdone;
                     }
                     continue;
                 default:
@@ -2499,13 +2403,11 @@ public sealed class CommandsSerializer : TypeModel
             {
                 case 1:
                     if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
-                    CampaignProto tmpPlayCount = instance;
-                    tmpPlayCount.PlayCount = source.ReadInt16();
+                    instance.PlayCount = source.ReadInt16();
                     continue;
                 case 2:
                     if (instance == null) { instance = new CampaignProto(); ProtoReader.NoteObject(instance, source); }
-                    CampaignProto tmpSubObjectives = instance;
-                    List<string> tmpSubObjectivesinstance = tmpSubObjectives.SubObjectives;
+                    List<string> tmpSubObjectivesinstance = instance.SubObjectives;
                     List<string> tmpSubObjectives_lvalue = tmpSubObjectivesinstance;
                     if (tmpSubObjectivesinstance == null)
                     {
@@ -2519,7 +2421,7 @@ public sealed class CommandsSerializer : TypeModel
                     List<string> tmpSubObjectivesisdone = (object)tmpSubObjectives_lvalue == (object)tmpSubObjectivesinstance ? null : tmpSubObjectivesinstance;
                     if (tmpSubObjectivesisdone != null)
                     {
-                        tmpSubObjectives.SubObjectives = tmpSubObjectivesisdone;
+                        instance.SubObjectives = tmpSubObjectivesisdone;
                     }
                     continue;
                 default:
