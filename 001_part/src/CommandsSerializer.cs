@@ -282,15 +282,12 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpUserFlags_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, bool> tmpUserFlags_item = tmpUserFlagsinstance;
-                        KeyValuePair<string, bool> tmpUserFlagsorig_item = default(KeyValuePair<string, bool>);
-                        KeyValuePair<string, bool> tmpUserFlagsinstance_item = tmpUserFlagsorig_item;
                         SubItemToken tmpUserFlags_token = ProtoReader.StartSubItem(source);
                         // Each entry starts from a default pair, so a missing key field leaves the
                         // key null.
-                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(tmpUserFlagsinstance_item, source);
+                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(default(KeyValuePair<string, bool>), source);
                         ProtoReader.EndSubItem(tmpUserFlags_token, source);
-                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlags_item).Add(tmpUserFlagsisdone_item);
+                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlagsinstance).Add(tmpUserFlagsisdone_item);
                     } while (source.TryReadFieldHeader(tmpUserFlags_fieldNumber));
                     // The property is reassigned only when a new dictionary had to be created.
                     // When it existed already, the entries went straight into it.
@@ -395,13 +392,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpCampaigns_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
-                        KeyValuePair<string, CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, CampaignProto>);
-                        KeyValuePair<string, CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
                         SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(default(KeyValuePair<string, CampaignProto>), source);
                         ProtoReader.EndSubItem(tmpCampaigns_token, source);
-                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaignsinstance).Add(tmpCampaignsisdone_item);
                     } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
                     // The reference comparison tells apart the two cases, "existing dictionary
                     // filled in place" and "new dictionary created". Only the second needs the
@@ -516,13 +510,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpAbilities_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpAbilities_item = tmpAbilitiesinstance;
-                        KeyValuePair<string, short> tmpAbilitiesorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpAbilitiesinstance_item = tmpAbilitiesorig_item;
                         SubItemToken tmpAbilities_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(tmpAbilitiesinstance_item, source);
+                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpAbilities_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpAbilities_item).Add(tmpAbilitiesisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpAbilitiesinstance).Add(tmpAbilitiesisdone_item);
                     } while (source.TryReadFieldHeader(tmpAbilities_fieldNumber));
                     Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
                     if (tmpAbilitiesisdone != null)
@@ -541,13 +532,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpSkills_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpSkills_item = tmpSkillsinstance;
-                        KeyValuePair<string, short> tmpSkillsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpSkillsinstance_item = tmpSkillsorig_item;
                         SubItemToken tmpSkills_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(tmpSkillsinstance_item, source);
+                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpSkills_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpSkills_item).Add(tmpSkillsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpSkillsinstance).Add(tmpSkillsisdone_item);
                     } while (source.TryReadFieldHeader(tmpSkills_fieldNumber));
                     Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
                     if (tmpSkillsisdone != null)
@@ -658,13 +646,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpInventoryItems_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpInventoryItems_item = tmpInventoryItemsinstance;
-                        KeyValuePair<string, short> tmpInventoryItemsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpInventoryItemsinstance_item = tmpInventoryItemsorig_item;
                         SubItemToken tmpInventoryItems_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(tmpInventoryItemsinstance_item, source);
+                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpInventoryItems_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItems_item).Add(tmpInventoryItemsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItemsinstance).Add(tmpInventoryItemsisdone_item);
                     } while (source.TryReadFieldHeader(tmpInventoryItems_fieldNumber));
                     Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
                     if (tmpInventoryItemsisdone != null)
@@ -683,13 +668,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpEquippedItems_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpEquippedItems_item = tmpEquippedItemsinstance;
-                        KeyValuePair<string, short> tmpEquippedItemsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpEquippedItemsinstance_item = tmpEquippedItemsorig_item;
                         SubItemToken tmpEquippedItems_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(tmpEquippedItemsinstance_item, source);
+                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpEquippedItems_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItems_item).Add(tmpEquippedItemsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItemsinstance).Add(tmpEquippedItemsisdone_item);
                     } while (source.TryReadFieldHeader(tmpEquippedItems_fieldNumber));
                     Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
                     if (tmpEquippedItemsisdone != null)
@@ -1095,13 +1077,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpInventoryItems_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpInventoryItems_item = tmpInventoryItemsinstance;
-                        KeyValuePair<string, short> tmpInventoryItemsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpInventoryItemsinstance_item = tmpInventoryItemsorig_item;
                         SubItemToken tmpInventoryItems_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(tmpInventoryItemsinstance_item, source);
+                        KeyValuePair<string, short> tmpInventoryItemsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpInventoryItems_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItems_item).Add(tmpInventoryItemsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpInventoryItemsinstance).Add(tmpInventoryItemsisdone_item);
                     } while (source.TryReadFieldHeader(tmpInventoryItems_fieldNumber));
                     Dictionary<string, short> tmpInventoryItemsisdone = (object)tmpInventoryItems_lvalue == (object)tmpInventoryItemsinstance ? null : tmpInventoryItemsinstance;
                     if (tmpInventoryItemsisdone != null)
@@ -1120,13 +1099,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpEquippedItems_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpEquippedItems_item = tmpEquippedItemsinstance;
-                        KeyValuePair<string, short> tmpEquippedItemsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpEquippedItemsinstance_item = tmpEquippedItemsorig_item;
                         SubItemToken tmpEquippedItems_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(tmpEquippedItemsinstance_item, source);
+                        KeyValuePair<string, short> tmpEquippedItemsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpEquippedItems_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItems_item).Add(tmpEquippedItemsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpEquippedItemsinstance).Add(tmpEquippedItemsisdone_item);
                     } while (source.TryReadFieldHeader(tmpEquippedItems_fieldNumber));
                     Dictionary<string, short> tmpEquippedItemsisdone = (object)tmpEquippedItems_lvalue == (object)tmpEquippedItemsinstance ? null : tmpEquippedItemsinstance;
                     if (tmpEquippedItemsisdone != null)
@@ -1145,13 +1121,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpAbilities_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpAbilities_item = tmpAbilitiesinstance;
-                        KeyValuePair<string, short> tmpAbilitiesorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpAbilitiesinstance_item = tmpAbilitiesorig_item;
                         SubItemToken tmpAbilities_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(tmpAbilitiesinstance_item, source);
+                        KeyValuePair<string, short> tmpAbilitiesisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpAbilities_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpAbilities_item).Add(tmpAbilitiesisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpAbilitiesinstance).Add(tmpAbilitiesisdone_item);
                     } while (source.TryReadFieldHeader(tmpAbilities_fieldNumber));
                     Dictionary<string, short> tmpAbilitiesisdone = (object)tmpAbilities_lvalue == (object)tmpAbilitiesinstance ? null : tmpAbilitiesinstance;
                     if (tmpAbilitiesisdone != null)
@@ -1170,13 +1143,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpSkills_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, short> tmpSkills_item = tmpSkillsinstance;
-                        KeyValuePair<string, short> tmpSkillsorig_item = default(KeyValuePair<string, short>);
-                        KeyValuePair<string, short> tmpSkillsinstance_item = tmpSkillsorig_item;
                         SubItemToken tmpSkills_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(tmpSkillsinstance_item, source);
+                        KeyValuePair<string, short> tmpSkillsisdone_item = Read(default(KeyValuePair<string, short>), source);
                         ProtoReader.EndSubItem(tmpSkills_token, source);
-                        ((ICollection<KeyValuePair<string, short>>)tmpSkills_item).Add(tmpSkillsisdone_item);
+                        ((ICollection<KeyValuePair<string, short>>)tmpSkillsinstance).Add(tmpSkillsisdone_item);
                     } while (source.TryReadFieldHeader(tmpSkills_fieldNumber));
                     Dictionary<string, short> tmpSkillsisdone = (object)tmpSkills_lvalue == (object)tmpSkillsinstance ? null : tmpSkillsinstance;
                     if (tmpSkillsisdone != null)
@@ -1195,13 +1165,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpCampaigns_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, CampaignProto> tmpCampaigns_item = tmpCampaignsinstance;
-                        KeyValuePair<string, CampaignProto> tmpCampaignsorig_item = default(KeyValuePair<string, CampaignProto>);
-                        KeyValuePair<string, CampaignProto> tmpCampaignsinstance_item = tmpCampaignsorig_item;
                         SubItemToken tmpCampaigns_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(tmpCampaignsinstance_item, source);
+                        KeyValuePair<string, CampaignProto> tmpCampaignsisdone_item = Read(default(KeyValuePair<string, CampaignProto>), source);
                         ProtoReader.EndSubItem(tmpCampaigns_token, source);
-                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaigns_item).Add(tmpCampaignsisdone_item);
+                        ((ICollection<KeyValuePair<string, CampaignProto>>)tmpCampaignsinstance).Add(tmpCampaignsisdone_item);
                     } while (source.TryReadFieldHeader(tmpCampaigns_fieldNumber));
                     Dictionary<string, CampaignProto> tmpCampaignsisdone = (object)tmpCampaigns_lvalue == (object)tmpCampaignsinstance ? null : tmpCampaignsinstance;
                     if (tmpCampaignsisdone != null)
@@ -1241,13 +1208,10 @@ public sealed class CommandsSerializer : TypeModel
                     int tmpUserFlags_fieldNumber = source.FieldNumber;
                     do
                     {
-                        Dictionary<string, bool> tmpUserFlags_item = tmpUserFlagsinstance;
-                        KeyValuePair<string, bool> tmpUserFlagsorig_item = default(KeyValuePair<string, bool>);
-                        KeyValuePair<string, bool> tmpUserFlagsinstance_item = tmpUserFlagsorig_item;
                         SubItemToken tmpUserFlags_token = ProtoReader.StartSubItem(source);
-                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(tmpUserFlagsinstance_item, source);
+                        KeyValuePair<string, bool> tmpUserFlagsisdone_item = Read(default(KeyValuePair<string, bool>), source);
                         ProtoReader.EndSubItem(tmpUserFlags_token, source);
-                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlags_item).Add(tmpUserFlagsisdone_item);
+                        ((ICollection<KeyValuePair<string, bool>>)tmpUserFlagsinstance).Add(tmpUserFlagsisdone_item);
                     } while (source.TryReadFieldHeader(tmpUserFlags_fieldNumber));
                     Dictionary<string, bool> tmpUserFlagsisdone = (object)tmpUserFlags_lvalue == (object)tmpUserFlagsinstance ? null : tmpUserFlagsinstance;
                     if (tmpUserFlagsisdone != null)
