@@ -2510,11 +2510,11 @@ public sealed class CommandsSerializer : TypeModel
             case 13:
                 // The map-entry structs cannot be cast from a null object, so these helpers
                 // substitute a default pair instead.
-                return _13(value, source);
+                return ReadBoolEntry(value, source);
             case 14:
-                return _14(value, source);
+                return ReadCampaignEntry(value, source);
             case 15:
-                return _15(value, source);
+                return ReadShortEntry(value, source);
             case 16:
                 return Read((UserAchievementsProto)value, source);
             case 17:
@@ -2529,7 +2529,7 @@ public sealed class CommandsSerializer : TypeModel
     /// A boxed pair is merged from its current key and value, while null starts from an empty pair
     /// with a null key and a default value.
     /// </summary>
-    internal static object _13(object value, ProtoReader source)
+    internal static object ReadBoolEntry(object value, ProtoReader source)
     {
         if (value != null)
         {
@@ -2537,7 +2537,7 @@ public sealed class CommandsSerializer : TypeModel
         }
         return Read(default(KeyValuePair<string, bool>), source);
     }
-    internal static object _14(object value, ProtoReader source)
+    internal static object ReadCampaignEntry(object value, ProtoReader source)
     {
         if (value != null)
         {
@@ -2545,7 +2545,7 @@ public sealed class CommandsSerializer : TypeModel
         }
         return Read(default(KeyValuePair<string, CampaignProto>), source);
     }
-    internal static object _15(object value, ProtoReader source)
+    internal static object ReadShortEntry(object value, ProtoReader source)
     {
         if (value != null)
         {
