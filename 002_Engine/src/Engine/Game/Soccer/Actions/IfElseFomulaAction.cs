@@ -140,7 +140,7 @@ namespace Engine.Game.Soccer.Actions
 					_returnType = ReturnType.Continue;
 					break;
 				case "Go To":
-					_returnType = (ReturnType)(100 + SuccessGoToIndex);
+					_returnType = ReturnType.ExecuteSpecific + SuccessGoToIndex;
 					break;
 				case "Run AI Behaviour":
 					SuccessActorVariable = variables.GetVariables().GetActorVariable(SuccessActorVariable.Id);
@@ -157,7 +157,7 @@ namespace Engine.Game.Soccer.Actions
 
 					if(!SuccessWaitForAbilityOrBehaviour  && !SuccessExit && SuccessOptionalGoToIndex)
 					{
-						_returnType= (ReturnType)(100 + SuccessGoToIndex);
+						_returnType= ReturnType.ExecuteSpecific + SuccessGoToIndex;
 					}
 					else if (!SuccessWaitForAbilityOrBehaviour && !SuccessExit)
 					{
@@ -177,7 +177,7 @@ namespace Engine.Game.Soccer.Actions
 					
 					if(!SuccessWaitForAbilityOrBehaviour  && !SuccessExit && SuccessOptionalGoToIndex)
 					{
-						_returnType= (ReturnType)(100 + SuccessGoToIndex);
+						_returnType= ReturnType.ExecuteSpecific + SuccessGoToIndex;
 					} else if (!SuccessWaitForAbilityOrBehaviour && !SuccessExit)
 					{
 						_returnType= ReturnType.Continue;
@@ -244,7 +244,7 @@ namespace Engine.Game.Soccer.Actions
 					_returnType = ReturnType.Continue;
 					break;
 				case "Go To":
-					_returnType = (ReturnType)(100 + FailureGoToIndex);
+					_returnType = ReturnType.ExecuteSpecific + FailureGoToIndex;
 					break;
 				case "Run AI Behaviour":
 					FailureActorVariable = variables.GetVariables().GetActorVariable(FailureActorVariable.Id);
@@ -261,7 +261,7 @@ namespace Engine.Game.Soccer.Actions
 
 					if(!FailureWaitForAbilityOrBehaviour  && !FailureExit && FailureOptionalGoToIndex)
 					{
-						_returnType= (ReturnType)(100 + FailureGoToIndex);
+						_returnType= ReturnType.ExecuteSpecific + FailureGoToIndex;
 					} else if (!FailureWaitForAbilityOrBehaviour && !FailureExit)
 					{
 						_returnType= ReturnType.Continue;
@@ -279,7 +279,7 @@ namespace Engine.Game.Soccer.Actions
 					
 					if(!FailureWaitForAbilityOrBehaviour  && !FailureExit && FailureOptionalGoToIndex)
 					{
-						_returnType= (ReturnType)(100 + FailureGoToIndex);
+						_returnType= ReturnType.ExecuteSpecific + FailureGoToIndex;
 					} else if (!FailureWaitForAbilityOrBehaviour && !FailureExit)
 					{
 						_returnType= ReturnType.Continue;

@@ -32,7 +32,7 @@ namespace Engine.Game.Soccer.Actions {
                             case IsNullVariableOptions.Exit:
                                 return ReturnType.Exit;
                             case IsNullVariableOptions.SpecificAction:
-                                return (ReturnType) (100 + MoveToAction);
+                                return ReturnType.ExecuteSpecific + MoveToAction;
                         }
                     }
                     break;
@@ -45,7 +45,7 @@ namespace Engine.Game.Soccer.Actions {
                             case IsNullVariableOptions.Exit:
                                 return ReturnType.Exit;
                             case IsNullVariableOptions.SpecificAction:
-                                return (ReturnType)(100 + MoveToAction);
+                                return ReturnType.ExecuteSpecific + MoveToAction;
                         }
                     }
                     break;

@@ -187,7 +187,7 @@ namespace Engine.Game.Soccer.Actors
             {
                 DoRecieveBall();
             }
-            else if (ControlState == 0 && Data.UnitType != UnitType.Keeper)
+            else if (ControlState == UnitControlState.AIControl && Data.UnitType != UnitType.Keeper)
             {   
                 if (Match.MatchStatus == MatchStatus.Running)
                 {
@@ -375,7 +375,7 @@ namespace Engine.Game.Soccer.Actors
 
             if (Team.AI) return;
 
-            if (ControlState == 0) return;
+            if (ControlState == UnitControlState.AIControl) return;
 
             if (IsChargingShot && GetBall() == null)
             {
