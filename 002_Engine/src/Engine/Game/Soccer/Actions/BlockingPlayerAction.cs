@@ -28,7 +28,7 @@ namespace Engine.Game.Soccer.Actions
                 return ReturnType.Continue;
             }
             int layerMask = Mask.value;
-            var direction = actor.Engine.Ball.transform.position;
+            var origin = actor.Engine.Ball.transform.position;
             Vector3 dirVector = Vector3.zero;
             float distance =0;
             if (UseTarget) {
@@ -38,10 +38,10 @@ namespace Engine.Game.Soccer.Actions
                 dirVector = Vector3Target.Value - actor.Engine.Ball.transform.position;
                 distance = Vector3.Distance(actor.Engine.Ball.transform.position,Vector3Target.Value)+5f;
             }
-            var radius = Vector3.Angle(dirVector, actor.Engine.Ball.transform.forward);
+            var angle = Vector3.Angle(dirVector, actor.Engine.Ball.transform.forward);
             Debug.DrawRay (actor.Pos (), dirVector, Color.blue, 35f);
             var hit = new RaycastHit();
-            if (Physics.Raycast(direction, dirVector, out hit, distance, layerMask))
+            if (Physics.Raycast(origin, dirVector, out hit, distance, layerMask))
             {
                 if ((hit.transform.GetComponent<FieldPlayerActor>() != null && hit.transform.GetComponent<FieldPlayerActor>() != target && hit.transform.GetComponent<FieldPlayerActor>().Team != actor.Team) ||
                     (hit.transform.GetComponent<PlayerBodyZone>() != null && hit.transform.GetComponent<PlayerBodyZone>().Actor != target && hit.transform.GetComponent<PlayerBodyZone>().Actor.Team != actor.Team)) {

@@ -134,7 +134,7 @@ namespace Engine.Game.Soccer.States
                 var heading = _targetActor.Pos() - actor.Pos();
                 var forward = actor.transform.forward;
 
-                var dot = Vector3.Angle(heading, forward);
+                var angle = Vector3.Angle(heading, forward);
 
                 Ability ability = null;
                 _waiting = true;
@@ -148,7 +148,7 @@ namespace Engine.Game.Soccer.States
                     actor.Match.MatchResult.PlayerTwoStats.Passes++;
                 }
                 
-                if (dot < ForwardPassAngle)
+                if (angle < ForwardPassAngle)
                 {
                     ability = _targetActor.Engine.AbilityFactory.GetActorAbility(_targetActor, PassForward);
                     if (ability != null)

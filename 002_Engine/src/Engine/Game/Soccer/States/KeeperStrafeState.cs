@@ -257,10 +257,10 @@ namespace Engine.Game.Soccer.States
             {
                 Vector3 rHandPos = _actor.RightBallHandBone.transform.position;
                 Vector3 lHandPos = _actor.LeftBallHandBone.transform.position;
-                float distanceRight = Vector3.Distance(lHandPos, actor.Engine.Ball.Pos());
-                float distanceLeft = Vector3.Distance(rHandPos, actor.Engine.Ball.Pos());
+                float distanceLeftHand = Vector3.Distance(lHandPos, actor.Engine.Ball.Pos());
+                float distanceRightHand = Vector3.Distance(rHandPos, actor.Engine.Ball.Pos());
 
-                if (Mathf.Floor(distanceLeft) <= CatchRange || Mathf.Floor(distanceRight) <= CatchRange)
+                if (Mathf.Floor(distanceRightHand) <= CatchRange || Mathf.Floor(distanceLeftHand) <= CatchRange)
                 {
                     _actor.Animator.Animator.SetBool(BallInHands, true);
                     _ball.rigidbody.velocity = Vector3.zero;

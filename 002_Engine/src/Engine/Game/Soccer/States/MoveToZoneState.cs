@@ -47,10 +47,10 @@ namespace Engine.Game.Soccer.States
                         {
                             continue;
                         }
-                        Vector3 player = new Vector3(fieldSide.x, unit.Pos().y, fieldSide.z);
-                        player.x += MathTools.RandomCenter(1.0f);
-                        player.z += MathTools.RandomCenter(4.0f);
-                        unit.SetTarget(player, SpeedExtension.Speed.Run);
+                        Vector3 position = new Vector3(fieldSide.x, unit.Pos().y, fieldSide.z);
+                        position.x += MathTools.RandomCenter(1.0f);
+                        position.z += MathTools.RandomCenter(4.0f);
+                        unit.SetTarget(position, SpeedExtension.Speed.Run);
                     }
                 }
                 else
