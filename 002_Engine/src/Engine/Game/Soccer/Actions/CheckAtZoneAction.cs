@@ -130,7 +130,7 @@ namespace Engine.Game.Soccer.Actions
 					}
 					break;
 				case CheckAtZoneEnum.OpposingTeam:
-					int count2 = 0;
+					int opposingCount = 0;
 					switch (ZoneOptions)
 					{
 						case NavigateToZoneEnum.KickOffZone:
@@ -138,11 +138,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].KickOffZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count2++;
+									opposingCount++;
 								}
 							}
 
-							if (count2 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
+							if (opposingCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
 							{
 								return ReturnType.Continue;
 							}
@@ -153,11 +153,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].DefenceZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count2++;
+									opposingCount++;
 								}
 							}
 
-							if (count2 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
+							if (opposingCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
 							{
 								return ReturnType.Continue;
 							}
@@ -168,11 +168,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].AttackZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count2++;
+									opposingCount++;
 								}
 							}
 
-							if (count2 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
+							if (opposingCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count)
 							{
 								return ReturnType.Continue;
 							}
@@ -181,7 +181,7 @@ namespace Engine.Game.Soccer.Actions
 					}
 					break;
 				case CheckAtZoneEnum.Everyone:
-					int count3 = 0;
+					int everyoneCount = 0;
 
 					switch (ZoneOptions)
 					{
@@ -190,7 +190,7 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Team.Units[i].KickOffZone.IsInside(actor.Team.Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
@@ -198,11 +198,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].KickOffZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
-							if (count3 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
+							if (everyoneCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
 							{
 								return ReturnType.Continue;
 							}
@@ -213,7 +213,7 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].DefenceZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
@@ -222,11 +222,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Team.Units[i].DefenceZone.IsInside(actor.Team.Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
-							if (count3 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
+							if (everyoneCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
 							{
 								return ReturnType.Continue;
 							}
@@ -237,7 +237,7 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Engine.GetOpposingTeam(actor.Team).Units[i].AttackZone.IsInside(actor.Engine.GetOpposingTeam(actor.Team).Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
@@ -245,11 +245,11 @@ namespace Engine.Game.Soccer.Actions
 							{
 								if (actor.Team.Units[i].AttackZone.IsInside(actor.Team.Units[i].Pos()))
 								{
-									count3 += 1;
+									everyoneCount += 1;
 								}
 							}
 
-							if (count3 == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
+							if (everyoneCount == actor.Engine.GetOpposingTeam(actor.Team).Units.Count + actor.Team.Units.Count)
 							{
 								return ReturnType.Continue;
 							}

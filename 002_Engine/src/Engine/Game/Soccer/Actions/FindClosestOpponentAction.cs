@@ -17,9 +17,9 @@ namespace Engine.Game.Soccer.Actions
 		{
 			var soccerActor = (SoccerActor)actor;
 
-			var var = variables.GetVariables().GetActorVariable(FoundPlayerTarget.Id);
+			var foundPlayer = variables.GetVariables().GetActorVariable(FoundPlayerTarget.Id);
 
-			var.Value = soccerActor.GetClosestOpposingPlayer();
+			foundPlayer.Value = soccerActor.GetClosestOpposingPlayer();
 			
 			return ReturnType.Continue;
 		}

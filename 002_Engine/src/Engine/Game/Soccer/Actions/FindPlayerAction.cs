@@ -20,61 +20,61 @@ namespace Engine.Game.Soccer.Actions
 		{
 			var soccerActor = (SoccerActor)actor;
 
-			var var = variables.GetVariables().GetActorVariable(FoundPlayerTarget.Id);
+			var foundPlayer = variables.GetVariables().GetActorVariable(FoundPlayerTarget.Id);
 
 			switch (FindPlayerOptions)
 			{
 				case FindPlayerEnum.ClosestPlayer:
-					var.Value = soccerActor.GetClosestTeamPlayer();
+					foundPlayer.Value = soccerActor.GetClosestTeamPlayer();
 					break;
 				case FindPlayerEnum.CloestToOpposingGoal:
 					if (ExcludeSelf)
 					{
-						var.Value = actor.Team.GetClosestPlayerToGoal(soccerActor);
+						foundPlayer.Value = actor.Team.GetClosestPlayerToGoal(soccerActor);
 					}
 					else
 					{
-						var.Value = actor.Team.GetClosestPlayerToGoal();
+						foundPlayer.Value = actor.Team.GetClosestPlayerToGoal();
 					}
 					break;
 				case FindPlayerEnum.RandomAttacker:
 					if (ExcludeSelf)
 					{
-						var.Value = actor.Team.GetRandomAttacker(soccerActor);
+						foundPlayer.Value = actor.Team.GetRandomAttacker(soccerActor);
 					}
 					else
 					{
-						var.Value = actor.Team.GetRandomAttacker();
+						foundPlayer.Value = actor.Team.GetRandomAttacker();
 					}
 					break;
 				case FindPlayerEnum.RandomDefender:
 					if (ExcludeSelf)
 					{
-						var.Value = actor.Team.GetRandomDefender(soccerActor);
+						foundPlayer.Value = actor.Team.GetRandomDefender(soccerActor);
 					}
 					else
 					{
-						var.Value = actor.Team.GetRandomDefender();
+						foundPlayer.Value = actor.Team.GetRandomDefender();
 					}
 					break;
 				case FindPlayerEnum.RandomWinger:
 					if (ExcludeSelf)
 					{
-						var.Value = actor.Team.GetRandomWinger(soccerActor);
+						foundPlayer.Value = actor.Team.GetRandomWinger(soccerActor);
 					}
 					else
 					{
-						var.Value = actor.Team.GetRandomWinger();
+						foundPlayer.Value = actor.Team.GetRandomWinger();
 					}
 					break;
 				case FindPlayerEnum.BestPassTarget:
-					var.Value = soccerActor.VisionController.BestPassTarget;
+					foundPlayer.Value = soccerActor.VisionController.BestPassTarget;
 					break;
 				case FindPlayerEnum.FriendlyKeeper:
-					var.Value = soccerActor.Team.GoalKeeper;
+					foundPlayer.Value = soccerActor.Team.GoalKeeper;
 					break;
 				case FindPlayerEnum.OpposingKeeper:
-					var.Value = soccerActor.Engine.GetOpposingTeam(soccerActor.Team).GoalKeeper;
+					foundPlayer.Value = soccerActor.Engine.GetOpposingTeam(soccerActor.Team).GoalKeeper;
 					break;
 				default:
 					break;

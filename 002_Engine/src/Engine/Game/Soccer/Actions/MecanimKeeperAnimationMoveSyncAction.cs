@@ -105,9 +105,9 @@ namespace Engine.Game.Soccer.Actions
                 return ReturnType.Exit;
             }
             Ball ball = actor.Engine.Ball;
-            float t = ball.GetInterceptTime(ball.ShootData().ShootTarget);
+            float timeTillIntercept = ball.GetInterceptTime(ball.ShootData().ShootTarget);
 
-            if (t <= _animEvent.CurrentTime && _intercepted == false)
+            if (timeTillIntercept <= _animEvent.CurrentTime && _intercepted == false)
             {
                 _intercepted = true;
 

@@ -14,10 +14,10 @@ namespace Engine.Game.Soccer.Actions
     {
         public override ReturnType Execute(Actor actor, Actor target, IVariableSupport variables)
         {
-            TutorialGameManager newTut = GameObject.FindObjectOfType<TutorialGameManager>();
-            if (newTut != null)
+            TutorialGameManager tutorialManager = GameObject.FindObjectOfType<TutorialGameManager>();
+            if (tutorialManager != null)
             {
-                newTut.PlayerTackledByKeeper((SoccerActor) actor);
+                tutorialManager.PlayerTackledByKeeper((SoccerActor) actor);
             }
 
             return ReturnType.Continue;

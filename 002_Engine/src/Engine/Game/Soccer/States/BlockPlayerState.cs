@@ -28,9 +28,9 @@ namespace Engine.Game.Soccer.States
         public override void Execute(Actor actor)
         {
             base.Execute(actor);
-            Actors.SoccerActor eopponent = _actor.GetClosestOpposingPlayer();
+            Actors.SoccerActor opponent = _actor.GetClosestOpposingPlayer();
 
-            if (eopponent != null)
+            if (opponent != null)
             {
                 Debug.Log("Covering");
             }

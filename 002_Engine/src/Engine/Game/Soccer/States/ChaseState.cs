@@ -30,8 +30,8 @@ namespace Engine.Game.Soccer.States
         public override void Execute(Actor actor)
         {
             base.Execute(actor);
-            var s = actor as SoccerActor;
-            if (s != null && !s.IsFSMEnabled())
+            var soccerActor = actor as SoccerActor;
+            if (soccerActor != null && !soccerActor.IsFSMEnabled())
             {
                 return;
             }
@@ -42,11 +42,11 @@ namespace Engine.Game.Soccer.States
             }
 
             //means theres a loose ball or currently the ball owner is the enemy player.
-            if (s != null)
+            if (soccerActor != null)
             {
                 if ((_ball.GetPlayer() != null && _ball.GetPlayer() != actor && _ball.GetPlayer().Team != actor.Team
-                     && actor != _ball.TargetPlayer && s.IsClosestTeamMemberToBall() && !_ball.IsInHands()) ||
-                    (_ball.GetPlayer() == null) && s.IsClosestTeamMemberToBall())
+                     && actor != _ball.TargetPlayer && soccerActor.IsClosestTeamMemberToBall() && !_ball.IsInHands()) ||
+                    (_ball.GetPlayer() == null) && soccerActor.IsClosestTeamMemberToBall())
                 {
                     if (_ball.GetPlayer() != null)
                     {
@@ -77,7 +77,7 @@ namespace Engine.Game.Soccer.States
                             var distance = Vector3.Distance(_ball.Pos(), actor.Pos());
                             if (distance < 0.3f)
                             {
-                                _ball.SetPlayer(s);
+                                _ball.SetPlayer(soccerActor);
                             }
                         }
 

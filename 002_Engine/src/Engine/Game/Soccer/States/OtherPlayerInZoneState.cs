@@ -88,13 +88,13 @@ namespace Engine.Game.Soccer.States {
       base.DrawGizmos();
 
       if (_actor != null && DebugMode) {
-        ZoneEntry z = ZoneOptions == InZoneEnum.AttackZone ? _actor.AttackZone : _actor.DefenceZone;
+        ZoneEntry zone = ZoneOptions == InZoneEnum.AttackZone ? _actor.AttackZone : _actor.DefenceZone;
 
-        var isInside = z.IsInside( _otherPlayer.Pos() );
+        var isInside = zone.IsInside( _otherPlayer.Pos() );
         var color = isInside ? Color.green : Color.red;
 
         Gizmos.color = color;
-        Gizmos.DrawCube( z.Center, new Vector3( z.Length, 0.1f, z.Depth ) );
+        Gizmos.DrawCube( zone.Center, new Vector3( zone.Length, 0.1f, zone.Depth ) );
       }
     }
   }
