@@ -173,7 +173,7 @@ namespace Engine.Game.Soccer.Actions
 						? SuccessActorVariable.Value
 						: target);
 
-					_usingAbility = actor.Engine.AbilityFactory.UseAbility(SuccessAbilityId , (SoccerActor)actorTarget, actor, OnAbilityComplete);
+					_usingAbility = actor.Engine.AbilityFactory.UseAbility(SuccessAbilityId , actorTarget, actor, OnAbilityComplete);
 					
 					if(!SuccessWaitForAbilityOrBehaviour  && !SuccessExit && SuccessOptionalGoToIndex)
 					{
@@ -275,7 +275,7 @@ namespace Engine.Game.Soccer.Actions
 					actorTarget = (SoccerActor)(FailureAbilityTarget == IfElseFormulaTarget.ActorVariable
 						? FailureActorVariable.Value
 						: target);
-					_usingAbility = actor.Engine.AbilityFactory.UseAbility(FailureAbilityId , (SoccerActor)actorTarget, actor, OnAbilityFailureComplete);
+					_usingAbility = actor.Engine.AbilityFactory.UseAbility(FailureAbilityId , actorTarget, actor, OnAbilityFailureComplete);
 					
 					if(!FailureWaitForAbilityOrBehaviour  && !FailureExit && FailureOptionalGoToIndex)
 					{
