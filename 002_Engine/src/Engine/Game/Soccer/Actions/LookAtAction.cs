@@ -56,8 +56,7 @@ namespace Engine.Game.Soccer.Actions {
                     Debug.DrawLine(actor.Pos(), oppositionGoal, Color.yellow, 15f);
                     break;
                 case LookAtEnum.Vector:
-                    Vector3 desiredDirection = LookAtPosition;
-                    actor.LookAtTarget(desiredDirection);
+                    actor.LookAtTarget(LookAtPosition);
                     break;
                 case LookAtEnum.BestPassActor:
                     Vector3 pos = soccerActor.VisionController.BestPassTarget.Pos();

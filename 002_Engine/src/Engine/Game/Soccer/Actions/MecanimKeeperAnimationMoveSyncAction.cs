@@ -191,8 +191,7 @@ namespace Engine.Game.Soccer.Actions
         public override Vector3? Calculate(Actor actor, Actor target, IVariableSupport variables)
         {
             UpdateInfo(actor);
-            Vector3 position = actor.Pos() + _animEvent.AnimationPointVector;
-            return position;
+            return actor.Pos() + _animEvent.AnimationPointVector;
         }
 
         private void OnAbilityComplete(Ability obj)

@@ -128,8 +128,7 @@ namespace Engine.Game.Soccer.Actors
             if (NextShotTarget != null)
             {
                 ShootTarget.transform.localPosition = NextShotTarget.AnimationEvent.AnimationPointVector;
-                var point = ShootTarget.transform.position;
-                NextShotTarget.ShootTarget = point;
+                NextShotTarget.ShootTarget = ShootTarget.transform.position;
             }
         }
 

@@ -91,9 +91,8 @@ namespace Engine.Game.Soccer.States {
         ZoneEntry zone = ZoneOptions == InZoneEnum.AttackZone ? _actor.AttackZone : _actor.DefenceZone;
 
         var isInside = zone.IsInside( _otherPlayer.Pos() );
-        var color = isInside ? Color.green : Color.red;
 
-        Gizmos.color = color;
+        Gizmos.color = isInside ? Color.green : Color.red;
         Gizmos.DrawCube( zone.Center, new Vector3( zone.Length, 0.1f, zone.Depth ) );
       }
     }

@@ -19,8 +19,7 @@ namespace Engine.Game.Soccer.States {
 
     private void UpdateTeam(BallGame.Engine.Behaviors.Team team) {
       for (int i = 0; i < team.Units.Count; i++) {
-        SoccerActor sa = team.Units[i];
-        sa.MaxSpeedToggle = false;
+        team.Units[i].MaxSpeedToggle = false;
       }
 
       if(team.GoalKeeper != null) {

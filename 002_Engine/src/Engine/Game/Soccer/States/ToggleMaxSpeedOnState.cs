@@ -20,8 +20,7 @@ namespace Engine.Game.Soccer.States {
 
     private void UpdateTeam(BallGame.Engine.Behaviors.Team team) {
       for (int i = 0; i < team.Units.Count; i++) {
-        SoccerActor sa = team.Units[i];
-        sa.MaxSpeedToggle = true;
+        team.Units[i].MaxSpeedToggle = true;
       }
 
       if(team.GoalKeeper != null) {

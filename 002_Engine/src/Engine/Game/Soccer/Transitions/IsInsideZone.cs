@@ -57,9 +57,7 @@ namespace Engine.Game.Soccer.Transitions
                 ZoneEntry zone = ZoneOptions == InsideZonesEnum.AttackZone ? _actor.AttackZone : _actor.DefenceZone;
                 bool isInside = zone.IsInside(_actor.Pos());
 
-                Color color = isInside ? Color.green : Color.red;
-
-                Gizmos.color = color;
+                Gizmos.color = isInside ? Color.green : Color.red;
                 Gizmos.DrawCube(zone.Center, new Vector3(zone.Length, 0.1f, zone.Depth));
             }
         }
