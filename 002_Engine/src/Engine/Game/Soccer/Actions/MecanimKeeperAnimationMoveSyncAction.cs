@@ -105,9 +105,9 @@ namespace Engine.Game.Soccer.Actions
                 return ReturnType.Exit;
             }
             Ball ball = actor.Engine.Ball;
-            float t = ball.GetInterceptTime(ball.ShootData().ShootTarget);
+            float timeTillIntercept = ball.GetInterceptTime(ball.ShootData().ShootTarget);
 
-            if (t <= _animEvent.CurrentTime && _intercepted == false)
+            if (timeTillIntercept <= _animEvent.CurrentTime && _intercepted == false)
             {
                 _intercepted = true;
 
@@ -191,8 +191,7 @@ namespace Engine.Game.Soccer.Actions
         public override Vector3? Calculate(Actor actor, Actor target, IVariableSupport variables)
         {
             UpdateInfo(actor);
-            Vector3 position = actor.Pos() + _animEvent.AnimationPointVector;
-            return position;
+            return actor.Pos() + _animEvent.AnimationPointVector;
         }
 
         private void OnAbilityComplete(Ability obj)
