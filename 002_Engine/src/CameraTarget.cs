@@ -12,13 +12,13 @@ public class CameraTarget : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 zero = new Vector3(0f, 0f, 0f);
+		Vector3 midpoint = new Vector3(0f, 0f, 0f);
 		if (!(Ball == null) && !(Player == null))
 		{
-			zero += Ball.position;
-			zero += Player.position;
-			zero *= 0.5f;
-			base.transform.position = zero;
+			midpoint += Ball.position;
+			midpoint += Player.position;
+			midpoint *= 0.5f;
+			base.transform.position = midpoint;
 		}
 	}
 }
