@@ -30,16 +30,16 @@ public class CollisionManager
 			}
 		}
 		
-		List<Actor> tmpPlayer = new List<Actor>();
+		List<Actor> pair = new List<Actor>();
 			
 		// Turns on collision between the two PlayerController colliders; both actors are then
 		// flagged as using collision.
 		Physics.IgnoreCollision(player1.gameObject.GetComponent<PlayerController>().collider, player2.gameObject.GetComponent<PlayerController>().collider, false);
 			
-		tmpPlayer.Add(player1);
-		tmpPlayer.Add(player2);
+		pair.Add(player1);
+		pair.Add(player2);
 			
-		_pairs.Add(tmpPlayer);
+		_pairs.Add(pair);
 			
 		player1.UsingCollision = true;
 		player2.UsingCollision = true;		
