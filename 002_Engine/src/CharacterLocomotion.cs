@@ -41,11 +41,11 @@
 			{
 				DistanceLeft = Vector3.Distance(Target.Value, transform.position);
 				
-				var wv = (Target.Value - transform.position).normalized;
+				var toTarget = (Target.Value - transform.position).normalized;
 
 				if (DistanceLeft > StopDistance)
 				{
-					SetDirection(wv.x, 0, wv.z);
+					SetDirection(toTarget.x, 0, toTarget.z);
 				}
 				else
 				{

@@ -41,11 +41,11 @@
 			{
 				var distanceLeft = Vector3.Distance(Target.Value, transform.position);
 				
-				var wv = (Target.Value - transform.position).normalized;
+				var toTarget = (Target.Value - transform.position).normalized;
 
                 if (distanceLeft > StopDistance)
                 {
-                    SetDirection(wv.x, 0, wv.z);
+                    SetDirection(toTarget.x, 0, toTarget.z);
                 }
                 else
                 {
@@ -58,9 +58,9 @@
                 {
                     // Guards LookRotation, which cannot build a rotation from a zero vector, as
                     // happens when standing exactly on the target.
-                    if (wv != Vector3.zero)
+                    if (toTarget != Vector3.zero)
                     {
-                        var targetRotation = Quaternion.LookRotation(wv, Vector3.up);
+                        var targetRotation = Quaternion.LookRotation(toTarget, Vector3.up);
                         Rotating(Horizontal, Vertical, distanceLeft);
 
                         // This runs after Rotating, so inside 0.5 units the target-facing rotation
