@@ -68,9 +68,9 @@ namespace Engine.Behaviors.Graph.States
                 return;
             }
 
-            var s = node.GetDefaultTarget();
+            var defaultTarget = node.GetDefaultTarget();
             // An empty list or a null first link leaves the current state unchanged.
-            if (s == null)
+            if (defaultTarget == null)
             {
                 return;
             }
