@@ -36,15 +36,15 @@ namespace Engine.Managers
 
             if (formula == null)
             {
-                var fsmPrefab = _db.GetFormulaPrefab(id);
-                if (fsmPrefab == null)
+                var formulaPrefab = _db.GetFormulaPrefab(id);
+                if (formulaPrefab == null)
                 {
                     Debug.LogError("Missing Formula with id " + id);
                     return null;
                 }
-                var fsm = (GameObject)Instantiate(fsmPrefab);
-                fsm.transform.parent = transform;
-                formula = fsm.GetComponent<Formula>();
+                var formulaObject = (GameObject)Instantiate(formulaPrefab);
+                formulaObject.transform.parent = transform;
+                formula = formulaObject.GetComponent<Formula>();
                 Cache.Add(id, formula);
             }
           
