@@ -95,7 +95,7 @@ namespace Engine.Managers
             return fsm;
         }
 
-        private void OnAbilityComplete(KeyValuePair<string, FSMData> fsm)
+        private void OnFSMComplete(KeyValuePair<string, FSMData> fsm)
         {
             _activeFSMs[fsm.Value.Actor.Id] = null;
             DebugList.Remove(fsm.Value.Actor);
@@ -157,7 +157,7 @@ namespace Engine.Managers
                 behaviour = fsm.GetComponent<AIBehaviour>();
                 Active.Add(behaviour);
             }
-            AddCallback(OnAbilityComplete);
+            AddCallback(OnFSMComplete);
           
             return behaviour;
         }
