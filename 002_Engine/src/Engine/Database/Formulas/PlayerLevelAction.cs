@@ -17,7 +17,7 @@ namespace Engine.Database.Formulas
         public bool UseTargetActor;
 
 
-        public override float Calculate(float currentValue, Actor target, Actor actor, Formula action)
+        public override float Calculate(float currentValue, Actor actor, Actor target, Formula action)
         {
             var value = 1f;
             switch (Operator)
