@@ -192,9 +192,9 @@ namespace Engine.Managers
 
                 // New instances are parented under this factory's transform rather than under the
                 // actor.
-                var obj = (GameObject)Instantiate(source);
-                obj.transform.parent = transform;
-                ability = obj.GetComponent<BallGame.Engine.Database.Ability>();
+                var instance = (GameObject)Instantiate(source);
+                instance.transform.parent = transform;
+                ability = instance.GetComponent<BallGame.Engine.Database.Ability>();
                 Active.Add(ability);
             }
 
