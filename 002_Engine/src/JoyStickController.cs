@@ -43,10 +43,10 @@ public class JoyStickController : MonoBehaviour
 			}
 
 			if (Target.Team.CurrentSide == 1) {
-				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * (int)-Target.Team.CurrentSide);
+				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * -Target.Team.CurrentSide);
 			}
 			else {
-				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * (int)Target.Team.CurrentSide);
+				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * Target.Team.CurrentSide);
 			}
         }
     }
@@ -57,7 +57,7 @@ public class JoyStickController : MonoBehaviour
         float r = d - n;
         if (r >= 0.5f) {
             float nd =  (n + 1);
-            return (float)nd / 4.0f;
+            return nd / 4.0f;
         }
         else {
             return n / 4.0f;
