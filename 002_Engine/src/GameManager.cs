@@ -245,8 +245,7 @@ public class GameManager : MonoBehaviour
                 ht.Add("to", 1f);
                 ht.Add("time", 0.1f);
                 ht.Add("onupdate", "TweenTime");
-                Hashtable ht2 = ht;
-                iTween.ValueTo(gameObject, ht2);
+                iTween.ValueTo(gameObject, ht);
             }                     
         }       
 	}

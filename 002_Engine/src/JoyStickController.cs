@@ -56,8 +56,7 @@ public class JoyStickController : MonoBehaviour
         float n = Mathf.Floor(d);
         float r = d - n;
         if (r >= 0.5f) {
-            float nd =  (n + 1);
-            return nd / 4.0f;
+            return (n + 1) / 4.0f;
         }
         else {
             return n / 4.0f;

@@ -168,8 +168,7 @@ namespace Engine.Managers
             {
                 return false;
             }
-            var hasExited = _activeFSMs[actor.Id].AIBehaviour.HasExited;
-            return !hasExited;
+            return !_activeFSMs[actor.Id].AIBehaviour.HasExited;
         }
         #endregion
     }

@@ -18,7 +18,7 @@ namespace Assets.Engine.Util
 			GameObject[] databases = GameObject.FindGameObjectsWithTag("Database");
 			if (databases.Length == 0)
 			{
-				GameObject go = Instantiate(Prefab) as GameObject;
+				Instantiate(Prefab);
 			}
 		}
 	}

@@ -41,8 +41,7 @@ namespace Engine.Database.Formulas
         {
             try
             {
-                float val = actor.Engine.FormulaFactory.Calculate(formulaId, 0, actor, target);
-                return val;
+                return actor.Engine.FormulaFactory.Calculate(formulaId, 0, actor, target);
             }
             catch (Exception ex)
             {
