@@ -307,7 +307,7 @@ public class GameManager : MonoBehaviour
 		BallGame.Engine.Behaviors.Team controlledTeam			= null;
 		SoccerActor controlledActor								= null;
 		
-		MatchStatus matchStatus									= 0;
+		MatchStatus matchStatus									= MatchStatus.None;
 		
 		bool matchRunning										= false;
 		bool controlledPlayerExists								= false;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BallGame.Engine.Behaviors;
+using BallGame.Engine.Game.Enum;
 
 public class JoyStickController : MonoBehaviour
 {
@@ -42,7 +43,7 @@ public class JoyStickController : MonoBehaviour
 				Speed = Mathf.Lerp(Speed, (_delta.magnitude.Equals(0)?0:_delta.magnitude>0?1:-1), Time.deltaTime * 10.0f);
 			}
 
-			if (Target.Team.CurrentSide == 1) {
+			if (Target.Team.CurrentSide == TeamSide.Away) {
 				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * -Target.Team.CurrentSide);
 			}
 			else {
