@@ -90,7 +90,6 @@ namespace Engine.Database.Helpers
             Center.y = actor.Pos().y;
 
             Vector3 destination = MathTools.RandomPointInArea(new Vector3(Center.x - Length / 2 * actor.Team.CurrentSide, Center.y, Center.z), Depth / 2,0);
-            float distance = (_currentPosition - destination).sqrMagnitude;
 
             return destination;
         }
