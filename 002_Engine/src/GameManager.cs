@@ -245,8 +245,7 @@ public class GameManager : MonoBehaviour
                 ht.Add("to", 1f);
                 ht.Add("time", 0.1f);
                 ht.Add("onupdate", "TweenTime");
-                Hashtable ht2 = ht;
-                iTween.ValueTo(gameObject, ht2);
+                iTween.ValueTo(gameObject, ht);
             }                     
         }       
 	}
@@ -308,7 +307,7 @@ public class GameManager : MonoBehaviour
 		BallGame.Engine.Behaviors.Team controlledTeam			= null;
 		SoccerActor controlledActor								= null;
 		
-		MatchStatus matchStatus									= 0;
+		MatchStatus matchStatus									= MatchStatus.None;
 		
 		bool matchRunning										= false;
 		bool controlledPlayerExists								= false;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BallGame.Engine.Behaviors;
+using BallGame.Engine.Game.Enum;
 
 public class JoyStickController : MonoBehaviour
 {
@@ -42,11 +43,11 @@ public class JoyStickController : MonoBehaviour
 				Speed = Mathf.Lerp(Speed, (_delta.magnitude.Equals(0)?0:_delta.magnitude>0?1:-1), Time.deltaTime * 10.0f);
 			}
 
-			if (Target.Team.CurrentSide == 1) {
-				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * (int)-Target.Team.CurrentSide);
+			if (Target.Team.CurrentSide == TeamSide.Away) {
+				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * -Target.Team.CurrentSide);
 			}
 			else {
-				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * (int)Target.Team.CurrentSide);
+				Target.SetSpeedAndDirection(Speed * Target.Info.GetMovementSpeed(), new Vector3(_delta.x, 0, _delta.y) * Target.Team.CurrentSide);
 			}
         }
     }
@@ -56,8 +57,7 @@ public class JoyStickController : MonoBehaviour
         float n = Mathf.Floor(d);
         float r = d - n;
         if (r >= 0.5f) {
-            float nd =  (n + 1);
-            return (float)nd / 4.0f;
+            return (n + 1) / 4.0f;
         }
         else {
             return n / 4.0f;
