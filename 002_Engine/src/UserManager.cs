@@ -400,23 +400,23 @@ public class UserManager : MonoBehaviour
     public void LevelCompleted(List<string> completedSubObjectives, bool save = true)
     {
 
-        List<List<Campaign>> list = new List<List<Campaign>>() { this._database.AmateurLevels, this._database.ProLevels, this._database.SuperstarLevels, this._database.LegendLevels };
+        List<List<Campaign>> leagues = new List<List<Campaign>>() { this._database.AmateurLevels, this._database.ProLevels, this._database.SuperstarLevels, this._database.LegendLevels };
         int i = 0;
         int j = 0;
-        bool flag = false;
-        string empty = null;
-        foreach (List<Campaign> objs in list)
+        bool found = false;
+        string nextCampaignId = null;
+        foreach (List<Campaign> levels in leagues)
         {
-            foreach (Campaign levelEntry in objs)
+            foreach (Campaign levelEntry in levels)
             {
                 if (levelEntry.Id == this._database.SelectedCampaign.Id)
                 {
-                    flag = true;
-                    if (j < objs.Count - 1)
+                    found = true;
+                    if (j < levels.Count - 1)
                     {
-                        empty = objs[j + 1].Id;
+                        nextCampaignId = levels[j + 1].Id;
                     }
-                    if (j == objs.Count - 1)
+                    if (j == levels.Count - 1)
                     {
                         switch (i)
                         {
@@ -433,43 +433,43 @@ public class UserManager : MonoBehaviour
                                 this.ProcessEndOfLeague(UserFlag.LegendComplete, Achievements.CompletedLegendaryCampaign);
                                 break;
                         }
-                        if (i + 1 < list.Count)
+                        if (i + 1 < leagues.Count)
                         {
-                            empty = list[i + 1][0].Id;
+                            nextCampaignId = leagues[i + 1][0].Id;
                         }
                     }
                     break;
                 }
                 j++;
             }
-            if (flag)
+            if (found)
             {
                 break;
             }
             j = 0;
             i++;
         }
-        if (empty != null && !this._database.User.Campaigns.ContainsKey(empty))
+        if (nextCampaignId != null && !this._database.User.Campaigns.ContainsKey(nextCampaignId))
         {
-            this._database.User.Campaigns.Add(empty, new CampaignProto()
+            this._database.User.Campaigns.Add(nextCampaignId, new CampaignProto()
             {
                 PlayCount = 0,
                 SubObjectives = new List<string>()
             });
         }
-        CampaignProto item = this._database.User.Campaigns[this._database.SelectedCampaign.Id];
-        item.PlayCount = (short)(item.PlayCount + 1);
-        if (item.SubObjectives == null)
+        CampaignProto campaign = this._database.User.Campaigns[this._database.SelectedCampaign.Id];
+        campaign.PlayCount = (short)(campaign.PlayCount + 1);
+        if (campaign.SubObjectives == null)
         {
-            item.SubObjectives = new List<string>();
+            campaign.SubObjectives = new List<string>();
         }
-        foreach (string str in completedSubObjectives)
+        foreach (string subObjective in completedSubObjectives)
         {
-            if (item.SubObjectives.Contains(str))
+            if (campaign.SubObjectives.Contains(subObjective))
             {
                 continue;
             }
-            item.SubObjectives.Add(str);
+            campaign.SubObjectives.Add(subObjective);
         }
         if (save)
         {
