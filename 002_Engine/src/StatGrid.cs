@@ -41,25 +41,25 @@ public class StatGrid : MonoBehaviour
 		{
 			_built = true;
 			_ticks = new List<GameObject>();
-			UISprite ss = GetComponentInChildren<UISprite>();
-			ss.depth = WidgetDepth;
-			ss.width = (int)((TickPadding.x * 2) + (TickSpacing * (TickCount - 1)) + (TickSize.x * TickCount));
-            ss.height = (int)(TickSize.y + (TickPadding.y * 2));
-			float currentPerc = TickPadding.x;
+			UISprite bar = GetComponentInChildren<UISprite>();
+			bar.depth = WidgetDepth;
+			bar.width = (int)((TickPadding.x * 2) + (TickSpacing * (TickCount - 1)) + (TickSize.x * TickCount));
+            bar.height = (int)(TickSize.y + (TickPadding.y * 2));
+			float tickX = TickPadding.x;
 			for (int i = 0; i < TickCount; i++)
 	    	{
                  GameObject go = Instantiate(TickTemplate) as GameObject;
     		     go.transform.parent = gameObject.transform;
     		     go.transform.localScale = new Vector3(1, 1, 1);
 				
-    			 go.transform.localPosition = new Vector3(currentPerc, 0, 0);
+    			 go.transform.localPosition = new Vector3(tickX, 0, 0);
     			
-    			 UISprite s = go.GetComponent<UISprite>();
-    			 s.depth = WidgetDepth + 3;
-    			 s.width = (int)TickSize.x;
-    			 s.height = (int)TickSize.y;
+    			 UISprite tickSprite = go.GetComponent<UISprite>();
+    			 tickSprite.depth = WidgetDepth + 3;
+    			 tickSprite.width = (int)TickSize.x;
+    			 tickSprite.height = (int)TickSize.y;
     			
-    		     currentPerc += TickSize.x + TickSpacing;
+    		     tickX += TickSize.x + TickSpacing;
     			
     		     _ticks.Add(go);
 	      	}
