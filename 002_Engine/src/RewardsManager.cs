@@ -241,8 +241,8 @@ public class RewardsManager : MonoBehaviour
         if (_deviceSocial != null && !_database.uiQuickMatch)
         {
             var passesScore = MultPass*ps.Passes;
-            var hSsore = (GoalsScored.GetScore() + passesScore + GoalsDefended.GetScore() + MovesUsed.GetScore() + Tackles.GetScore()) * (int) (Possesion.Count*100f);
-            _deviceSocial.SubmitScoreByName(Achievements.HighScoreLeaderBoard, (int) hSsore);
+            var highScore = (GoalsScored.GetScore() + passesScore + GoalsDefended.GetScore() + MovesUsed.GetScore() + Tackles.GetScore()) * (int) (Possesion.Count*100f);
+            _deviceSocial.SubmitScoreByName(Achievements.HighScoreLeaderBoard, (int) highScore);
         }
     }
 
