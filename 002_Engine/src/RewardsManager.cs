@@ -242,7 +242,7 @@ public class RewardsManager : MonoBehaviour
         {
             var passesScore = MultPass*ps.Passes;
             var highScore = (GoalsScored.GetScore() + passesScore + GoalsDefended.GetScore() + MovesUsed.GetScore() + Tackles.GetScore()) * (int) (Possesion.Count*100f);
-            _deviceSocial.SubmitScoreByName(Achievements.HighScoreLeaderBoard, (int) highScore);
+            _deviceSocial.SubmitScoreByName(Achievements.HighScoreLeaderBoard, highScore);
         }
     }
 

@@ -536,7 +536,7 @@ public class UserManager : MonoBehaviour
         this._database.User.EquippedItems = new Dictionary<string, short>();
         this.SaveUser();
 
-        LeanTween.value(base.gameObject, "UpdateCoinsValue", 0f, _database.User.Tokens, Mathf.Clamp((float)_database.User.Tokens / 50000f, 0.5f, 1.5f));
+        LeanTween.value(base.gameObject, "UpdateCoinsValue", 0f, _database.User.Tokens, Mathf.Clamp(_database.User.Tokens / 50000f, 0.5f, 1.5f));
    
     }
 
