@@ -80,9 +80,7 @@ public class MenuCharacterAnimator : MonoBehaviour
                         inBone = Anim.transform;
                     }
 
-                    Transform GO = _particleEntry.Spawn(AnimationsWithEffects[index].Effects[i].ParticleFX, inBone);
-
-                    AnimationsWithEffects[index].SpawnedEffects.Add(GO);
+                    AnimationsWithEffects[index].SpawnedEffects.Add(_particleEntry.Spawn(AnimationsWithEffects[index].Effects[i].ParticleFX, inBone));
                 break;
 
                 case HumanBodyBones.Hips:

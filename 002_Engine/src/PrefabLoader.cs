@@ -13,7 +13,7 @@ public class PrefabLoader : MonoBehaviour
         {
             if (GameObject.FindGameObjectsWithTag(prefab.tag).Length == 0)
             {
-                GameObject gameObject = (GameObject) Instantiate(prefab);
+                Instantiate(prefab);
             }
         }
 
@@ -21,7 +21,7 @@ public class PrefabLoader : MonoBehaviour
 		{
 			if (GameObject.FindGameObjectsWithTag(prefab.tag).Length == 0)
 			{
-				GameObject gameObject = (GameObject) Instantiate(prefab);
+				Instantiate(prefab);
 			}
 		}
     }

@@ -140,8 +140,7 @@ public class PregameLoadOutManager : MonoBehaviour {
 		Mode = -1;
 
 		BoostersCost = MovesCost = 0;
-		SharedManager sm = GameObject.FindObjectOfType<SharedManager>();
-		sm.TweenTo(SharedManager.Position.PositionD);
+		GameObject.FindObjectOfType<SharedManager>().TweenTo(SharedManager.Position.PositionD);
 
 		if(_adManager == null) {
 			_adManager = GameObject.FindObjectOfType<AdManager>();

@@ -33,8 +33,7 @@ public class QuickMatchManager : MonoBehaviour {
 	
 	private IEnumerator SetCurrent() {
 		yield return new WaitForEndOfFrame();
-		SharedManager sm = GameObject.FindObjectOfType<SharedManager>();
-		sm.TweenTo(SharedManager.Position.PositionB);
+		GameObject.FindObjectOfType<SharedManager>().TweenTo(SharedManager.Position.PositionB);
 		UpdateMatchScene();
 		UpdateMatchTime();
 		UpdateMatchDifficulty();
