@@ -296,7 +296,7 @@ public class ModifyStatsPowerup : MonoBehaviour
                 Keeper.Idle = true;
                 Keeper.Animator.Animator.SetBool("Dance", true);
 
-                if (Keeper.Team.CurrentSide == -1)
+                if (Keeper.Team.CurrentSide == BallGame.Engine.Game.Enum.TeamSide.Home)
                     fieldSetup.TheWallRight.SetActive(true);
                 else
                     fieldSetup.TheWallLeft.SetActive(true);
