@@ -54,7 +54,7 @@ namespace BallGame.Engine.Behaviors
         /// </summary>
         public List<Database.Ability> ActiveAbilities = new List<Database.Ability>();
 
-        private Vector3 _previousVelocity = Vector3.zero;
+        private Vector3 _previousPosition = Vector3.zero;
 
         private readonly WaitForEndOfFrame _wait = new WaitForEndOfFrame();
 
@@ -104,7 +104,7 @@ namespace BallGame.Engine.Behaviors
             Trans = transform;
             Info = new PlayerInfo(this);
             Info.Initialize(Data);
-            _previousVelocity = Trans.position;
+            _previousPosition = Trans.position;
             StartCoroutine(CalcVelocity());
         }
 
@@ -118,14 +118,14 @@ namespace BallGame.Engine.Behaviors
             while(true)
             {
                 yield return _wait;
-                Velocity = (Trans.position - _previousVelocity) / Time.deltaTime;
+                Velocity = (Trans.position - _previousPosition) / Time.deltaTime;
             }
         }
 
 
         public void Update()
         {
-            _previousVelocity = Trans.position;
+            _previousPosition = Trans.position;
             DoUpdate();
         }
 

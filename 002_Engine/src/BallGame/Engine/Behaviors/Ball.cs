@@ -37,7 +37,7 @@ namespace BallGame.Engine.Behaviors
 
         public bool IsInGoal { get; set; }
         public Vector3 Velocity { get; private set; }
-        public Vector3 PreviousVelocity { get; private set; }
+        public Vector3 PreviousPosition { get; private set; }
         public bool BallGrounded { get; set; }
 
         Rigidbody _rb;
@@ -47,7 +47,7 @@ namespace BallGame.Engine.Behaviors
         {
             _transform = transform;
             _rb = rigidbody;
-            PreviousVelocity = Pos();
+            PreviousPosition = Pos();
             Engine = global::BallGame.Engine.Game.GameEngine.Instance;
         }
 
@@ -176,9 +176,9 @@ namespace BallGame.Engine.Behaviors
 
 
             _newpos = _transform.position;
-            Vector3 distancetraveled = _newpos - PreviousVelocity;
+            Vector3 distancetraveled = _newpos - PreviousPosition;
             Velocity = distancetraveled / Time.deltaTime;
-            PreviousVelocity = _newpos;
+            PreviousPosition = _newpos;
             _newpos = transform.position;
 
             if (!CanPickup)
