@@ -24,7 +24,7 @@ namespace BallGame.Engine.Behaviors
 
 
         Transform _transform;
-        ShootData _shooter;
+        ShootData _shootData;
         bool _inHands;
         private Vector3 _newpos;
         SoccerActor _attachTo;
@@ -220,14 +220,14 @@ namespace BallGame.Engine.Behaviors
             _attachTo = entity;
         }
 
-        public void SetShootData(ShootData soccerActor)
+        public void SetShootData(ShootData shootData)
         {
-            _shooter = soccerActor;
+            _shootData = shootData;
         }
 
         public ShootData ShootData()
         {
-            return _shooter;
+            return _shootData;
         }
 
         public void SetLastPlayer(SoccerActor soccerActor)
@@ -473,10 +473,10 @@ namespace BallGame.Engine.Behaviors
             return Pos() + lookAheadPos+ahead;
         }
 
-        public void SetNextPickupTime(float f)
+        public void SetNextPickupTime(float delay)
         {
             CanPickup = false;
-            _nextPickupTime = f;
+            _nextPickupTime = delay;
         }
     }
 }
