@@ -87,10 +87,10 @@ namespace BallGame.Engine.Util
             // normalizes to zero, so the projection is linePoint1 and case 1 returns linePoint1.
             var nLineVec = lineVec.normalized;
             var projectPoint = ProjectPointOnLine(linePoint1, nLineVec, point);
-            var dot = PointOnWhichSideOfLineSegment(linePoint1, linePoint2, projectPoint);
+            var side = PointOnWhichSideOfLineSegment(linePoint1, linePoint2, projectPoint);
             // A projection outside the segment is clamped to the nearer end. The default branch is
             // never reached, since the helper returns only 0, 1 or 2.
-            switch (dot)
+            switch (side)
             {
                 case 0:
                     return projectPoint;
@@ -149,11 +149,11 @@ namespace BallGame.Engine.Util
         public static float GetInterceptTime(Vector3 fromPos, Vector3 targetPos, Vector3 targetVelocity)
         {
             var targetDir = fromPos - targetPos;
-            var interceptTime = targetDir.magnitude;
-            var dir = targetDir / interceptTime;
+            var distance = targetDir.magnitude;
+            var dir = targetDir / distance;
             var velocity = targetVelocity;
             var interceptSpeed = Vector3.Dot(velocity, dir);
-            return interceptTime / interceptSpeed;
+            return distance / interceptSpeed;
         }
 
         /// <summary>
