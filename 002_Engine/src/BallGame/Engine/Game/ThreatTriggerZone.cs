@@ -69,8 +69,8 @@ namespace BallGame.Engine.Game
                 _unit = (SoccerActor)transform.parent.GetComponent<Actor>();
             }
 
-            var aiHandler = other.GetComponent<Actor>();
-            if (aiHandler == null)
+            var otherActor = other.GetComponent<Actor>();
+            if (otherActor == null)
             {
                 return;
             }
@@ -81,9 +81,9 @@ namespace BallGame.Engine.Game
                 return;
             }
 
-            if (_unit.Team != aiHandler.Team && !StopThreat)
+            if (_unit.Team != otherActor.Team && !StopThreat)
             {
-                _unit.RemoveThreat(aiHandler);
+                _unit.RemoveThreat(otherActor);
             }
         }
     }
