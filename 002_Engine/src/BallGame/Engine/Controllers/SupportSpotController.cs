@@ -25,7 +25,7 @@ namespace BallGame.Engine.Controllers
         public void Initialize(int numX, int numY, Team team)
         {
             _team = team;
-            var f = _team.Match.Field.Size;
+            var fieldSize = _team.Match.Field.Size;
 
             _spots = new List<SupportSpot>();
             _numX = numX;
@@ -34,8 +34,8 @@ namespace BallGame.Engine.Controllers
 
             // Calculate the spot
             var relSide = -_team.CurrentSide;
-            var fieldLength = f.FieldLength;
-            var fieldDepth = f.FieldDepth;
+            var fieldLength = fieldSize.FieldLength;
+            var fieldDepth = fieldSize.FieldDepth;
 
             Vector3 c = new Vector3(relSide * fieldLength / 2f, 0f, 0f);
 			Vector3 fieldCenter = new Vector3(0f,0f,fieldDepth / 2f);
