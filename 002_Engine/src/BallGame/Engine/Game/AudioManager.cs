@@ -32,10 +32,10 @@ namespace BallGame.Engine.Game
         private List<Transform> _audioEffects = new List<Transform>();
         private List<Transform> _audioCommentator = new List<Transform>();
 
-        private string _effectsPool = "Sound";
-        private string _commentatorsPool = "Commentator";
-        private string _ambiencesPool = "Ambience";
-        private string _musicsPool = "Music";
+        private string _effectsPoolName = "Sound";
+        private string _commentatorsPoolName = "Commentator";
+        private string _ambiencesPoolName = "Ambience";
+        private string _musicsPoolName = "Music";
 
         /// <summary>
         /// Caps on live instances in each pool, compared with the spawned count before spawning.
@@ -118,40 +118,40 @@ namespace BallGame.Engine.Game
 
             // Each pool is created only if no pool with that name exists yet; else the existing one
             // is used.
-            if (!PoolManager.Pools.ContainsKey(_effectsPool))
+            if (!PoolManager.Pools.ContainsKey(_effectsPoolName))
 	        {
-                _effectPool = PoolManager.Pools.Create(_effectsPool, gameObject);
+                _effectPool = PoolManager.Pools.Create(_effectsPoolName, gameObject);
             }
             else
             {
-                _effectPool = PoolManager.Pools[_effectsPool];
+                _effectPool = PoolManager.Pools[_effectsPoolName];
             }
 
-            if (!PoolManager.Pools.ContainsKey(_commentatorsPool))
+            if (!PoolManager.Pools.ContainsKey(_commentatorsPoolName))
             {
-                _commentatorPool = PoolManager.Pools.Create(_commentatorsPool, gameObject);
+                _commentatorPool = PoolManager.Pools.Create(_commentatorsPoolName, gameObject);
             }
             else
             {
-                _commentatorPool = PoolManager.Pools[_commentatorsPool];
+                _commentatorPool = PoolManager.Pools[_commentatorsPoolName];
             }
 
-            if (!PoolManager.Pools.ContainsKey(_ambiencesPool))
+            if (!PoolManager.Pools.ContainsKey(_ambiencesPoolName))
             {
-                _ambiencePool = PoolManager.Pools.Create(_ambiencesPool, gameObject);
+                _ambiencePool = PoolManager.Pools.Create(_ambiencesPoolName, gameObject);
             }
             else
             {
-                _ambiencePool = PoolManager.Pools[_ambiencesPool];
+                _ambiencePool = PoolManager.Pools[_ambiencesPoolName];
             }
 
-            if (!PoolManager.Pools.ContainsKey(_musicsPool))
+            if (!PoolManager.Pools.ContainsKey(_musicsPoolName))
             {
-                _musicPool = PoolManager.Pools.Create(_musicsPool, gameObject);
+                _musicPool = PoolManager.Pools.Create(_musicsPoolName, gameObject);
             }
             else
             {
-                _musicPool = PoolManager.Pools[_musicsPool];
+                _musicPool = PoolManager.Pools[_musicsPoolName];
             }
 
 
@@ -620,27 +620,27 @@ namespace BallGame.Engine.Game
 
             _audioEffects.Add(_gameObject.transform);
 
-            PrefabPool t = new PrefabPool(_gameObject.transform);
-            t.preloadAmount = 1;
+            PrefabPool prefabPool = new PrefabPool(_gameObject.transform);
+            prefabPool.preloadAmount = 1;
 
             // Effects and commentator allow one instance per clip with FIFO, so replaying a clip
             // reuses its instance instead of stacking copies.
             switch (audioType)
             {
                 case AudioGroup.Effects:
-                    t.limitInstances = true;
-                    t.limitFIFO = true;
-                    t.limitAmount = 1;
+                    prefabPool.limitInstances = true;
+                    prefabPool.limitFIFO = true;
+                    prefabPool.limitAmount = 1;
 
-                    _effectPool.CreatePrefabPool(t);
+                    _effectPool.CreatePrefabPool(prefabPool);
                     break;
 
                 case AudioGroup.Commentator:
-                    t.limitInstances = true;
-                    t.limitFIFO = true;
-                    t.limitAmount = 1;
+                    prefabPool.limitInstances = true;
+                    prefabPool.limitFIFO = true;
+                    prefabPool.limitAmount = 1;
 
-                    _commentatorPool.CreatePrefabPool(t);
+                    _commentatorPool.CreatePrefabPool(prefabPool);
                     break;
 
                 // Ambience and music get no PrefabPool settings here.
