@@ -598,9 +598,9 @@ namespace BallGame.Engine.Game
 		}
 
 		
-		public void ToggleBestPassIndicator(bool b, SoccerActor player)
+		public void ToggleBestPassIndicator(bool show, SoccerActor player)
 		{
-			if (b)
+			if (show)
 			{
 				if (player != null && player != PassTargetIndicator.Target)
 				{
@@ -620,9 +620,9 @@ namespace BallGame.Engine.Game
 		}
 		
 		
-		public void TogglePowerIndicator(bool b, SoccerActor player)
+		public void TogglePowerIndicator(bool show, SoccerActor player)
 		{
-			if (b)
+			if (show)
 			{
 				if (player != null)
 				{
@@ -640,11 +640,11 @@ namespace BallGame.Engine.Game
 			}
 		}
 
-        public void ToggleThreatIndicator(bool b, SoccerActor player)
+        public void ToggleThreatIndicator(bool show, SoccerActor player)
         {
             if (DebugThreat)
             {
-                if (b)
+                if (show)
                 {
                     if (player != null)
                     {
@@ -663,9 +663,9 @@ namespace BallGame.Engine.Game
             }
         }
 		
-		public void TogglePassLandIndicator(bool b, SoccerActor player, float time)
+		public void TogglePassLandIndicator(bool show, SoccerActor player, float time)
 		{
-			if (b)
+			if (show)
 			{	
 				if (BallLandingIndicator.gameObject.activeSelf)
 				{
