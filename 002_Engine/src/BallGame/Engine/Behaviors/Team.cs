@@ -147,11 +147,11 @@ namespace BallGame.Engine.Behaviors
 
 			float sc = Mathf.Floor(Mathf.Clamp(userAttackStat / (userAttackStat + theirDefenceStat) + t.Data.SaveOverride + chargePower, 0.1f, 1f) * 100f) / 100f;
 
-			var b = Engine.Ball.GetPlayer();
-			if (b != null)
+			var ballOwner = Engine.Ball.GetPlayer();
+			if (ballOwner != null)
 			{
-				GoalKeeperActor gk = Engine.GetOpposingTeam(b.Team).GoalKeeper;
-				var offset = b.Trans.position - gk.Trans.position;
+				GoalKeeperActor gk = Engine.GetOpposingTeam(ballOwner.Team).GoalKeeper;
+				var offset = ballOwner.Trans.position - gk.Trans.position;
 				var distanceFromGK = offset.magnitude - 4f;
 				var boost = distanceFromGK / 150f;
 				sc -= boost;
@@ -240,11 +240,11 @@ namespace BallGame.Engine.Behaviors
 			{
 				if (hit.collider.tag == "Player")
 				{
-					var x = hit.collider.gameObject.GetComponent<SoccerActor>();
+					var hitActor = hit.collider.gameObject.GetComponent<SoccerActor>();
 
-					if (x.Team != this)
+					if (hitActor.Team != this)
 					{
-						MonoBehaviour.print("Path is not safe " + x.name + " " + x.Team.name);
+						MonoBehaviour.print("Path is not safe " + hitActor.name + " " + hitActor.Team.name);
 						return false;
 					}
 				}
@@ -255,8 +255,8 @@ namespace BallGame.Engine.Behaviors
 
 		public SoccerActor GetRandomUnitExcluding(SoccerActor actor)
 		{
-			var x = Units.Where(u => u.Data != actor.Data && u.Data.UnitType != UnitType.Keeper).ToArray();
-			return (x[Random.Range(0, x.Count())]);
+			var candidates = Units.Where(u => u.Data != actor.Data && u.Data.UnitType != UnitType.Keeper).ToArray();
+			return (candidates[Random.Range(0, candidates.Count())]);
 		}
 
 		private void SpawnUnits()
