@@ -288,9 +288,9 @@ namespace BallGame.Engine.Database
 
 			Debug.Log("TESTING " + Actions.Count);
 
-			foreach (var a in Actions)
+			foreach (var action in Actions)
 			{
-				if (a.TestResult(actor, target, this))
+				if (action.TestResult(actor, target, this))
 				{
 					continue;
 				}

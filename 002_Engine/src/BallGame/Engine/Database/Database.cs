@@ -329,8 +329,8 @@ namespace BallGame.Engine.Database
 
         public GameObject GetAIBehaviourGameObject(GUID id)
         {
-            var c = AIBehaviours.FirstOrDefault(d => d.Id.Equals(id));
-            return c != null ? c.gameObject : null;
+            var behaviour = AIBehaviours.FirstOrDefault(d => d.Id.Equals(id));
+            return behaviour != null ? behaviour.gameObject : null;
         }
 
         public int GetAIBehaviourIndex(GUID id)
@@ -377,10 +377,10 @@ namespace BallGame.Engine.Database
         {
             for (int i = 0; i < group.Events.Count; i++)
             {
-                var eid = group.Events[i];
-                if (string.Equals(eid.Id, id))
+                var descriptor = group.Events[i];
+                if (string.Equals(descriptor.Id, id))
                 {
-                    return eid;
+                    return descriptor;
                 }
             }
             return null;
