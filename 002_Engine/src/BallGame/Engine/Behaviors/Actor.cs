@@ -197,8 +197,7 @@ namespace BallGame.Engine.Behaviors
 
         public void LookAtUnit(SoccerActor target)
         {
-            Vector3 target1 = (target).transform.position;
-            LookAtTarget(target1);
+            LookAtTarget(target.transform.position);
         }
 
         public void LookAtTarget(Vector3 target)

@@ -124,8 +124,7 @@ namespace BallGame.Engine.Behaviors
 				float passingStat = (float)(((Data.BaseLevel + Data.BasePassing) * pcw + movementStat * 0.5) * pwm) + Data.BasePassingPercent;
 				float attackStat = (float)(((Data.BaseLevel + Data.BaseShooting) * swm + movementStat * 0.5) * awm) + Data.BaseShootingPercent;
 				float defenceStat = (float)(((Data.BaseLevel + Data.BaseShooting) * dwm + movementStat * 0.5) * adm) + Data.BaseDefencePercent;
-				float chance = Mathf.Floor(Mathf.Clamp(attackStat / (attackStat + ourDefenceStat) + p.Data.SaveOverride, 0, 1) * 100f) / 100f;
-				return chance;
+				return Mathf.Floor(Mathf.Clamp(attackStat / (attackStat + ourDefenceStat) + p.Data.SaveOverride, 0, 1) * 100f) / 100f;
 			}
 
 			Team t = Engine.GetOpposingTeam(this);
@@ -198,8 +197,7 @@ namespace BallGame.Engine.Behaviors
 				float passingStat = (float)(((Data.BaseLevel + Data.BasePassing) * pcw + movementStat * 0.5) * pwm) + Data.BasePassingPercent;
 				float attackStat = (float)(((Data.BaseLevel + Data.BaseShooting) * swm + movementStat * 0.5) * awm) + Data.BaseShootingPercent;
 				float defenceStat = (float)(((Data.BaseLevel + Data.BaseShooting) * dwm + movementStat * 0.5) * adm) + Data.BaseDefencePercent;
-				float chance = Mathf.Floor(Mathf.Clamp(passingStat / (passingStat + ourDefenceStat) + Data.PassChanceOverride, 0, 1) * 100f) / 100f;
-				return chance;
+				return Mathf.Floor(Mathf.Clamp(passingStat / (passingStat + ourDefenceStat) + Data.PassChanceOverride, 0, 1) * 100f) / 100f;
 			}
 
 			Team t = Engine.GetOpposingTeam(this);
@@ -797,8 +795,7 @@ namespace BallGame.Engine.Behaviors
 		public Vector3 GetGoalPos()
 		{
 			var fieldLength = Field.Size.FieldLength;
-			Vector3 goalPos = new Vector3(-CurrentSide * fieldLength / 2f, 0, 0);
-			return goalPos;
+			return new Vector3(-CurrentSide * fieldLength / 2f, 0, 0);
 		}
 
 		public SoccerActor GetRandomPlayerExcludingType(UnitType type)

@@ -43,10 +43,7 @@ namespace BallGame.Engine.Game {
 
             // The bar's rotation is the camera's rotation followed by a -90° turn about X,
             // recomputed every frame from Camera.main.
-            Quaternion q1 = Quaternion.Euler(-90, 0, 0);
-            Quaternion q2 = Camera.main.transform.rotation * q1;
-
-            Bar.transform.rotation = q2;
+            Bar.transform.rotation = Camera.main.transform.rotation * Quaternion.Euler(-90, 0, 0);
         }
 
         private void OnGUI()

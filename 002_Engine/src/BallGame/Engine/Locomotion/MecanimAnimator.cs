@@ -67,8 +67,7 @@ namespace BallGame.Engine.Locomotion
             {
                 if (IsMovementOn && !LockMovement)
                 {
-                    var position = (Vector3)SoccerActor.MoveToPosition;
-                    Motor.Move(position);
+                    Motor.Move((Vector3)SoccerActor.MoveToPosition);
                 }
             }
             else if (SoccerActor.ControlState == UnitControlState.Manual)

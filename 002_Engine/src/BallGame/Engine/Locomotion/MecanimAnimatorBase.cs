@@ -99,9 +99,7 @@ namespace BallGame.Engine.Locomotion
             _actions.Clear();
             for (var i = 0; i < eventName.Length; i++)
             {
-                string name = eventName[i];
-                Action ac = action[i];
-                RegisterEvent(name, ac);
+                RegisterEvent(eventName[i], action[i]);
             }
             Animator.Play(stateName, layer);
         }

@@ -65,8 +65,7 @@ namespace BallGame.Engine.Locomotion
                 else if (IsMovementOn && !LockMovement)
                 {
                     Speed = SoccerActor.Info.GetMovementSpeed();
-                    var position = (Vector3)moveTo;
-                    Motor.Move(position);
+                    Motor.Move((Vector3)moveTo);
                     Animator.SetFloat(SpeedHash, Speed, SpeedDampTime, Time.fixedDeltaTime);
                 }
             }

@@ -151,8 +151,7 @@ namespace BallGame.Engine.Util
             var targetDir = fromPos - targetPos;
             var distance = targetDir.magnitude;
             var dir = targetDir / distance;
-            var velocity = targetVelocity;
-            var interceptSpeed = Vector3.Dot(velocity, dir);
+            var interceptSpeed = Vector3.Dot(targetVelocity, dir);
             return distance / interceptSpeed;
         }
 
@@ -189,9 +188,8 @@ namespace BallGame.Engine.Util
         /// </summary>
         public static Vector3 RandomPointInArea(Vector3 position, float range)
         {
-            var newPosition = new Vector3(position.x + Random.Range(-range, range), position.y,
-                                          position.z + Random.Range(-range, range));
-            return newPosition;
+            return new Vector3(position.x + Random.Range(-range, range), position.y,
+                               position.z + Random.Range(-range, range));
         }
 
         /// <summary>
@@ -200,10 +198,8 @@ namespace BallGame.Engine.Util
         /// </summary>
         public static Vector3 RandomPointInArea(Vector3 position, float depth, float length)
         {
-            var newPosition = new Vector3(position.x + Mathf.Clamp(Random.Range(-length, length), -5f, 5f), position.y,
-                                          position.z + Mathf.Clamp(Random.Range(-depth, depth), -5f, 5f));
-
-            return newPosition;
+            return new Vector3(position.x + Mathf.Clamp(Random.Range(-length, length), -5f, 5f), position.y,
+                               position.z + Mathf.Clamp(Random.Range(-depth, depth), -5f, 5f));
         }
 
         /// <summary>
@@ -296,9 +292,7 @@ namespace BallGame.Engine.Util
 
             var num = Mathf.Sqrt(d*Physics.gravity.magnitude);
 
-            var outVector = num*vector3.normalized;
-
-            return outVector;
+            return num*vector3.normalized;
         }
 
         /// <summary>
@@ -471,9 +465,7 @@ namespace BallGame.Engine.Util
                     t = 1;
             }
 
-            var closetPoint = a + AB*t;
-
-            return closetPoint;
+            return a + AB*t;
         }
 
         public static Vector3 Lerp(Vector3 start, Vector3 end, float percent)

@@ -117,8 +117,7 @@ namespace BallGame.Engine.Util
             // x sits 1.2 from the goal centre toward -side, and z lies 2 units past the goal's
             // half-width. Example: side 1 with half-width 3.5 gives z -5.5, and
             // GetRightStrafePoint gives +5.5.
-            var right = new Vector3(bounds.center.x + (1.2f * -side), 0, -(depth + 2f) * side);
-            return right;
+            return new Vector3(bounds.center.x + (1.2f * -side), 0, -(depth + 2f) * side);
         }
 
         public static Vector3 GetRightStrafePoint(int side, Field field)
@@ -128,8 +127,7 @@ namespace BallGame.Engine.Util
             var bounds = side == -1 ? field.RightGoal.collider.bounds : field.LeftGoal.collider.bounds;
             var depth = bounds.extents.z;
             // Mirror of GetLeftStrafePoint: z is +(depth + 2) times side.
-            var left = new Vector3(bounds.center.x + (1.2f * -side), 0, (depth + 2f) * side);
-            return left;
+            return new Vector3(bounds.center.x + (1.2f * -side), 0, (depth + 2f) * side);
         }
 
         public static Vector3 GetRearInterposeTarget(Actor actor, Field field, int side)
@@ -200,8 +198,7 @@ namespace BallGame.Engine.Util
         public static Vector3 GetGoalLine(Team team, Field field, int side)
         {
             // The centre of the goal line lies at x = side times FieldLengthHalf.
-            var fieldCenter = new Vector3(side * field.Size.FieldLengthHalf, 0.0f, 0f);
-            return fieldCenter;
+            return new Vector3(side * field.Size.FieldLengthHalf, 0.0f, 0f);
 
         }
     }

@@ -149,9 +149,7 @@ namespace BallGame.Engine.Behaviors.Data
                 }
             }
 
-            float finalSpeed = (_actor.GetBall() != null) ? speed*0.94f : speed;
-
-                return finalSpeed;
+            return (_actor.GetBall() != null) ? speed*0.94f : speed;
         }
     }
 }
