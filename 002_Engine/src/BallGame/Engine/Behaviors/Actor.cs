@@ -248,7 +248,7 @@ namespace BallGame.Engine.Behaviors
 
         public float DistanceTo(Targetable target)
         {
-            return DistanceTo(((Component)target).transform.position);
+            return DistanceTo(target.transform.position);
         }
 
         public float DistanceTo(Vector3 targetPosition)
