@@ -217,8 +217,8 @@ namespace BallGame.Engine.Game
 				_startKickoffTeam =  0;									
 			
 			IsFullAI = TeamOne.AI && TeamTwo.AI;
-			TeamOne.Initialize(this, 1);
-			TeamTwo.Initialize(this, -1);
+			TeamOne.Initialize(this, TeamSide.Away);
+			TeamTwo.Initialize(this, TeamSide.Home);
 
 			if (Database.SelectedCampaign != null && userManager.GetFlagValue(UserFlag.TutorialP1Complete))
 			{
@@ -826,7 +826,7 @@ namespace BallGame.Engine.Game
 				side = 1;
 			}
 			
-			if (team.CurrentSide == 1)
+			if (team.CurrentSide == TeamSide.Away)
 				side = -side;
 			
 			return side == 1 ? 1 : 2;
@@ -921,8 +921,8 @@ namespace BallGame.Engine.Game
 			else if (phase == MatchPhase.HalfTime)
 			{
 				_sideChanged = -_sideChanged; //swap sides!
-                Teams[0].SetCurrentSide(1);
-				Teams[1].SetCurrentSide(-1);
+                Teams[0].SetCurrentSide(TeamSide.Away);
+				Teams[1].SetCurrentSide(TeamSide.Home);
 
 				var hGoal = Teams[0].TargetGoalTransform;
 				var aGoal = Teams[1].TargetGoalTransform;
@@ -1080,8 +1080,8 @@ namespace BallGame.Engine.Game
 			    //Swap Sides
                 _sideChanged = 1;
 
-                Teams[0].SetCurrentSide(-1);
-                Teams[1].SetCurrentSide(1);
+                Teams[0].SetCurrentSide(TeamSide.Home);
+                Teams[1].SetCurrentSide(TeamSide.Away);
 
                 var hGoal = Teams[1].TargetGoalTransform;
                 var aGoal = Teams[0].TargetGoalTransform;
