@@ -98,33 +98,33 @@ namespace BallGame.Engine.Behaviors
 
 			if (AI)
 			{
-				Team p = Engine.GetOpposingTeam(this);
-				float ourMovementStat;
-				float ourPassingStat;
-				float ourAttackStat;
-				float ourDefenceStat;
+				Team opponent = Engine.GetOpposingTeam(this);
+				float opponentMovementStat;
+				float opponentPassingStat;
+				float opponentAttackStat;
+				float opponentDefenceStat;
 
-				if (p.AI)
+				if (opponent.AI)
 				{
-					ourMovementStat = ((p.Data.BaseLevel + p.Data.BaseMovement) * mwm * mcw) + p.Data.BaseMovementPercent;
-					ourPassingStat = (float)(((p.Data.BaseLevel + p.Data.BasePassing) * pcw + ourMovementStat * 0.5) * pwm) + p.Data.BasePassingPercent;
-					ourAttackStat = (float)(((p.Data.BaseLevel + p.Data.BaseShooting) * swm + ourMovementStat * 0.5) * awm) + p.Data.BaseShootingPercent;
-					ourDefenceStat = (float)(((p.Data.BaseLevel + p.Data.BaseDefence) * dwm + ourMovementStat * 0.5) * adm) + p.Data.BaseDefencePercent;
+					opponentMovementStat = ((opponent.Data.BaseLevel + opponent.Data.BaseMovement) * mwm * mcw) + opponent.Data.BaseMovementPercent;
+					opponentPassingStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BasePassing) * pcw + opponentMovementStat * 0.5) * pwm) + opponent.Data.BasePassingPercent;
+					opponentAttackStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BaseShooting) * swm + opponentMovementStat * 0.5) * awm) + opponent.Data.BaseShootingPercent;
+					opponentDefenceStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BaseDefence) * dwm + opponentMovementStat * 0.5) * adm) + opponent.Data.BaseDefencePercent;
 				}
 				else
 				{
 					Database.RecalculatePlayerStats();
-					ourMovementStat = Database.User.UserStatsProto.MovementCalculated + p.Data.BaseMovementPercent;
-					ourPassingStat = Database.User.UserStatsProto.PassingCalculated + p.Data.BasePassingPercent;
-					ourAttackStat = Database.User.UserStatsProto.AttackCalculated + p.Data.BaseShootingPercent;
-					ourDefenceStat = Database.User.UserStatsProto.DefenceCalculated + p.Data.BaseDefencePercent;
+					opponentMovementStat = Database.User.UserStatsProto.MovementCalculated + opponent.Data.BaseMovementPercent;
+					opponentPassingStat = Database.User.UserStatsProto.PassingCalculated + opponent.Data.BasePassingPercent;
+					opponentAttackStat = Database.User.UserStatsProto.AttackCalculated + opponent.Data.BaseShootingPercent;
+					opponentDefenceStat = Database.User.UserStatsProto.DefenceCalculated + opponent.Data.BaseDefencePercent;
 				}
 
-				float movementStat = ((Data.BaseLevel + Data.BaseMovement) * mwm * mcw) + p.Data.BaseMovementPercent;
+				float movementStat = ((Data.BaseLevel + Data.BaseMovement) * mwm * mcw) + opponent.Data.BaseMovementPercent;
 				float passingStat = (float)(((Data.BaseLevel + Data.BasePassing) * pcw + movementStat * 0.5) * pwm) + Data.BasePassingPercent;
 				float attackStat = (float)(((Data.BaseLevel + Data.BaseShooting) * swm + movementStat * 0.5) * awm) + Data.BaseShootingPercent;
 				float defenceStat = (float)(((Data.BaseLevel + Data.BaseShooting) * dwm + movementStat * 0.5) * adm) + Data.BaseDefencePercent;
-				return Mathf.Floor(Mathf.Clamp(attackStat / (attackStat + ourDefenceStat) + p.Data.SaveOverride, 0, 1) * 100f) / 100f;
+				return Mathf.Floor(Mathf.Clamp(attackStat / (attackStat + opponentDefenceStat) + opponent.Data.SaveOverride, 0, 1) * 100f) / 100f;
 			}
 
 			Team t = Engine.GetOpposingTeam(this);
@@ -171,33 +171,33 @@ namespace BallGame.Engine.Behaviors
 
 			if (AI)
 			{
-				Team p = Engine.GetOpposingTeam(this);
-				float ourMovementStat;
-				float ourPassingStat;
-				float ourAttackStat;
-				float ourDefenceStat;
+				Team opponent = Engine.GetOpposingTeam(this);
+				float opponentMovementStat;
+				float opponentPassingStat;
+				float opponentAttackStat;
+				float opponentDefenceStat;
 
-				if (p.AI)
+				if (opponent.AI)
 				{
-					ourMovementStat = ((p.Data.BaseLevel + p.Data.BaseMovement) * mwm * mcw) + p.Data.BaseMovementPercent;
-					ourPassingStat = (float)(((p.Data.BaseLevel + p.Data.BasePassing) * pcw + ourMovementStat * 0.5) * pwm) + p.Data.BasePassingPercent;
-					ourAttackStat = (float)(((p.Data.BaseLevel + p.Data.BaseShooting) * swm + ourMovementStat * 0.5) * awm) + p.Data.BaseShootingPercent;
-					ourDefenceStat = (float)(((p.Data.BaseLevel + p.Data.BaseDefence) * dwm + ourMovementStat * 0.5) * adm) + p.Data.BaseDefencePercent;
+					opponentMovementStat = ((opponent.Data.BaseLevel + opponent.Data.BaseMovement) * mwm * mcw) + opponent.Data.BaseMovementPercent;
+					opponentPassingStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BasePassing) * pcw + opponentMovementStat * 0.5) * pwm) + opponent.Data.BasePassingPercent;
+					opponentAttackStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BaseShooting) * swm + opponentMovementStat * 0.5) * awm) + opponent.Data.BaseShootingPercent;
+					opponentDefenceStat = (float)(((opponent.Data.BaseLevel + opponent.Data.BaseDefence) * dwm + opponentMovementStat * 0.5) * adm) + opponent.Data.BaseDefencePercent;
 				}
 				else
 				{
 					Database.RecalculatePlayerStats();
-					ourMovementStat = Database.User.UserStatsProto.MovementCalculated + Data.BaseMovementPercent;
-					ourPassingStat = Database.User.UserStatsProto.PassingCalculated + Data.BasePassingPercent;
-					ourAttackStat = Database.User.UserStatsProto.AttackCalculated + Data.BaseShootingPercent;
-					ourDefenceStat = Database.User.UserStatsProto.DefenceCalculated + Data.BaseDefencePercent;
+					opponentMovementStat = Database.User.UserStatsProto.MovementCalculated + Data.BaseMovementPercent;
+					opponentPassingStat = Database.User.UserStatsProto.PassingCalculated + Data.BasePassingPercent;
+					opponentAttackStat = Database.User.UserStatsProto.AttackCalculated + Data.BaseShootingPercent;
+					opponentDefenceStat = Database.User.UserStatsProto.DefenceCalculated + Data.BaseDefencePercent;
 				}
 
-				float movementStat = ((Data.BaseLevel + Data.BaseMovement) * mwm * mcw) + p.Data.BaseMovementPercent;
+				float movementStat = ((Data.BaseLevel + Data.BaseMovement) * mwm * mcw) + opponent.Data.BaseMovementPercent;
 				float passingStat = (float)(((Data.BaseLevel + Data.BasePassing) * pcw + movementStat * 0.5) * pwm) + Data.BasePassingPercent;
 				float attackStat = (float)(((Data.BaseLevel + Data.BaseShooting) * swm + movementStat * 0.5) * awm) + Data.BaseShootingPercent;
 				float defenceStat = (float)(((Data.BaseLevel + Data.BaseShooting) * dwm + movementStat * 0.5) * adm) + Data.BaseDefencePercent;
-				return Mathf.Floor(Mathf.Clamp(passingStat / (passingStat + ourDefenceStat) + Data.PassChanceOverride, 0, 1) * 100f) / 100f;
+				return Mathf.Floor(Mathf.Clamp(passingStat / (passingStat + opponentDefenceStat) + Data.PassChanceOverride, 0, 1) * 100f) / 100f;
 			}
 
 			Team t = Engine.GetOpposingTeam(this);
@@ -275,11 +275,11 @@ namespace BallGame.Engine.Behaviors
 				yield break;
 			}
 
-			Unit actor = Match.Database.GetPlayer(spawner.ActorSettings);
+			Unit unitData = Match.Database.GetPlayer(spawner.ActorSettings);
 			SpawnPoint pos = Engine.GetSpawnPoint(spawner.SpawnPoint, CurrentSide);
 			var go = (GameObject)Instantiate(spawner.Prefab, pos.transform.position, pos.transform.rotation);
 			go.transform.parent = transform;
-			go.name = actor.Name;
+			go.name = unitData.Name;
 
 			if (AI)
 			{
@@ -288,7 +288,7 @@ namespace BallGame.Engine.Behaviors
 			}
 
 			SoccerActor unitComponent;
-			if (actor.UnitType == UnitType.Keeper)
+			if (unitData.UnitType == UnitType.Keeper)
 			{
 				unitComponent = go.GetComponent<GoalKeeperActor>();
 				GoalKeeper = (GoalKeeperActor)unitComponent;
@@ -310,7 +310,7 @@ namespace BallGame.Engine.Behaviors
 
 			if (unitComponent != null)
 			{
-				unitComponent.Data = actor;
+				unitComponent.Data = unitData;
 				unitComponent.Team = this;
 				unitComponent.Match = Match;
 				unitComponent.Engine = Engine;
@@ -320,7 +320,7 @@ namespace BallGame.Engine.Behaviors
 			}
 			else
 			{
-				Debug.LogError("Could not spawn unit " + spawner.ActorSettings + " " + actor);
+				Debug.LogError("Could not spawn unit " + spawner.ActorSettings + " " + unitData);
 			}
 
 			yield return null;
