@@ -37,11 +37,11 @@ namespace BallGame.Engine.Controllers
             var fieldLength = fieldSize.FieldLength;
             var fieldDepth = fieldSize.FieldDepth;
 
-            Vector3 c = new Vector3(relSide * fieldLength / 2f, 0f, 0f);
+            Vector3 goalPos = new Vector3(relSide * fieldLength / 2f, 0f, 0f);
 			Vector3 fieldCenter = new Vector3(0f,0f,fieldDepth / 2f);
 
-            var leftSideOfField = relSide == 1 ? (c.x - fieldLength / 4f) * 2 : (c.x + fieldLength / 4f) * 2;
-            var rightSideOfField = relSide == 1 ? c.x - fieldLength / 2f : c.x + fieldLength / 2f;
+            var leftSideOfField = relSide == 1 ? (goalPos.x - fieldLength / 4f) * 2 : (goalPos.x + fieldLength / 4f) * 2;
+            var rightSideOfField = relSide == 1 ? goalPos.x - fieldLength / 2f : goalPos.x + fieldLength / 2f;
             var topSideOfField = -fieldCenter.z;
             var bottomSideOfField = fieldCenter.z;
 
