@@ -151,9 +151,9 @@ namespace BallGame.Engine.Controllers.Features
             Destroy(_navAgent);
             Destroy(this);
         }
-        void INavMeshAgent.SetDestination(Vector3 d)
+        void INavMeshAgent.SetDestination(Vector3 target)
         {
-            _navAgent.SetDestination(d);
+            _navAgent.SetDestination(target);
         }
         
         #endregion
