@@ -199,8 +199,7 @@ namespace BallGame.Engine.Behaviors
             {
                 transform.position =  (_player.Pos() + _player.transform.forward / 1.5f);
                 transform.position = new Vector3(_transform.position.x, 0.15f, _transform.position.z);
-                Vector3 playerVelocity = _player.rigidbody.velocity;
-                transform.RotateAround(_transform.position, _player.Trans.right, playerVelocity.magnitude*360 * Time.deltaTime);
+                transform.RotateAround(_transform.position, _player.Trans.right, _player.rigidbody.velocity.magnitude*360 * Time.deltaTime);
             }
             else if (_player != null && IsInHands())
             {
@@ -416,8 +415,7 @@ namespace BallGame.Engine.Behaviors
             float distance = vecBetween.magnitude;
             Vector3 unitVecBetween = vecBetween/distance;
             
-            Vector3 unitVel = rigidbody.velocity;
-            float velToPlayer = Vector3.Dot(unitVel, unitVecBetween);
+            float velToPlayer = Vector3.Dot(rigidbody.velocity, unitVecBetween);
 
             return distance/velToPlayer;
         }
@@ -427,8 +425,7 @@ namespace BallGame.Engine.Behaviors
             Vector3 vecBetween = playPos - Pos();
             float distance = vecBetween.magnitude;
             Vector3 unitVecBetween = vecBetween / distance;
-            Vector3 unitVel = Velocity;
-            float velToPlayer = Vector3.Dot(unitVel, unitVecBetween);
+            float velToPlayer = Vector3.Dot(Velocity, unitVecBetween);
             return distance / velToPlayer;
         }
 
