@@ -24,7 +24,7 @@ namespace BallGame.Engine.Behaviors
 
 
         Transform _transform;
-        ShootData _shooter;
+        ShootData _shootData;
         bool _inHands;
         private Vector3 _newpos;
         SoccerActor _attachTo;
@@ -37,7 +37,7 @@ namespace BallGame.Engine.Behaviors
 
         public bool IsInGoal { get; set; }
         public Vector3 Velocity { get; private set; }
-        public Vector3 PreviousVelocity { get; private set; }
+        public Vector3 PreviousPosition { get; private set; }
         public bool BallGrounded { get; set; }
 
         Rigidbody _rb;
@@ -47,7 +47,7 @@ namespace BallGame.Engine.Behaviors
         {
             _transform = transform;
             _rb = rigidbody;
-            PreviousVelocity = Pos();
+            PreviousPosition = Pos();
             Engine = global::BallGame.Engine.Game.GameEngine.Instance;
         }
 
@@ -176,9 +176,9 @@ namespace BallGame.Engine.Behaviors
 
 
             _newpos = _transform.position;
-            Vector3 distancetraveled = _newpos - PreviousVelocity;
+            Vector3 distancetraveled = _newpos - PreviousPosition;
             Velocity = distancetraveled / Time.deltaTime;
-            PreviousVelocity = _newpos;
+            PreviousPosition = _newpos;
             _newpos = transform.position;
 
             if (!CanPickup)
@@ -199,8 +199,7 @@ namespace BallGame.Engine.Behaviors
             {
                 transform.position =  (_player.Pos() + _player.transform.forward / 1.5f);
                 transform.position = new Vector3(_transform.position.x, 0.15f, _transform.position.z);
-                Vector3 playerVelocity = _player.rigidbody.velocity;
-                transform.RotateAround(_transform.position, _player.Trans.right, playerVelocity.magnitude*360 * Time.deltaTime);
+                transform.RotateAround(_transform.position, _player.Trans.right, _player.rigidbody.velocity.magnitude*360 * Time.deltaTime);
             }
             else if (_player != null && IsInHands())
             {
@@ -220,14 +219,14 @@ namespace BallGame.Engine.Behaviors
             _attachTo = entity;
         }
 
-        public void SetShootData(ShootData soccerActor)
+        public void SetShootData(ShootData shootData)
         {
-            _shooter = soccerActor;
+            _shootData = shootData;
         }
 
         public ShootData ShootData()
         {
-            return _shooter;
+            return _shootData;
         }
 
         public void SetLastPlayer(SoccerActor soccerActor)
@@ -416,8 +415,7 @@ namespace BallGame.Engine.Behaviors
             float distance = vecBetween.magnitude;
             Vector3 unitVecBetween = vecBetween/distance;
             
-            Vector3 unitVel = rigidbody.velocity;
-            float velToPlayer = Vector3.Dot(unitVel, unitVecBetween);
+            float velToPlayer = Vector3.Dot(rigidbody.velocity, unitVecBetween);
 
             return distance/velToPlayer;
         }
@@ -427,8 +425,7 @@ namespace BallGame.Engine.Behaviors
             Vector3 vecBetween = playPos - Pos();
             float distance = vecBetween.magnitude;
             Vector3 unitVecBetween = vecBetween / distance;
-            Vector3 unitVel = Velocity;
-            float velToPlayer = Vector3.Dot(unitVel, unitVecBetween);
+            float velToPlayer = Vector3.Dot(Velocity, unitVecBetween);
             return distance / velToPlayer;
         }
 
@@ -473,10 +470,10 @@ namespace BallGame.Engine.Behaviors
             return Pos() + lookAheadPos+ahead;
         }
 
-        public void SetNextPickupTime(float f)
+        public void SetNextPickupTime(float delay)
         {
             CanPickup = false;
-            _nextPickupTime = f;
+            _nextPickupTime = delay;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace BallGame.Engine.Controllers
         public void Initialize(int numX, int numY, Team team)
         {
             _team = team;
-            var f = _team.Match.Field.Size;
+            var fieldSize = _team.Match.Field.Size;
 
             _spots = new List<SupportSpot>();
             _numX = numX;
@@ -34,14 +34,14 @@ namespace BallGame.Engine.Controllers
 
             // Calculate the spot
             var relSide = -_team.CurrentSide;
-            var fieldLength = f.FieldLength;
-            var fieldDepth = f.FieldDepth;
+            var fieldLength = fieldSize.FieldLength;
+            var fieldDepth = fieldSize.FieldDepth;
 
-            Vector3 c = new Vector3(relSide * fieldLength / 2f, 0f, 0f);
+            Vector3 goalPos = new Vector3(relSide * fieldLength / 2f, 0f, 0f);
 			Vector3 fieldCenter = new Vector3(0f,0f,fieldDepth / 2f);
 
-            var leftSideOfField = relSide == 1 ? (c.x - fieldLength / 4f) * 2 : (c.x + fieldLength / 4f) * 2;
-            var rightSideOfField = relSide == 1 ? c.x - fieldLength / 2f : c.x + fieldLength / 2f;
+            var leftSideOfField = relSide == 1 ? (goalPos.x - fieldLength / 4f) * 2 : (goalPos.x + fieldLength / 4f) * 2;
+            var rightSideOfField = relSide == 1 ? goalPos.x - fieldLength / 2f : goalPos.x + fieldLength / 2f;
             var topSideOfField = -fieldCenter.z;
             var bottomSideOfField = fieldCenter.z;
 

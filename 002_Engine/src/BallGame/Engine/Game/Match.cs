@@ -217,8 +217,8 @@ namespace BallGame.Engine.Game
 				_startKickoffTeam =  0;									
 			
 			IsFullAI = TeamOne.AI && TeamTwo.AI;
-			TeamOne.Initialize(this, 1);
-			TeamTwo.Initialize(this, -1);
+			TeamOne.Initialize(this, TeamSide.Away);
+			TeamTwo.Initialize(this, TeamSide.Home);
 
 			if (Database.SelectedCampaign != null && userManager.GetFlagValue(UserFlag.TutorialP1Complete))
 			{
@@ -598,9 +598,9 @@ namespace BallGame.Engine.Game
 		}
 
 		
-		public void ToggleBestPassIndicator(bool b, SoccerActor player)
+		public void ToggleBestPassIndicator(bool show, SoccerActor player)
 		{
-			if (b)
+			if (show)
 			{
 				if (player != null && player != PassTargetIndicator.Target)
 				{
@@ -620,9 +620,9 @@ namespace BallGame.Engine.Game
 		}
 		
 		
-		public void TogglePowerIndicator(bool b, SoccerActor player)
+		public void TogglePowerIndicator(bool show, SoccerActor player)
 		{
-			if (b)
+			if (show)
 			{
 				if (player != null)
 				{
@@ -640,11 +640,11 @@ namespace BallGame.Engine.Game
 			}
 		}
 
-        public void ToggleThreatIndicator(bool b, SoccerActor player)
+        public void ToggleThreatIndicator(bool show, SoccerActor player)
         {
             if (DebugThreat)
             {
-                if (b)
+                if (show)
                 {
                     if (player != null)
                     {
@@ -663,9 +663,9 @@ namespace BallGame.Engine.Game
             }
         }
 		
-		public void TogglePassLandIndicator(bool b, SoccerActor player, float time)
+		public void TogglePassLandIndicator(bool show, SoccerActor player, float time)
 		{
-			if (b)
+			if (show)
 			{	
 				if (BallLandingIndicator.gameObject.activeSelf)
 				{
@@ -826,7 +826,7 @@ namespace BallGame.Engine.Game
 				side = 1;
 			}
 			
-			if (team.CurrentSide == 1)
+			if (team.CurrentSide == TeamSide.Away)
 				side = -side;
 			
 			return side == 1 ? 1 : 2;
@@ -921,8 +921,8 @@ namespace BallGame.Engine.Game
 			else if (phase == MatchPhase.HalfTime)
 			{
 				_sideChanged = -_sideChanged; //swap sides!
-                Teams[0].SetCurrentSide(1);
-				Teams[1].SetCurrentSide(-1);
+                Teams[0].SetCurrentSide(TeamSide.Away);
+				Teams[1].SetCurrentSide(TeamSide.Home);
 
 				var hGoal = Teams[0].TargetGoalTransform;
 				var aGoal = Teams[1].TargetGoalTransform;
@@ -1080,8 +1080,8 @@ namespace BallGame.Engine.Game
 			    //Swap Sides
                 _sideChanged = 1;
 
-                Teams[0].SetCurrentSide(-1);
-                Teams[1].SetCurrentSide(1);
+                Teams[0].SetCurrentSide(TeamSide.Home);
+                Teams[1].SetCurrentSide(TeamSide.Away);
 
                 var hGoal = Teams[1].TargetGoalTransform;
                 var aGoal = Teams[0].TargetGoalTransform;

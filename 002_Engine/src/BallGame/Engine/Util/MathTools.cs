@@ -87,10 +87,10 @@ namespace BallGame.Engine.Util
             // normalizes to zero, so the projection is linePoint1 and case 1 returns linePoint1.
             var nLineVec = lineVec.normalized;
             var projectPoint = ProjectPointOnLine(linePoint1, nLineVec, point);
-            var dot = PointOnWhichSideOfLineSegment(linePoint1, linePoint2, projectPoint);
+            var side = PointOnWhichSideOfLineSegment(linePoint1, linePoint2, projectPoint);
             // A projection outside the segment is clamped to the nearer end. The default branch is
             // never reached, since the helper returns only 0, 1 or 2.
-            switch (dot)
+            switch (side)
             {
                 case 0:
                     return projectPoint;
@@ -149,11 +149,10 @@ namespace BallGame.Engine.Util
         public static float GetInterceptTime(Vector3 fromPos, Vector3 targetPos, Vector3 targetVelocity)
         {
             var targetDir = fromPos - targetPos;
-            var interceptTime = targetDir.magnitude;
-            var dir = targetDir / interceptTime;
-            var velocity = targetVelocity;
-            var interceptSpeed = Vector3.Dot(velocity, dir);
-            return interceptTime / interceptSpeed;
+            var distance = targetDir.magnitude;
+            var dir = targetDir / distance;
+            var interceptSpeed = Vector3.Dot(targetVelocity, dir);
+            return distance / interceptSpeed;
         }
 
         /// <summary>
@@ -189,9 +188,8 @@ namespace BallGame.Engine.Util
         /// </summary>
         public static Vector3 RandomPointInArea(Vector3 position, float range)
         {
-            var newPosition = new Vector3(position.x + Random.Range(-range, range), position.y,
-                                          position.z + Random.Range(-range, range));
-            return newPosition;
+            return new Vector3(position.x + Random.Range(-range, range), position.y,
+                               position.z + Random.Range(-range, range));
         }
 
         /// <summary>
@@ -200,10 +198,8 @@ namespace BallGame.Engine.Util
         /// </summary>
         public static Vector3 RandomPointInArea(Vector3 position, float depth, float length)
         {
-            var newPosition = new Vector3(position.x + Mathf.Clamp(Random.Range(-length, length), -5f, 5f), position.y,
-                                          position.z + Mathf.Clamp(Random.Range(-depth, depth), -5f, 5f));
-
-            return newPosition;
+            return new Vector3(position.x + Mathf.Clamp(Random.Range(-length, length), -5f, 5f), position.y,
+                               position.z + Mathf.Clamp(Random.Range(-depth, depth), -5f, 5f));
         }
 
         /// <summary>
@@ -296,9 +292,7 @@ namespace BallGame.Engine.Util
 
             var num = Mathf.Sqrt(d*Physics.gravity.magnitude);
 
-            var outVector = num*vector3.normalized;
-
-            return outVector;
+            return num*vector3.normalized;
         }
 
         /// <summary>
@@ -471,9 +465,7 @@ namespace BallGame.Engine.Util
                     t = 1;
             }
 
-            var closetPoint = a + AB*t;
-
-            return closetPoint;
+            return a + AB*t;
         }
 
         public static Vector3 Lerp(Vector3 start, Vector3 end, float percent)
