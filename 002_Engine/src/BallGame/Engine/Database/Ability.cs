@@ -212,9 +212,9 @@ namespace BallGame.Engine.Database
 			{
 				// Do nothing, continue executing this action.
 			}
-			else if ((int)_actionReturn >= 100)
+			else if (_actionReturn >= ActionBase.ReturnType.ExecuteSpecific)
 			{
-				_actionIndex = (int)_actionReturn - 100;
+				_actionIndex = _actionReturn - ActionBase.ReturnType.ExecuteSpecific;
 				_actionReturn = ActionBase.ReturnType.Continue;
 
 				if (_actionIndex >= Actions.Count)
